@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+internal enum AutoPlayPhase {
+	None,
+	Moving,
+	Dragging,
+	Waiting
+}

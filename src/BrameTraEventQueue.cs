@@ -1,0 +1,9 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum BrameTraEventQueue {
+	Spam,
+	NonCritical,
+	Critical
+}

@@ -1,0 +1,175 @@
+using System;
+using Boo;
+using Boo.Lang;
+using Boo.Lang.Runtime;
+using UnityEngine;
+/// <summary>
+/// Shows one level's button on a world menu, with its stored score as a star rating or lock, and
+/// fades into levelToLoad when released.
+/// </summary>
+[Serializable]
+public class LoadLevelButtonWorldSelect : MonoBehaviour
+{
+    public string levelToLoad = "wpisz nazwe levelu";
+    public GameObject hitObject;
+    public int MapsInArea = 10;
+    public PackedSprite NumberObject;
+    public PackedSprite StatusObject;
+    public PackedSprite ChapterObject;
+    private bool isFirst = true;
+    public int WorldNumber = 1;
+    public int WorldLevel = 1;
+    public bool AlwaysActive;
+    public bool CanClick = true;
+    public virtual void Awake()
+    {
+    }
+    
+    /// <summary>
+    /// Starts the screen fade-in as soon as the menu loads, with the fade aimed at this button's
+    /// level. This throws if no "Fade_Graphics" object with a FadeInOut is in the scene.
+    /// </summary>
+    public virtual void Start()
+    {
+        GameObject Fadeobj = GameObject.Find("Fade_Graphics");
+        FadeInOut fadecomp = (FadeInOut)Fadeobj.GetComponent(typeof(FadeInOut));
+        fadecomp.LoadLevelName = levelToLoad;
+        fadecomp.fadeIn();
+    }
+    
+    public virtual void Update()
+    {
+        // The lock and rating are read from UserData once, on the first frame, so progress saved
+        // after that does not change the button until the scene reloads.
+        if (isFirst)
+        {
+            isFirst = false;
+            // Builds the key "World_<WorldNumber>_<WorldLevel>_Complete". For example, world 2
+            // level 3 gives "World_2_3_Complete". The "Sum" key below follows the same pattern.
+            string idString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel), "_Complete");
+            string idStringSum = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel), "_CompleteSum");
+            int levelComplete = UserData.GetInt(idString);
+            int levelTimeRight = UserData.GetInt(idStringSum);
+            string textCloudLeft = RuntimeServices.op_Addition(string.Empty, levelComplete);
+            NumberObject.StopAnim();
+            NumberObject.PlayAnim(textCloudLeft);
+            // A sum of zero means the level has no score, so it is locked unless it is
+            // AlwaysActive or the debug unlock is on.
+            if (levelTimeRight == 0 && !AlwaysActive && !GameDebug.UnlockAllLevels)
+            {
+                StatusObject.StopAnim();
+                StatusObject.PlayAnim("Lock");
+                CanClick = false;
+                if (ChapterObject != null)
+                {
+                    ChapterObject.StopAnim();
+                    ChapterObject.PlayAnim("0");
+                }
+            }
+            else
+            {
+                // The sum picks the rating in bands of 10: 1-9 shows tofu, 10-19 one star, 20-29
+                // two, 30-39 three, and exactly 40 superstar. A value above 40 or below zero
+                // leaves the sprite as it was.
+                if (levelTimeRight < 10)
+                {
+                    StatusObject.StopAnim();
+                    StatusObject.PlayAnim("tofu");
+                    if (ChapterObject != null)
+                    {
+                        ChapterObject.StopAnim();
+                        ChapterObject.PlayAnim("1");
+                    }
+                }
+                else
+                {
+                    if (levelTimeRight >= 10 && levelTimeRight < 20)
+                    {
+                        StatusObject.StopAnim();
+                        StatusObject.PlayAnim("1star");
+                        if (ChapterObject != null)
+                        {
+                            ChapterObject.StopAnim();
+                            ChapterObject.PlayAnim("1");
+                        }
+                    }
+                    else
+                    {
+                        if (levelTimeRight >= 20 && levelTimeRight < 30)
+                        {
+                            StatusObject.StopAnim();
+                            StatusObject.PlayAnim("2star");
+                            if (ChapterObject != null)
+                            {
+                                ChapterObject.StopAnim();
+                                ChapterObject.PlayAnim("1");
+                            }
+                        }
+                        else
+                        {
+                            if (levelTimeRight >= 30 && levelTimeRight < 40)
+                            {
+                                StatusObject.StopAnim();
+                                StatusObject.PlayAnim("3star");
+                                if (ChapterObject != null)
+                                {
+                                    ChapterObject.StopAnim();
+                                    ChapterObject.PlayAnim("1");
+                                }
+                            }
+                            else
+                            {
+                                if (levelTimeRight == 40)
+                                {
+                                    StatusObject.StopAnim();
+                                    StatusObject.PlayAnim("superstar");
+                                    if (ChapterObject != null)
+                                    {
+                                        ChapterObject.StopAnim();
+                                        ChapterObject.PlayAnim("1");
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            // A locked level opens anyway once the level before it in the same world has a
+            // Complete value of exactly 10. WorldLevel 1 never checks this, because it has no
+            // earlier level.
+            if (!AlwaysActive && !GameDebug.UnlockAllLevels && levelTimeRight == 0 && WorldLevel > 1)
+            {
+                string idStringD = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel - 1), "_Complete");
+                int levelCompleteD = UserData.GetInt(idStringD);
+                if (levelCompleteD == 10)
+                {
+                    StatusObject.StopAnim();
+                    StatusObject.PlayAnim("tofu");
+                    CanClick = true;
+                }
+            }
+        }
+        // CanClick starts true and can be set to false only by the lock branch above.
+        if (CanClick == true)
+        {
+            int objState = ButtonUtil.State(hitObject);
+            if (objState == ButtonUtil.BUTTON_RELEASED)
+            {
+                // Before leaving, the player's start position is stored as (2.9, 17, 0) and
+                // MoveCamera is cleared, so the next level reads these from UserData.
+                UserData.SetFloat("PlayerLevelX", 2.9f);
+                UserData.SetFloat("PlayerLevelY", 17f);
+                UserData.SetFloat("PlayerLevelZ", 0);
+                UserData.SetInt("MoveCamera", 0);
+                GameObject Fadeobj = GameObject.Find("Fade_Graphics");
+                FadeInOut fadecomp = (FadeInOut)Fadeobj.GetComponent(typeof(FadeInOut));
+                fadecomp.LoadLevelName = levelToLoad;
+                fadecomp.fadeOut();
+            }
+        }
+    }
+    
+    public virtual void Main()
+    {
+    }
+}

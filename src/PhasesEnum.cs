@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+internal enum PhasesEnum {
+	NotVisible,
+	FadeIn,
+	Pulse,
+	Matching,
+	FadeOut
+}

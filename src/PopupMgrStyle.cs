@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public enum PopupMgrStyle {
+	help,
+	oops,
+	confirm,
+	done,
+	process
+}
