@@ -102,6 +102,9 @@ public class AchievementsManager : MonoBehaviour
 			
 			SocialNetworkingManager.facebookDialogCompleted += FacebookPostSuccess_IOS;
 			SocialNetworkingManager.facebookLogin += FacebookLogin_IOS;
+			StoreKitManager.purchaseSuccessful += StorePurchaseSuccessful_IOS;
+			StoreKitManager.purchaseFailed += StorePurchaseFailed_IOS;
+			StoreKitManager.purchaseCancelled += StorePurchaseCancelled_IOS;
 		} 
 		
 		if( IsAndroidCompatible )
@@ -319,6 +322,10 @@ public class AchievementsManager : MonoBehaviour
 		
 		return AchievementsTable[number];
 	}
+	
+	public void SetAchievementCompleted(ACHIEVEMENTS number) { SetAchievementCompleted((int)number); }
+	public void SetAchievementCompleted(ACHIEVEMENTNAMES number) { SetAchievementCompleted((int)number); }
+	public bool IsAchievementCompleted(ACHIEVEMENTS number) { return IsAchievementCompleted((int)number); }
 	
 	public void PostAchievement(int number)
 	{

@@ -174,4 +174,37 @@ public class BrameTraREST : MonoBehaviour
 	{
 		return ConfigData.GetRootConfig("brametra").GetString("url");
 	}
+	
+	/// <summary>
+	/// Turns the client's unquoted JSON into real JSON by quoting every bare key and value; quoted
+	/// strings, braces, brackets, colons, commas and white space are copied as they are.
+	/// </summary>
+	public static string jsonQuotes(string str)
+	{
+		System.Text.StringBuilder json = new System.Text.StringBuilder();
+		int i = 0;
+		while (i < str.Length)
+		{
+			int start = i;
+			if (str[i] == '"')
+			{
+				for (i++; i < str.Length && str[i] != '"'; i++)
+				{
+					if (str[i] == '\\') i++;
+				}
+				i = Math.Min(i + 1, str.Length);
+				json.Append(str, start, i - start);
+			}
+			else if ("{}[]:,".IndexOf(str[i]) >= 0 || char.IsWhiteSpace(str[i]))
+			{
+				json.Append(str[i++]);
+			}
+			else
+			{
+				while (i < str.Length && "{}[]:,\"".IndexOf(str[i]) < 0 && !char.IsWhiteSpace(str[i])) i++;
+				json.Append('"').Append(str, start, i - start).Append('"');
+			}
+		}
+		return json.ToString();
+	}
 }

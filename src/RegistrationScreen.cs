@@ -152,7 +152,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		
 					string email = isUnderAge ? "underage" : Field_Email.Get();
 					
-					BrameTra.PostBrametraRegistration( email, Field_UserName.Get(), Field_Password.Get(), birthday, RegisterCallback );
+					BrameTra.PostBrametraRegistration( email, Field_UserName.Get(), Field_Password.Get(), birthday, new Callable( (JsonCallback)RegisterCallback ) );
 					
 					// Blocks further input and shows the processing popup until RegisterCallback,
 					// or a later callback, clears it.
@@ -177,7 +177,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 												Field_EmailOrUserName.Get(),
 												null,
 												Field_LoginPassword.Get(),
-												LoginCallback);
+												new Callable( (JsonCallback)LoginCallback ));
 				}
 				else
 				{
@@ -185,7 +185,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 												null,
 												Field_EmailOrUserName.Get(),
 												Field_LoginPassword.Get(),
-												LoginCallback);					
+												new Callable( (JsonCallback)LoginCallback ));					
 				}
 			
 				// Set after the login call in the same way. The screen stays blocked until
@@ -213,7 +213,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 					// RelogginDoneCallback.
 					BrameTra.SetBrameTraLogin(null, result.GetString ("email"), 
 												 null, result.GetString ("password"), 
-												 RelogginDoneCallback);
+												 new Callable( (JsonCallback)RelogginDoneCallback ));
 				}else{
 					string[] errors = result.GetArray ("additional_errors");
 					

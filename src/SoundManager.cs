@@ -50,7 +50,7 @@ public class SoundManager : MonoBehaviour
 		return isSoundEnabled;
 	}
 
-	public static void PlayOnce(AudioClip clip, float volume, float pitch)
+	public static void PlayOnce(AudioClip clip, float volume, float pitch = 1f)
 	{
 		CheckInitialized();
 		AudioSource audioSource = null;

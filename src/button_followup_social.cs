@@ -63,7 +63,7 @@ public class button_followup_social : MonoBehaviour
             // If no flag is set, url stays null and nothing opens.
             if (url != null)
             {
-                BjjSystemUtils.OpenPageInWebView(url, wideScreen ? 1 : 0);
+                NordeniaSystemUtils.OpenPageInWebView(url, wideScreen ? 1 : 0);
             }
         }
         else if (AchievementsManager.instance != null)

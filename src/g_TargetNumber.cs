@@ -171,7 +171,7 @@ public class g_TargetNumber : MonoBehaviour
 		
 		// get the hint mgr component
 		hintMgr = GetComponent<HintMgr>();
-		hintMgr.SetMenuIsDisplayedDelegate(HintMenuIsDisplayed);
+		hintMgr.SetMenuIsDisplayedDelegate(new CompilerGenerated.ah(HintMenuIsDisplayed));
 		
 		// record whether we are doing autoplay
 		launchData_WasAutoplay = AutoPlayHintOnLoad;
@@ -342,7 +342,7 @@ public class g_TargetNumber : MonoBehaviour
 	{
 		GameObject go=GameObject.Find("SendToFacebook");
 		SendToFaceBook=go.GetComponent<button_generic_tap>();		
-		SendToFaceBook.SetDelegate(SendHighScoreToFaceBook);
+		SendToFaceBook.SetDelegate(new CompilerGenerated.ad(SendHighScoreToFaceBook));
 	}
 	
 	public virtual void Update()
@@ -992,7 +992,7 @@ public class g_TargetNumber : MonoBehaviour
 			submitForm.AddField("RedPortalCount",  		RedPortalCount);
 			submitForm.AddField("BluePortalCount", 		BluePortalCount);
 			submitForm.AddField("device",        iPhoneSettings.generation.ToString());
-			submitForm.AddField("build",         BjjSystemUtils.GetBuildVersion());
+			submitForm.AddField("build",         NordeniaSystemUtils.GetBuildVersion());
 			submitForm.AddField("unity",         Application.unityVersion);
 			submitForm.AddField("timestamp",     Utils.GetTimeStamp().ToString());
 			submitForm.AddField("GameWorld",     WorldNumber);
@@ -1256,7 +1256,7 @@ public class g_TargetNumber : MonoBehaviour
 			
 			// Flushes even when nothing was saved, so the counters written earlier still go to
 			// storage.
-			SystemMgr.Flush();
+			UserData.Flush();
 		}
 	}
 	

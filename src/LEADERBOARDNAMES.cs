@@ -1,7 +1,0 @@
-using System;
-using UnityEngine;
-
-[Serializable]
-public enum LEADERBOARDNAMES {
-	SCORE,
-}

@@ -1,0 +1,90 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+/// <summary>
+/// Toggle button: a release on it flips the state and calls the delegate with the new state. The
+/// sprite shows "Push" while toggled on and "Unpush" while off.
+/// </summary>
+[Serializable]
+public class button_generic_toggle : MonoBehaviour
+{
+    public GameObject hitObject;
+    public PackedSprite sprite;
+    private ICallable toggleDelegate;
+    private bool isToggled;
+    private bool isShowing = true;
+    private BoxCollider box;
+    private Vector3 boxSize;
+    public virtual void SetDelegate(ICallable @delegate)
+    {
+        toggleDelegate = @delegate;
+    }
+    
+    public virtual void Show(bool show)
+    {
+        sprite.Hide(!(show));
+        // Hidden, a box collider on hitObject is shrunk to zero so it does not cover others.
+        if (box == null)
+        {
+            box = hitObject.GetComponent<BoxCollider>();
+            if (box != null)
+            {
+                boxSize = box.size;
+            }
+        }
+        if (box != null)
+        {
+            box.size = show ? boxSize : Vector3.zero;
+        }
+        isShowing = show;
+    }
+    
+    public virtual bool IsToggled()
+    {
+        return isToggled;
+    }
+    
+    // Sets the state; the delegate is called only when the state changes.
+    public virtual void ForceToggle(bool toggle)
+    {
+        if (toggle != isToggled)
+        {
+            isToggled = toggle;
+            PlayState(isToggled);
+            if (toggleDelegate != null)
+            {
+                toggleDelegate.Call(new object[] { isToggled });
+            }
+        }
+    }
+    
+    public virtual void Update()
+    {
+        if (isShowing)
+        {
+            int objState = ButtonUtil.State(hitObject);
+            if (objState == ButtonUtil.BUTTON_PRESSED)
+            {
+                PlayState(!(isToggled));
+            }
+            else if (objState == ButtonUtil.BUTTON_ABORTED)
+            {
+                PlayState(isToggled);
+            }
+            else if (objState == ButtonUtil.BUTTON_RELEASED)
+            {
+                ForceToggle(!(isToggled));
+            }
+        }
+    }
+    
+    private void PlayState(bool down)
+    {
+        sprite.StopAnim();
+        sprite.PlayAnim(down ? "Push" : "Unpush");
+    }
+    
+    public virtual void Main()
+    {
+    }
+}

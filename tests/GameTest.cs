@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Base of every test: a fresh engine and a fresh save folder, and the scene pieces the game's screens are made of.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Directory.CreateDirectory(dataPath);
+        EngineHost.Reset(dataPath);
+        // ButtonUtil tracks the touch per frame by time since level load; a new engine starts that clock again.
+        typeof(ButtonUtil).GetField("lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        ButtonUtil.State(new GameObject("reset")); // nothing held: clears the tracked touch
+    }
+
+    public virtual void Dispose()
+    {
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+
+    /// <summary>An orthographic main camera looking at the origin, as every screen has.</summary>
+    protected static Camera MainCamera()
+    {
+        var go = new GameObject("Main Camera") { tag = "MainCamera" };
+        go.transform.position = new Vector3(0, 0, -10);
+        var cam = (Camera)go.AddComponent(typeof(Camera));
+        cam.orthographic = true;
+        cam.orthographicSize = 10f;
+        return cam;
+    }
+
+    /// <summary>A button script on its own object, with a collider to touch and a sprite, set in the fields
+    /// hitObject and sprite as the button_* scripts name them.</summary>
+    protected static T Button<T>(string name, Vector3 position) where T : MonoBehaviour
+    {
+        var go = new GameObject(name);
+        go.transform.position = position;
+        go.AddComponent(typeof(BoxCollider));
+        var sprite = go.AddComponent(typeof(PackedSprite));
+        var button = (T)go.AddComponent(typeof(T));
+        typeof(T).GetField("hitObject")?.SetValue(button, go);
+        typeof(T).GetField("sprite")?.SetValue(button, sprite);
+        return button;
+    }
+
+    /// <summary>Taps an object on screen: press and release over it.</summary>
+    protected static void Tap(GameObject target) => EngineHost.Click(EngineHost.WorldToScreen(target.transform.position));
+}
