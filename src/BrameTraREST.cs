@@ -18,7 +18,7 @@ public class BrameTraREST : MonoBehaviour
 		if (null != str) {
 			JsonObj errJson = JsonObj.Create(str);
 			if (errJson.IsValid())
-				isError = errJson.GetString("message").Contains(".error");
+				isError = errJson.GetString("message").Contains("error");
 		}
 		
 		return isError;

@@ -837,9 +837,9 @@ public partial class RegistrationScreen : MonoBehaviour {
 	private delegate bool ValidatorCallback( bool showPopup );
 	
 	/// <summary>
-	/// Wraps any delegate so it can be handed over as a Boo ICallable. Arguments are boxed and
-	/// checked at run time, so a wrong argument count or type throws only when Call runs. Void
-	/// targets return null.
+	/// Wraps any delegate so it can be handed over as a Boo ICallable. Arguments past the target's
+	/// own are dropped (PopupMgr hands its result to plain button callbacks); a wrong type throws
+	/// only when Call runs. Void targets return null.
 	/// </summary>
 	private class Callable : Boo.Lang.ICallable
 	{
@@ -852,6 +852,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		
 		public object Call( object[] args )
 		{
+			Array.Resize( ref args, target.Method.GetParameters().Length );
 			return target.DynamicInvoke( args );
 		}
 	}
