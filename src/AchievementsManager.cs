@@ -298,9 +298,10 @@ public class AchievementsManager : MonoBehaviour
 				CompletedMainGameAchievementsCount++;
 			
 			PostAchievement(number);
+			SaveState();
 		}
 		
-		if( CompletedMainGameAchievementsCount == 52 - 1 )		//ensure this is the last needed to complete
+		if( CompletedMainGameAchievementsCount == 46 - 1 )		//ensure this is the last needed to complete
 			SetAchievementCompleted(2);
 	}
 	

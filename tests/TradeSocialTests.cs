@@ -1,0 +1,425 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs 9 (jujubee trade and endings), 12 (credits), 13 (social) and 19 (reset of all data).</summary>
+public class TradeSocialTests : GameTest
+{
+    button_facebook fb;
+    GameObject fbPage, twitter, moreGames;
+    AchievementsManager am;
+    PopupMgr popups;
+
+    public TradeSocialTests()
+    {
+        // The plug-ins' events outlive a test: drop the handlers of managers from earlier tests.
+        foreach (var t in new[] { typeof(SocialNetworkingManager), typeof(FacebookAndroidManager), typeof(GameCenterManager), typeof(StoreKitManager), typeof(IABAndroidManager) })
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+                f.SetValue(null, null);
+        PopupMgr.HidePopup();
+        DeviceInfo.IsFirstGen = false;
+        DeviceInfo.AppDistributor = AppDistributor.Google;
+        FacebookBinding.accessToken = null;
+        FacebookBinding.isAvailable = false;
+        FacebookBinding.posts.Clear();
+        NordeniaSystemUtils.videos.Clear();
+        NordeniaSystemUtils.webPages.Clear();
+    }
+
+    public override void Dispose()
+    {
+        DeviceInfo.IsFirstGen = false;
+        DeviceInfo.AppDistributor = AppDistributor.Google;
+        base.Dispose();
+    }
+
+    static T Add<T>(string name) where T : Component => (T)new GameObject(name).AddComponent(typeof(T));
+
+    static PackedSprite Sprite(string name) => Add<PackedSprite>(name);
+
+    /// <summary>A six-digit counter as the screens hold it: one sprite per digit.</summary>
+    static Score_Manager Digits(string name)
+    {
+        var s = Add<Score_Manager>(name);
+        s.sprite1 = Sprite(name + "1"); s.sprite2 = Sprite(name + "2"); s.sprite3 = Sprite(name + "3");
+        s.sprite4 = Sprite(name + "4"); s.sprite5 = Sprite(name + "5"); s.sprite6 = Sprite(name + "6");
+        return s;
+    }
+
+    static string Shown(Score_Manager s) => string.Concat(new[] { s.sprite1, s.sprite2, s.sprite3, s.sprite4, s.sprite5, s.sprite6 }.Select(p => p.animName));
+
+    /// <summary>The achievements manager with the plane it shows its popups on.</summary>
+    static AchievementsManager Achievements()
+    {
+        var plane = new GameObject("AchievementPlane");
+        plane.AddComponent(typeof(Renderer));
+        var manager = Add<AchievementsManager>("AchievementsManager");
+        manager.AchievementPlanePrefab = EngineHost.Prefab(plane);
+        return manager;
+    }
+
+    static PopupMgr Popups()
+    {
+        var go = new GameObject("PopupMgr");
+        go.AddComponent(typeof(BoxCollider));
+        var p = (PopupMgr)go.AddComponent(typeof(PopupMgr));
+        p.Background = Sprite("PopupBack"); p.Title = Sprite("PopupTitle");
+        p.Text = Add<TextMesh>("PopupText"); p.TitleText = Add<TextMesh>("PopupTitleText");
+        p.YesButton = Button<button_generic_tap>("Yes", new Vector3(-3, -9, 0));
+        p.NoButton = Button<button_generic_tap>("No", new Vector3(-1, -9, 0));
+        p.OkButton = Button<button_generic_tap>("Ok", new Vector3(1, -9, 0));
+        p.XButton = Button<button_generic_tap>("X", new Vector3(3, -9, 0));
+        p.Gears = Add<PopupMgr_Gears>("Gears");
+        p.Gears.SmallGear = Sprite("g1"); p.Gears.MiddleGear = Sprite("g2"); p.Gears.LargeGear = Sprite("g3"); p.Gears.JujuSpr = Sprite("g4");
+        return p;
+    }
+
+    static FadeInOut Fade()
+    {
+        var fade = Add<FadeInOut>("Fade_Graphics");
+        fade.Dot_Pixel = Sprite("Dot_Pixel");
+        return fade;
+    }
+
+    static void Credits()
+    {
+        var c = Add<CreditsLogic>("CreditsLogic");
+        c.graph1 = Sprite("graph1"); c.graph2 = Sprite("graph2"); c.graph3 = Sprite("graph3"); c.graphEye = Sprite("graphEye");
+        c.credits = new GameObject("credits");
+        c.credits_website = new GameObject("credits_website");
+        c.eye = new GameObject("eye");
+        c.eye.transform.position = new Vector3(-6, 4, 0);
+        c.eye.AddComponent(typeof(BoxCollider));
+        Button<button_back_credits>("Back", new Vector3(-12, -8, 0));
+    }
+
+    /// <summary>The options screen with the Facebook button and the follow-up links.</summary>
+    void Social()
+    {
+        EngineHost.RegisterLevel("menu_options", () =>
+        {
+            MainCamera();
+            am = Achievements();
+            popups = Popups();
+            fb = Button<button_facebook>("Facebook", new Vector3(-8, 4, 0));
+            button_followup_social Link(string name, float x) => Button<button_generic_tap>(name, new Vector3(x, -3, 0)).gameObject.AddComponent<button_followup_social>();
+            Link("FacebookPage", -6).isFacebookButton = true;
+            Link("Twitter", 0).isTwitterButton = true;
+            Link("MoreGames", 6).isMoreGamesButton = true;
+            fbPage = GameObject.Find("FacebookPage"); twitter = GameObject.Find("Twitter"); moreGames = GameObject.Find("MoreGames");
+        });
+        EngineHost.LoadLevelNow("menu_options");
+        EngineHost.Frames(2);
+    }
+
+    // Frames with a little real time each, for the replies of the game-server stand-in.
+    static bool AwaitServer(Func<bool> done) => EngineHost.RunUntil(() => { Thread.Sleep(1); return done(); }, 4000, 0.05f);
+
+    [Fact]
+    public void Tofu_screen_trades_jujubees_for_parts_and_plays_the_ending_they_unlock()
+    {
+        UserData.SetInt("TotalTofu", 357);
+        UserData.SetInt("TotalParts", 98);
+        UserData.SetInt("TotalScore", 4200);
+        File.WriteAllText(Path.Combine(dataPath, "outro1.mp4"), "movie");
+        Score_Manager tofu = null, parts = null, yours = null, send = null;
+        PackedSprite frame = null, sendButton = null;
+        button_close_frame close = null;
+        button_play_movie[] tvs = null;
+        EngineHost.RegisterLevel("menu_tofu", () =>
+        {
+            MainCamera();
+            am = Achievements();
+            Add<TofuScore>("TofuScore").ScoreObject = tofu = Digits("tofu");
+            Add<PartsScore>("PartsScore").ScoreObject = parts = Digits("parts");
+            Add<YourScore>("YourScore").ScoreObject = yours = Digits("yours");
+            frame = Sprite("CompleteFrame");
+            frame.gameObject.AddComponent<d>().Sprite = frame.gameObject;
+            send = Add<Score_Manager>("SendTofu");
+            send.SendingTofu = true;
+            send.Sprite = frame;
+            send.Score1 = Digits("spent");
+            send.Score2 = Digits("gained");
+            send.butt = sendButton = Sprite("SendButton");
+            send.part_napis = parts;
+            tvs = new[] { -8, 0, 8 }.Select((x, i) => Button<button_play_movie>("Tv" + (i + 1), new Vector3(x, -5, 0))).ToArray();
+            for (int i = 1; i < 3; i++) { tvs[i].movieName = "outro" + (i + 1) + ".mp4"; tvs[i].partsNeeded = 100 * (i + 1); tvs[i].achievementNumber = 45 - i; }
+            var logic = Add<TofuScreenLogic>("TofuScreenLogic");
+            logic.CompleteFrame = frame;
+            logic.Tv1 = tvs[0].sprite; logic.Tv2 = tvs[1].sprite; logic.Tv3 = tvs[2].sprite;
+            close = Button<button_close_frame>("Close", new Vector3(10, 6, 0));
+            close.sprite = frame;
+            close.butt1 = tvs[0]; close.butt2 = tvs[1]; close.butt3 = tvs[2];
+        });
+        EngineHost.LoadLevelNow("menu_tofu");
+        EngineHost.Frames(2);
+        Assert.Equal("000357", Shown(tofu));
+        Assert.Equal("000098", Shown(parts));
+        Assert.Equal("004200", Shown(yours));
+        Assert.Equal(100f, frame.transform.position.z);
+        Assert.Equal("Locked", tvs[0].sprite.animName);
+
+        // The send button: the digits count in, then whole hundreds of jujubees become parts.
+        send.gameObject.SendMessage("StartCount");
+        Assert.True(EngineHost.RunUntil(() => !sendButton.gameObject.active, 100, 0.1f));
+        Assert.Equal(57, UserData.GetInt("TotalTofu"));
+        Assert.Equal(101, UserData.GetInt("TotalParts"));
+        Assert.Equal("000300", Shown(send.Score1));
+        Assert.Equal("000003", Shown(send.Score2));
+        Assert.Equal("000101", Shown(parts));
+        Assert.Equal(15f, frame.transform.position.z);
+
+        Tap(close.gameObject);
+        Assert.Equal(100f, frame.transform.position.z);
+        Assert.Equal(new[] { "UnLocked", "Locked", "Locked" }, tvs.Select(t => t.sprite.animName));
+
+        Tap(tvs[1].gameObject);
+        Tap(tvs[0].gameObject);
+        Assert.Equal(new[] { "outro1.mp4" }, NordeniaSystemUtils.videos);
+        Assert.True(am.IsAchievementCompleted(45));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Endings_unlock_at_their_parts_and_play_only_once_downloaded()
+    {
+        UserData.SetInt("TotalParts", 150);
+        Screen.width = 1024;
+        File.WriteAllText(Path.Combine(dataPath, "outro1.mp4"), "movie");
+        ViewEndings ends = null;
+        EngineHost.RegisterLevel("menu_store", () =>
+        {
+            MainCamera();
+            am = Achievements();
+            popups = Popups();
+            ends = Add<ViewEndings>("Endings");
+            ends.Tv1 = Sprite("Tv1"); ends.Tv2 = Sprite("Tv2"); ends.Tv3 = Sprite("Tv3");
+            button_generic_tap TvButton(int i)
+            {
+                var b = Button<button_generic_tap>("TvButton" + i, new Vector3(8 * i - 16, -5, 0));
+                Add<TextMesh>("Text").transform.parent = b.transform;
+                return b;
+            }
+            ends.TvButton1 = TvButton(1); ends.TvButton2 = TvButton(2); ends.TvButton3 = TvButton(3);
+        });
+        EngineHost.LoadLevelNow("menu_store");
+        EngineHost.Frames(2);
+        var buttons = new[] { ends.TvButton1, ends.TvButton2, ends.TvButton3 };
+        Assert.Equal(new[] { "", "150/200", "150/300" }, buttons.Select(b => b.GetComponentInChildren<TextMesh>().text));
+        Assert.Equal(new[] { "UnLocked", "Locked", "Locked" }, new[] { ends.Tv1, ends.Tv2, ends.Tv3 }.Select(t => t.animName));
+
+        Tap(ends.TvButton2.gameObject);
+        Assert.Empty(NordeniaSystemUtils.videos);
+        Assert.False(PopupMgr.IsPopupShowing());
+        Tap(ends.TvButton1.gameObject);
+        Assert.Equal(new[] { "outro1_hd.mp4" }, NordeniaSystemUtils.videos);
+        Assert.True(am.IsAchievementCompleted(45));
+
+        // The store shows the tab again after more parts were traded; the movie is not on disk yet.
+        UserData.SetInt("TotalParts", 200);
+        ends.Show(false);
+        ends.Show(true);
+        Assert.Equal("UnLocked", ends.Tv2.animName);
+        Tap(ends.TvButton2.gameObject);
+        Assert.Equal("Please be Patient!", popups.TitleText.text);
+        PopupMgr.HidePopup();
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Tap(ends.TvButton2.gameObject);
+        Assert.Equal("Connection Error!", popups.TitleText.text);
+        Assert.Single(NordeniaSystemUtils.videos);
+        Assert.False(am.IsAchievementCompleted(44));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Credits_open_from_the_options_scroll_to_their_achievement_and_go_back()
+    {
+        EngineHost.RegisterLevel("menu_options", () =>
+        {
+            MainCamera();
+            Fade();
+            am = Achievements();
+            Button<button_credits>("Credits", new Vector3(4, 0, 0));
+        });
+        EngineHost.RegisterLevel("menu_credits", () => { MainCamera(); Fade(); Credits(); });
+        EngineHost.RegisterLevel("menu_outro", () => { MainCamera(); Fade(); Add<IntroToCredits>("IntroToCredits"); });
+        EngineHost.LoadLevelNow("menu_options");
+        EngineHost.Frames(2);
+        Tap(GameObject.Find("Credits"));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu_credits", 10));
+        EngineHost.Frames(2);
+
+        // The eye can be poked while the first graphic shows.
+        Tap(GameObject.Find("eye"));
+        Assert.True(GameObject.Find("graphEye").GetComponent<PackedSprite>().IsHidden());
+        Assert.True(am.IsAchievementCompleted(8));
+
+        Assert.True(EngineHost.RunUntil(() => am.IsAchievementCompleted(32), 1000, 0.1f));
+        Assert.InRange(GameObject.Find("credits").transform.position.y, 100f, 101f);
+        Assert.InRange(GameObject.Find("credits_website").transform.position.y, 25f, 26f);
+
+        Tap(GameObject.Find("Back"));
+        EngineHost.Frame();
+        Assert.Equal("menu_options", Application.loadedLevelName);
+
+        // After the ending, the outro screen fades straight into the credits.
+        EngineHost.LoadLevelNow("menu_outro");
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu_credits", 10));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Credits_back_key_waits_for_popups_and_fades_back_on_first_gen_devices()
+    {
+        Application.platform = RuntimePlatform.Android;
+        DeviceInfo.IsFirstGen = true;
+        UserData.SetString("Total_Credits_Level", "menu_options");
+        EngineHost.RegisterLevel("menu_credits", () => { MainCamera(); Fade(); Credits(); popups = Popups(); });
+        EngineHost.LoadLevelNow("menu_credits");
+        EngineHost.Frames(2);
+
+        PopupMgr.ShowPopup("Help", "text", PopupMgrStyle.help);
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frame();
+        PopupMgr.HidePopup();   // the key that closed the popup does not leave the screen too
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(10, 0.1f);
+        Assert.Equal("menu_credits", Application.loadedLevelName);
+
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Frames(2, 0.1f);
+        Assert.Equal("menu_credits", Application.loadedLevelName);
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu_options", 20, 0.1f));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Facebook_button_logs_in_a_score_is_posted_links_open_and_it_logs_out()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        FacebookBinding.isAvailable = true;
+        Social();
+        Assert.Equal("In_Unpush", fb.sprite.animName);
+
+        Tap(fb.gameObject);
+        EngineHost.Frame();
+        Assert.True(FacebookBinding.isLoggedIn());
+        Assert.Equal("Out_Unpush", fb.sprite.animName);
+
+        // What the results frame's Facebook button sends (g_TargetNumber.SendHighScoreToFaceBook).
+        AchievementsManager.instance.PostScoreInfoToFacebook("New High Score on Level 1: 120!");
+        var post = Assert.Single(FacebookBinding.posts);
+        Assert.Equal(new[] { "http://www.game-studio.example/fbicons/game_fbscore.png", "My highscore!" }, post.Skip(3));
+        Assert.Equal(1, UserData.GetInt("SocialPosts"));
+        Assert.True(am.IsAchievementCompleted(18));
+
+        Tap(fbPage);
+        Tap(twitter);
+        Assert.Equal(new[] { "http://www.facebook.com/TheMooniacs", "http://twitter.com/#!/TheMooniacs" }, NordeniaSystemUtils.webPages);
+
+        Tap(fb.gameObject);
+        EngineHost.Frame();
+        Assert.False(FacebookBinding.isLoggedIn());
+        Assert.Equal("In_Unpush", fb.sprite.animName);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Only_score_posts_count_towards_the_social_achievements_and_offline_posts_warn()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        FacebookBinding.accessToken = "token";
+        Social();
+
+        am.PostSwarmCommitInfoToFacebook(300);
+        Assert.Equal("My swarm commit!", FacebookBinding.posts.Single()[4]);
+        Assert.Equal(0, UserData.GetInt("SocialPosts"));
+        Assert.False(am.IsAchievementCompleted(18));
+
+        am.PostScoreInfoToFacebook("1");
+        am.PostScoreInfoToFacebook("2");
+        Assert.False(am.IsAchievementCompleted(19));
+        am.PostScoreInfoToFacebook("3");
+        Assert.True(am.IsAchievementCompleted(19));
+        am.PostScoreInfoToFacebook("4");
+        Assert.Equal(3, UserData.GetInt("SocialPosts"));
+        Assert.Equal(5, FacebookBinding.posts.Count);
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        am.PostScoreInfoToFacebook("5");
+        Assert.Equal(5, FacebookBinding.posts.Count);
+        Assert.Equal("Connection Error!", popups.TitleText.text);
+    }
+
+    [Fact]
+    public void More_games_link_follows_the_platform_and_links_warn_offline()
+    {
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Social();
+        Tap(moreGames);
+        Application.platform = RuntimePlatform.Android;
+        DeviceInfo.AppDistributor = AppDistributor.Amazon;
+        Tap(moreGames);
+        Assert.Equal(new[] { "http://www.publisher.example/ios", "http://www.publisher.example/mobile" }, NordeniaSystemUtils.webPages);
+
+        Application.internetReachability = NetworkReachability.NotReachable;
+        Tap(twitter);
+        Assert.Equal(2, NordeniaSystemUtils.webPages.Count);
+        Assert.Equal("Connection Error!", popups.TitleText.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Reset_of_all_data_keeps_jujubees_purchases_and_the_device_then_logs_in_afresh()
+    {
+        GameServerStandIn.Start();
+        GameServerStandIn.Reset();
+        Application.platform = RuntimePlatform.Android;
+        UserData.SetInt("TotalTofu", 700);
+        UserData.SetInt("TotalParts", 12);
+        UserData.SetVector3("world_1_1_01", new Vector3(1, 3, 0));
+        UserData.SetString("RateApp_LastBuildVersion", "1.0");
+        BrameTra client = null;
+        EngineHost.RegisterLevel("menu_options", () =>
+        {
+            MainCamera();
+            am = Achievements();
+            client = Add<BrameTra>("BrameTra");
+            client.ResetAllInternal(); // the account client's state from earlier tests
+        });
+        EngineHost.LoadLevelNow("menu_options");
+        Assert.True(AwaitServer(BrameTra.IsLoggedIn));
+        am.SetAchievementCompleted(32);
+        am.UnlockBonusPack(2);
+        string guid = UserData.GetString("BrameTra_GUID");
+        Assert.NotEqual("", guid);
+
+        bool done = false;
+        am.ResetAll();
+        BrameTra.ResetAll(new CompilerGenerated.ad(() =>
+        {
+            Utils.ErasePlayerPrefsExcept(new[] { "RateApp_LastBuildVersion" });
+            AchievementsManager.instance.AfterResetAllData();
+            BrameTra.AfterResetAllData();
+            done = true;
+        }));
+        Assert.True(AwaitServer(() => done));
+        Assert.False(BrameTra.IsLoggedIn());
+        Assert.Equal(700, UserData.GetInt("TotalTofu"));
+        Assert.Equal(0, UserData.GetInt("TotalParts"));
+        Assert.Equal(Vector3.zero, UserData.GetVector3("world_1_1_01"));
+        Assert.Equal("1.0", UserData.GetString("RateApp_LastBuildVersion"));
+        Assert.Equal(guid, UserData.GetString("BrameTra_GUID"));
+        Assert.False(am.IsAchievementCompleted(32));
+        Assert.True(am.IsBonusPackUnlocked(2));
+        Assert.NotEqual("", UserData.GetString("AchievementsSav5"));
+
+        Assert.True(AwaitServer(BrameTra.IsLoggedIn));
+        Assert.Single(GameServerStandIn.Users);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
