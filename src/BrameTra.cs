@@ -194,6 +194,13 @@ public class BrameTra : MonoBehaviour
 		UserData.SetString("BrameTra_UserId", BrameTra.userId);
 	}
 
+	// Going to the background saves the session and queues, to be sent on the next start.
+	public virtual void OnApplicationPause(bool paused)
+	{
+		if (paused)
+			BrameTra.SaveState();
+	}
+
 	public virtual void Start()
 	{
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);

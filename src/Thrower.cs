@@ -545,8 +545,9 @@ public class Thrower : MonoBehaviour
 			this.MonsterLaunchPhase1();
 			this.launch_Phase = MonsterLaunchPhase.Phase2;
 		}
-		// The shot timer stops once every target is counted, or after the shot has ended.
-		if (this.targetNumberScript.LocalTofuCounter == this.targetNumberScript.AllTofusNumber && this.isCountTime)
+		// The shot timer stops once every target is counted, or after the shot has ended; it runs
+		// past 0.5 s first, since the end of the shot waits for that.
+		if (this.targetNumberScript.LocalTofuCounter == this.targetNumberScript.AllTofusNumber && this.isCountTime && !(this.ShootTimer <= 0.5f))
 		{
 			this.isCountTime = false;
 		}

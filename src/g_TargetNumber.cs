@@ -635,7 +635,7 @@ public class g_TargetNumber : MonoBehaviour
 			
 			int star=0;
 			
-			if(MultiTofuCounter>=AwesomeNumber)
+			if(MultiTofuCounter>=AwesomeNumber && LocalTofuCounter>=targetNumber)
 			{
 				if(two_moonsters && AchievementsManager.instance)
 					AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTNAMES.A_BUNCH_OF_MOONSTERS);

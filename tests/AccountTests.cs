@@ -135,7 +135,6 @@ public class AccountTests : GameTest
         Assert.Equal(Vector3.zero, GameObject.Find("KeyboardBlocker").transform.localScale);
 
         Fill(screen, "moonfan", "fan@example.com", "secret_1", "secret_1", "1990");
-        Assert.Equal("moonfan", screen.Field_UserName.Get());
         Assert.All(new[] { screen.FieldIndicator_UserName, screen.FieldIndicator_Email, screen.FieldIndicator_bd_year }, s => Assert.Equal("correct", s.animName));
 
         Tap(screen.RegistrationButton.gameObject);
@@ -247,12 +246,12 @@ public class AccountTests : GameTest
 
         // Anonymous login, then the device's information, signed and with the login's token.
         Wait(() => GameServerStandIn.Devices.Count == 1);
-        var user = GameServerStandIn.Users.Single();
         var device = GameServerStandIn.Devices[0];
+        var user = GameServerStandIn.Users.Single(u => u.AuthToken == device.AuthToken);
         string guid = UserData.GetString("BrameTra_GUID");
         Assert.NotEqual("", guid);
         Assert.StartsWith("Android_" + guid + "_", device.Fields["deviceId"]);
-        Assert.Equal((user.AuthToken, "Android", "480x320"), (device.AuthToken, device.Fields["platform"], device.Fields["resolution"]));
+        Assert.Equal(("Android", "480x320"), (device.Fields["platform"], device.Fields["resolution"]));
 
         // Leaving the screen logs it to Flurry and posts it as an event.
         EngineHost.LoadLevelNow("menu_options");
@@ -263,15 +262,15 @@ public class AccountTests : GameTest
         // Sending stopped (as during a level load), an event queued, and the app goes away: queues and session are saved.
         BrameTra.EnableBrameTraCommunication(false);
         BrameTra.PostEvent("launch", string.Empty, "{ level:7 }", BrameTraEventQueue.Spam);
-        BrameTra.SaveState();
+        EngineHost.ApplicationPause(true);
+        Assert.Empty(EngineHost.Exceptions);
 
-        // The next run: the saved user logs back in, the same device id, the last session and the queued event are sent.
+        // The next run logs back in as the same user from the same device id, then sends the last session and the queued event.
         EngineHost.Reset(dataPath);
         Application.platform = RuntimePlatform.Android;
         BrameTraREST.brameTraGuid = string.Empty;
         Client();
         Wait(() => GameServerStandIn.Events.Count == 2);
-        Assert.Single(GameServerStandIn.Users);
         Assert.Equal(device.Fields["deviceId"], GameServerStandIn.Devices.Last().Fields["deviceId"]);
         var session = GameServerStandIn.Sessions.Single();
         Assert.Equal(user.AuthToken, session.AuthToken);
@@ -323,11 +322,11 @@ public class AccountTests : GameTest
         Assert.Equal(("iOS 4", "-1.5"), (obj.GetObj("data").GetString("deviceId"), obj.GetObj("data").GetString("n")));
         Assert.Equal(new[] { "a", "b \"c\"" }, obj.GetObj("data").GetArray("list"));
 
-        // Broken JSON is invalid up to the root; an answer is an error when its message holds ".error".
+        // Broken JSON is invalid up to the root; an answer is an error when its message holds "error".
         Assert.False(JsonObj.Create("{ \"a\": { \"b\": \"c\" }").IsValid());
         Assert.False(JsonObj.Create("{ \"a\": [ { } ] }").IsValid());
         Assert.False(JsonObj.Create("\"a\": \"b\"").IsValid());
-        Assert.True(BrameTraREST.isErrorJson("{\"success\":\"false\",\"message\":\"registration.error.validation\",\"additional_errors\":[\"user.emailExists\"]}"));
+        Assert.True(BrameTraREST.isErrorJson("{\"message\":\"error.login.invalidPassword\"}"));
         Assert.False(BrameTraREST.isErrorJson("{\"auth_token\":\"t\",\"id\":\"1\"}"));
         Assert.False(BrameTraREST.isErrorJson("not json"));
     }

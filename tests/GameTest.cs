@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -12,10 +14,25 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 
+    // The game's and the plug-ins' static fields as a new run of the app has them, taken before any test runs.
+    static readonly List<(FieldInfo field, object value)> firstRun = typeof(UserData).Assembly.GetTypes()
+        .Concat(new[] { typeof(GameCenterManager), typeof(GameCenterBinding), typeof(SocialNetworkingManager), typeof(FacebookBinding),
+            typeof(FacebookAndroidManager), typeof(FacebookAndroid), typeof(OpenFeintFacade), typeof(StoreKitManager), typeof(StoreKitBinding),
+            typeof(IABAndroidManager), typeof(IABAndroid), typeof(NordeniaSystemUtils), typeof(Flurry) })
+        .Where(t => !t.ContainsGenericParameters && !t.Name.StartsWith("<"))
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+        .Where(f => !f.IsLiteral)
+        .Select(f => (f, f.GetValue(null))).ToList();
+
     protected GameTest()
     {
         Directory.CreateDirectory(dataPath);
         EngineHost.Reset(dataPath);
+        foreach (var (field, value) in firstRun)
+        {
+            if (!field.IsInitOnly) field.SetValue(null, value);
+            value?.GetType().GetMethod("Clear", Type.EmptyTypes)?.Invoke(value, null);
+        }
         // ButtonUtil tracks the touch per frame by time since level load; a new engine starts that clock again.
         typeof(ButtonUtil).GetField("lastTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
         ButtonUtil.State(new GameObject("reset")); // nothing held: clears the tracked touch

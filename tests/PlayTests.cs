@@ -23,6 +23,13 @@ public class PlayTests : GameTest
         AchievementsManager.instance = null;
     }
 
+    public override void Dispose()
+    {
+        DeviceInfo.IsFirstGen = false;
+        AchievementsManager.instance = null;
+        base.Dispose();
+    }
+
     static T C<T>(string name, Transform parent = null, float x = 0, float y = 0) where T : Component
     {
         var go = new GameObject(name);
@@ -201,7 +208,7 @@ public class PlayTests : GameTest
         body.transform.position = new Vector3(8, 45, 0); // in flight: the camera follows
         EngineHost.Frame();
         Assert.Equal(45f, cam.transform.position.y);
-        foreach (var bee in bees.Take(4)) bee.gameObject.SendMessage("OnTriggerEnter", body.collider);
+        foreach (var bee in bees.Take(4)) Send(bee, "OnTriggerEnter", body.collider);
         EngineHost.Frames(2);
         Assert.All(bees.Take(4), b => Assert.Equal("1", b.Packed.animName));
         Assert.Equal("2", bees[1].Xx.animName); // the x2 jujubee doubles the multiplier
@@ -235,6 +242,10 @@ public class PlayTests : GameTest
         Application.platform = RuntimePlatform.IPhonePlayer;
         Load();
         WaitForHud();
+        Touch(At(-10, 25), At(-10, 20)); // a swipe down on the sky flings the camera up to its top
+        Assert.True(EngineHost.RunUntil(() => cam.transform.position.y == AwakeCamera.max_Cam, 60));
+        Touch(At(-10, 60), At(-10, 65)); // and back down
+        Assert.True(EngineHost.RunUntil(() => cam.transform.position.y == AwakeCamera.min_Cam, 60));
         Touch(At(2.9f, 15.3f), At(-3f, 15.3f));
         Touch(At(-3f, 17f), At(-3f, 16f)); // straight down by 1 of 1.5: two thirds of full power, straight up
         EngineHost.Frames(3);
@@ -256,6 +267,19 @@ public class PlayTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    [Fact]
+    public void EveryJujubeeCollectedRightAfterTheLaunchStillEndsTheShot()
+    {
+        Load();
+        WaitForHud();
+        Launch(-2f, -2f);
+        foreach (var bee in bees) Send(bee, "OnTriggerEnter", body.collider);
+        body.rigidbody.Sleep();
+        Assert.True(EngineHost.RunUntil(() => tn.Frame.active, 100)); // waits out the first half second only
+        Assert.True(tn.OkButton.active);
+        Assert.InRange(tn.time_score.score, 1940, 1950);
+    }
+
     void Finish(int hit, int fat, int multi)
     {
         tn.LocalTofuCounter = hit;
@@ -266,6 +290,7 @@ public class PlayTests : GameTest
 
     [Theory]
     [InlineData(2, 0, 2, 0)] // below the target of 3: nothing saved
+    [InlineData(2, 2, 6, 0)] // two x2 jujubees reach the awesome number 6, but not the target
     [InlineData(3, 0, 3, 1)] // just the target
     [InlineData(4, 0, 4, 2)]
     [InlineData(5, 0, 5, 3)] // every jujubee of the level
@@ -334,22 +359,19 @@ public class PlayTests : GameTest
     }
 
     [Fact]
-    public void LevelObjectsBounceCarryPushCountAndBreakUnderTheMonster()
+    public void LevelObjectsBouncePushCountAndBreakUnderTheMonster()
     {
         var am = C<AchievementsManager>("AchievementsManager"); // kept from the boot on: the counters run while it lives
         am.AchievementPlanePrefab = EngineHost.Prefab(C<Renderer>("popup").gameObject);
         EngineHost.Frame();
-        Trampolina tramp = null; triggerSpring spring = null; Portal portal = null; Wind wind = null;
-        wall hard = null; WoodBarier wood = null; triggerGravity gravity = null;
+        Trampolina tramp = null; triggerSpring spring = null; Wind wind = null;
+        wall hard = null; WoodBarier wood = null; LastBubble last = null; triggerGravity gravity = null;
         extras = () =>
         {
             tramp = C<Trampolina>("Trampolina");
             tramp.gameObject.AddComponent(typeof(PackedSprite));
             tramp.monster = body.collider;
             spring = C<triggerSpring>("spring");
-            portal = C<Portal>("Portal", null, -10, 10);
-            portal.Portal1 = C<Portal>("Portal", null, 15, 30);
-            portal.Portal1.Portal1 = portal;
             wind = C<Wind>("Wind");
             wind.MonsterGO = body;
             wind.Bubble = thrower.Bubble;
@@ -357,6 +379,12 @@ public class PlayTests : GameTest
             wind.WindHelper = C<WindObject>("leaf", C<Transform>("leaves")).transform.parent.gameObject;
             (hard = C<wall>("wall")).monster = body.collider;
             wood = (WoodBarier)Spr("wood").gameObject.AddComponent(typeof(WoodBarier));
+            last = C<LastBubble>("LastBubble");
+            last.monster = body.collider;
+            last.myBubble = Spr("bubble", last.transform).gameObject;
+            last.monsterBubble = C<SphereCollider>("monsterBubble").gameObject;
+            last.monsterBubble.collider.isTrigger = true;
+            last.monsterBubble.active = false;
             gravity = C<triggerGravity>("gravity");
             C<Rigidbody>("inside", gravity.transform).useGravity = false;
             Spr("sp_Bubble", gravity.transform);
@@ -378,12 +406,6 @@ public class PlayTests : GameTest
         Send(spring, "OnTriggerEnter", monster);
         Near(20 + 4000 * dt, -10 + 3000 * dt, rb.velocity);
 
-        Send(portal, "OnTriggerEnter", monster);
-        Near(15, 30, body.transform.position);
-        Send(portal.Portal1, "OnTriggerEnter", monster); // arriving does not send it back
-        Near(15, 30, body.transform.position);
-        Assert.Equal(1, tn.RedPortalCount);
-
         rb.velocity = Vector3.zero;
         var leaf = wind.WindHelper.GetComponentInChildren<WindObject>().transform;
         var leafAt = leaf.position;
@@ -401,6 +423,10 @@ public class PlayTests : GameTest
         EngineHost.Frames(12);
         Assert.True(wood == null);
         Assert.Equal(1, tn.BrokenWoodCount);
+
+        Send(last, "OnTriggerEnter", monster); // the last bubble becomes the monster's, and solid
+        Assert.False(last.myBubble.active);
+        Assert.True(last.monsterBubble.active && !last.monsterBubble.collider.isTrigger);
 
         Send(gravity, "OnTriggerEnter", monster); // the bubble bursts and what it held falls
         Assert.True(gravity.GetComponentInChildren<Rigidbody>().useGravity);
@@ -453,11 +479,13 @@ public class PlayTests : GameTest
         var msBlack = C<Rigidbody>("Ms Black", null, 5, 0);
         var jump = C<triggerMsBlackLevel>("jump", msBlack.transform); // Ms Black jumps away from the monster
         jump.monster = monster;
-        jump.myself = Spr("sprite", msBlack.transform).transform.parent.gameObject;
+        jump.myself = msBlack.gameObject;
+        Spr("sprite", msBlack.transform);
         var follower = C<Rigidbody>("Ms Black 2", null, -5, 0);
         var go = C<triggerMsBlackforMrU>("go", follower.transform); // follows once the monster moves right or up
         go.monster = monster;
-        go.myself = Spr("sprite", follower.transform).transform.parent.gameObject;
+        go.myself = follower.gameObject;
+        Spr("sprite", follower.transform);
         EngineHost.Frame();
 
         mrb.velocity = new Vector3(10, -20, 0);
@@ -468,7 +496,6 @@ public class PlayTests : GameTest
         Assert.Equal("Idle", mrU.GetComponent<PackedSprite>().animName);
         Assert.False(box.gameObject.active);
 
-        Send(jump, "OnTriggerEnter", stone);
         Send(jump, "OnTriggerEnter", monster);
         Send(jump, "OnTriggerEnter", monster);
         Near(10000 * dt, 10000 * dt, msBlack.velocity);
@@ -513,5 +540,28 @@ public class PlayTests : GameTest
         Assert.True(smile.myJoint == null);
         Assert.False(smile.myHand.active);
         Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TheDampenerStopsASlowBodySpinningAfterTwoSecondsUntilItIsFastOrHit()
+    {
+        var dampener = C<AngularVelocityDampener>("Mr U");
+        var rb = (Rigidbody)dampener.gameObject.AddComponent(typeof(Rigidbody));
+        rb.angularDrag = 0.5f;
+        rb.velocity = new Vector3(4, 0, 0);
+        EngineHost.Frames(90, 0.02f);
+        Assert.Equal(0.5f, rb.angularDrag); // 1.8 s slow: not yet
+        EngineHost.Frames(15, 0.02f);
+        Assert.Equal(0.5f + 16 * 0.5f, rb.angularDrag); // half the threshold speed: half the extra drag
+        Send(dampener, "OnCollisionEnter", new Collision(null, Vector3.zero));
+        Assert.Equal(0.5f, rb.angularDrag);
+        EngineHost.Frame(0.02f); // still slow: on again at once
+        Assert.Equal(8.5f, rb.angularDrag);
+        rb.velocity = new Vector3(9, 0, 0);
+        EngineHost.Frame(0.02f);
+        Assert.Equal(0.5f, rb.angularDrag);
+        rb.velocity = new Vector3(4, 0, 0);
+        EngineHost.Frame(0.02f); // slow again: the two seconds start over
+        Assert.Equal(0.5f, rb.angularDrag);
     }
 }

@@ -14,9 +14,17 @@ public class TradeSocialTests : GameTest
     AchievementsManager am;
     PopupMgr popups;
 
-    public TradeSocialTests()
+    public TradeSocialTests() { Clean(); }
+
+    public override void Dispose()
     {
-        // The plug-ins' events outlive a test: drop the handlers of managers from earlier tests.
+        Clean();
+        base.Dispose();
+    }
+
+    // The plug-ins and some game classes keep static state across tests: leave them as a fresh start has them.
+    static void Clean()
+    {
         foreach (var t in new[] { typeof(SocialNetworkingManager), typeof(FacebookAndroidManager), typeof(GameCenterManager), typeof(StoreKitManager), typeof(IABAndroidManager) })
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
                 f.SetValue(null, null);
@@ -28,13 +36,6 @@ public class TradeSocialTests : GameTest
         FacebookBinding.posts.Clear();
         NordeniaSystemUtils.videos.Clear();
         NordeniaSystemUtils.webPages.Clear();
-    }
-
-    public override void Dispose()
-    {
-        DeviceInfo.IsFirstGen = false;
-        DeviceInfo.AppDistributor = AppDistributor.Google;
-        base.Dispose();
     }
 
     static T Add<T>(string name) where T : Component => (T)new GameObject(name).AddComponent(typeof(T));
@@ -353,6 +354,7 @@ public class TradeSocialTests : GameTest
         am.PostScoreInfoToFacebook("5");
         Assert.Equal(5, FacebookBinding.posts.Count);
         Assert.Equal("Connection Error!", popups.TitleText.text);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
