@@ -24,8 +24,7 @@ public class AccountTests : GameTest
         return client;
     }
 
-    // Frames of 0.1 s with a short real pause, while answers come from the server stand-in over real HTTP.
-    static void Wait(Func<bool> done) => Assert.True(EngineHost.RunUntil(() => { Thread.Sleep(2); return done(); }, 2000, 0.1f));
+    static void Wait(Func<bool> done) => Assert.True(RunWithServer(done));
 
     static PopupMgr Popup => (PopupMgr)UnityEngine.Object.FindObjectOfType(typeof(PopupMgr));
 

@@ -68,6 +68,11 @@ public abstract class GameTest : IDisposable
         return button;
     }
 
+    /// <summary>Runs frames of 0.1 s, each after 10 ms of real time, while answers come from the server stand-in over
+    /// real HTTP: the client gives up on a request after 30 s of game time, at least 3 s here.</summary>
+    protected static bool RunWithServer(Func<bool> done) =>
+        EngineHost.RunUntil(() => { System.Threading.Thread.Sleep(10); return done(); }, 3000, 0.1f);
+
     /// <summary>Taps an object on screen: press and release over it.</summary>
     protected static void Tap(GameObject target) => EngineHost.Click(EngineHost.WorldToScreen(target.transform.position));
 }

@@ -117,9 +117,6 @@ public class TradeSocialTests : GameTest
         EngineHost.Frames(2);
     }
 
-    // Frames with a little real time each, for the replies of the game-server stand-in.
-    static bool AwaitServer(Func<bool> done) => EngineHost.RunUntil(() => { Thread.Sleep(1); return done(); }, 4000, 0.05f);
-
     [Fact]
     public void Tofu_screen_trades_jujubees_for_parts_and_plays_the_ending_they_unlock()
     {
@@ -394,7 +391,7 @@ public class TradeSocialTests : GameTest
             client.ResetAllInternal(); // the account client's state from earlier tests
         });
         EngineHost.LoadLevelNow("menu_options");
-        Assert.True(AwaitServer(BrameTra.IsLoggedIn));
+        Assert.True(RunWithServer(BrameTra.IsLoggedIn));
         am.SetAchievementCompleted(32);
         am.UnlockBonusPack(2);
         string guid = UserData.GetString("BrameTra_GUID");
@@ -409,7 +406,7 @@ public class TradeSocialTests : GameTest
             BrameTra.AfterResetAllData();
             done = true;
         }));
-        Assert.True(AwaitServer(() => done));
+        Assert.True(RunWithServer(() => done));
         Assert.False(BrameTra.IsLoggedIn());
         Assert.Equal(700, UserData.GetInt("TotalTofu"));
         Assert.Equal(0, UserData.GetInt("TotalParts"));
@@ -420,7 +417,7 @@ public class TradeSocialTests : GameTest
         Assert.True(am.IsBonusPackUnlocked(2));
         Assert.NotEqual("", UserData.GetString("AchievementsSav5"));
 
-        Assert.True(AwaitServer(BrameTra.IsLoggedIn));
+        Assert.True(RunWithServer(BrameTra.IsLoggedIn));
         Assert.Single(GameServerStandIn.Users);
         Assert.Empty(EngineHost.Exceptions);
     }
