@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +10,6 @@ public class AccountTests : GameTest
     {
         GameServerStandIn.Start();
         GameServerStandIn.Reset();
-        DeviceInfo.IsFirstGen = false;
-        GameDebug.AllowReRegister = false;
         iPhoneKeyboard.area = default;
     }
 

@@ -5,13 +5,6 @@ using Xunit;
 /// <summary>Jobs 1 (boot), 2 (main menu) and 3 (world and level select), and the game's data files (issue 5).</summary>
 public class BootMenuTests : GameTest
 {
-    public BootMenuTests()
-    {
-        DeviceInfo.IsTouchDevice = DeviceInfo.IsFirstGen = GameDebug.UnlockAllLevels = false;
-        AchievementsManager.instance = null;
-        PopupMgr.HidePopup();
-    }
-
     static T New<T>(string name, float x = 0, float y = 0) where T : Component
     {
         var go = new GameObject(name);

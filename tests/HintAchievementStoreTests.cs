@@ -11,21 +11,7 @@ public class HintAchievementStoreTests : GameTest
 
     public HintAchievementStoreTests()
     {
-        // The plug-ins' events outlive a test: drop the managers of earlier tests that still listen.
-        foreach (var t in new[] { typeof(StoreKitManager), typeof(IABAndroidManager), typeof(GameCenterManager), typeof(SocialNetworkingManager), typeof(FacebookAndroidManager) })
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-                f.SetValue(null, null);
-        GameCenterBinding.isAvailable = GameCenterBinding.isAuthenticated = false;
-        GameCenterBinding.reportedAchievements.Clear(); GameCenterBinding.reportedScores.Clear();
-        FacebookBinding.accessToken = null; FacebookBinding.posts.Clear();
-        OpenFeintFacade.initialized = OpenFeintFacade.userLoggedIn = false;
-        OpenFeintFacade.submittedAchievements.Clear(); OpenFeintFacade.submittedScores.Clear();
-        StoreKitBinding.canPay = IABAndroid.billingSupported = true;
-        StoreKitBinding.purchaseRequests.Clear(); IABAndroid.purchaseRequests.Clear();
-        DeviceInfo.IsFirstGen = false; DeviceInfo.AppDistributor = AppDistributor.Google;
-        GameDebug.HintCostCheat = false; g_TargetNumber.AutoPlayHintOnLoad = false;
-        Store_Button_Bar.SetStartupButton(null);
-        PopupMgr.HidePopup();
+        DeviceInfo.AppDistributor = AppDistributor.Google;
     }
 
     // ---------- scene pieces ----------

@@ -16,20 +16,6 @@ public class PlayTests : GameTest
     ColliderObj[] bees;
     Action extras;
 
-    public PlayTests()
-    {
-        DeviceInfo.IsFirstGen = false;
-        g_TargetNumber.AutoPlayHintOnLoad = false;
-        AchievementsManager.instance = null;
-    }
-
-    public override void Dispose()
-    {
-        DeviceInfo.IsFirstGen = false;
-        AchievementsManager.instance = null;
-        base.Dispose();
-    }
-
     static T C<T>(string name, Transform parent = null, float x = 0, float y = 0) where T : Component
     {
         var go = new GameObject(name);

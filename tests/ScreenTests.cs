@@ -39,17 +39,6 @@ public class ScreenTests : GameTest
         return fade;
     }
 
-    public override void Dispose()
-    {
-        // Device facts and debug switches are static: leave them as a desktop player has them.
-        DeviceInfo.IsTouchDevice = DeviceInfo.IsFirstGen = GameCenterBinding.isAvailable = false;
-        GameDebug.ShowDebugText = GameDebug.ShowFPS = GameDebug.EarnJujubeesOnMenuOpen = false;
-        SetStatic(typeof(GameDebugMenu), "isDebugMenuActive", false);
-        NordeniaSystemUtils.buildVersion = "1.0";
-        NordeniaSystemUtils.lastAppRatingResponse = NordeniaSystemUtils.AppRatingResponse.NoAnswer;
-        base.Dispose();
-    }
-
     [Fact]
     public void Sound_ButtonSwitchesMusicAndPooledSoundsOffAndOn()
     {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -14,29 +13,7 @@ public class TradeSocialTests : GameTest
     AchievementsManager am;
     PopupMgr popups;
 
-    public TradeSocialTests() { Clean(); }
-
-    public override void Dispose()
-    {
-        Clean();
-        base.Dispose();
-    }
-
-    // The plug-ins and some game classes keep static state across tests: leave them as a fresh start has them.
-    static void Clean()
-    {
-        foreach (var t in new[] { typeof(SocialNetworkingManager), typeof(FacebookAndroidManager), typeof(GameCenterManager), typeof(StoreKitManager), typeof(IABAndroidManager) })
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-                f.SetValue(null, null);
-        PopupMgr.HidePopup();
-        DeviceInfo.IsFirstGen = false;
-        DeviceInfo.AppDistributor = AppDistributor.Google;
-        FacebookBinding.accessToken = null;
-        FacebookBinding.isAvailable = false;
-        FacebookBinding.posts.Clear();
-        NordeniaSystemUtils.videos.Clear();
-        NordeniaSystemUtils.webPages.Clear();
-    }
+    public TradeSocialTests() { DeviceInfo.AppDistributor = AppDistributor.Google; }
 
     static T Add<T>(string name) where T : Component => (T)new GameObject(name).AddComponent(typeof(T));
 
