@@ -3,7 +3,7 @@ using Boo.Lang;
 using UnityEngine;
 /// <summary>
 /// Tap button that calls its delegate, with no arguments, when released on it. Hidden or disabled,
-/// it ignores taps; hiding also shrinks a box collider on hitObject so it does not cover others.
+/// it ignores taps.
 /// </summary>
 [Serializable]
 public class button_generic_tap : MonoBehaviour
@@ -13,8 +13,6 @@ public class button_generic_tap : MonoBehaviour
     private ICallable buttonDelegate;
     private bool isShowing = true;
     private bool isDisabled;
-    private BoxCollider box;
-    private Vector3 boxSize;
     public virtual void SetDelegate(ICallable @delegate)
     {
         buttonDelegate = @delegate;
@@ -23,18 +21,6 @@ public class button_generic_tap : MonoBehaviour
     public virtual void Show(bool show)
     {
         sprite.Hide(!(show));
-        if (box == null)
-        {
-            box = hitObject.GetComponent<BoxCollider>();
-            if (box != null)
-            {
-                boxSize = box.size;
-            }
-        }
-        if (box != null)
-        {
-            box.size = show ? boxSize : Vector3.zero;
-        }
         isShowing = show;
     }
     

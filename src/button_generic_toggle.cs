@@ -13,8 +13,6 @@ public class button_generic_toggle : MonoBehaviour
     private ICallable toggleDelegate;
     private bool isToggled;
     private bool isShowing = true;
-    private BoxCollider box;
-    private Vector3 boxSize;
     public virtual void SetDelegate(ICallable @delegate)
     {
         toggleDelegate = @delegate;
@@ -23,19 +21,6 @@ public class button_generic_toggle : MonoBehaviour
     public virtual void Show(bool show)
     {
         sprite.Hide(!(show));
-        // Hidden, a box collider on hitObject is shrunk to zero so it does not cover others.
-        if (box == null)
-        {
-            box = hitObject.GetComponent<BoxCollider>();
-            if (box != null)
-            {
-                boxSize = box.size;
-            }
-        }
-        if (box != null)
-        {
-            box.size = show ? boxSize : Vector3.zero;
-        }
         isShowing = show;
     }
     
