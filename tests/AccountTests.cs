@@ -29,22 +29,8 @@ public class AccountTests : GameTest
     static void Menu()
     {
         MainCamera();
-        var fade = new GameObject("Fade_Graphics");
-        ((FadeInOut)fade.AddComponent(typeof(FadeInOut))).Dot_Pixel = (PackedSprite)fade.AddComponent(typeof(PackedSprite));
-        var go = new GameObject("Popup");
-        go.transform.position = new Vector3(0, 0, -4);
-        ((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(30, 20, 1);
-        var popup = (PopupMgr)go.AddComponent(typeof(PopupMgr));
-        popup.Background = popup.Title = (PackedSprite)go.AddComponent(typeof(PackedSprite));
-        popup.Text = (TextMesh)new GameObject("PopupText").AddComponent(typeof(TextMesh));
-        popup.TitleText = (TextMesh)new GameObject("PopupTitle").AddComponent(typeof(TextMesh));
-        popup.OkButton = Button<button_generic_tap>("Ok", new Vector3(6, -8, -6));
-        popup.XButton = Button<button_generic_tap>("X", new Vector3(10, -8, -6));
-        popup.YesButton = Button<button_generic_tap>("Yes", new Vector3(-6, -8, -6));
-        popup.NoButton = Button<button_generic_tap>("No", new Vector3(-10, -8, -6));
-        var gears = new GameObject("Gears");
-        popup.Gears = (PopupMgr_Gears)gears.AddComponent(typeof(PopupMgr_Gears));
-        popup.Gears.SmallGear = popup.Gears.MiddleGear = popup.Gears.LargeGear = popup.Gears.JujuSpr = (PackedSprite)gears.AddComponent(typeof(PackedSprite));
+        Fade();
+        PopupManager();
     }
 
     // The registration scene: text fields in a grid, their indicator and background sprites, the buttons, the

@@ -12,8 +12,6 @@ public class BootMenuTests : GameTest
         return go.AddComponent<T>();
     }
 
-    static void Fade() => New<FadeInOut>("Fade_Graphics").Dot_Pixel = New<PackedSprite>("Dot");
-
     // Gives every unset public object field a fresh object, as the scene's prefab holds them; buttons get a collider and
     // a sprite and stand 3 apart on the row y.
     static T Fill<T>(T c, float y) where T : Component

@@ -68,6 +68,40 @@ public abstract class GameTest : IDisposable
         return button;
     }
 
+    static PackedSprite Sprite(string name) => (PackedSprite)new GameObject(name).AddComponent(typeof(PackedSprite));
+
+    /// <summary>The "Fade_Graphics" object of every screen: FadeInOut with its dot sprite.</summary>
+    protected static FadeInOut Fade()
+    {
+        var fade = (FadeInOut)new GameObject("Fade_Graphics").AddComponent(typeof(FadeInOut));
+        fade.Dot_Pixel = Sprite("Dot_Pixel");
+        return fade;
+    }
+
+    /// <summary>The popup window a screen holds: its collider blocks the screen while a popup shows, its buttons stand
+    /// in front along the bottom.</summary>
+    protected static PopupMgr PopupManager()
+    {
+        var go = new GameObject("Popup");
+        go.transform.position = new Vector3(0, 0, -4);
+        ((BoxCollider)go.AddComponent(typeof(BoxCollider))).size = new Vector3(30, 20, 1);
+        var popup = (PopupMgr)go.AddComponent(typeof(PopupMgr));
+        popup.Background = Sprite("PopupBackground");
+        popup.Title = Sprite("PopupTitle");
+        popup.Text = (TextMesh)new GameObject("PopupText").AddComponent(typeof(TextMesh));
+        popup.TitleText = (TextMesh)new GameObject("PopupTitleText").AddComponent(typeof(TextMesh));
+        popup.YesButton = Button<button_generic_tap>("Yes", new Vector3(-10, -8, -6));
+        popup.NoButton = Button<button_generic_tap>("No", new Vector3(-6, -8, -6));
+        popup.OkButton = Button<button_generic_tap>("Ok", new Vector3(6, -8, -6));
+        popup.XButton = Button<button_generic_tap>("X", new Vector3(10, -8, -6));
+        popup.Gears = (PopupMgr_Gears)new GameObject("Gears").AddComponent(typeof(PopupMgr_Gears));
+        popup.Gears.SmallGear = Sprite("SmallGear");
+        popup.Gears.MiddleGear = Sprite("MiddleGear");
+        popup.Gears.LargeGear = Sprite("LargeGear");
+        popup.Gears.JujuSpr = Sprite("JujuGear");
+        return popup;
+    }
+
     /// <summary>Runs frames of 0.1 s, each after 10 ms of real time, while answers come from the server stand-in over
     /// real HTTP: the client gives up on a request after 30 s of game time, at least 3 s here.</summary>
     protected static bool RunWithServer(Func<bool> done) =>

@@ -47,15 +47,6 @@ public class HintAchievementStoreTests : GameTest
         return c;
     }
 
-    /// <summary>The popup window, out of the way of the screens' buttons.</summary>
-    static PopupMgr Popups()
-    {
-        var g = new GameObject("Popup");
-        g.transform.position = new Vector3(100, 100, 0);
-        Add<BoxCollider>(g);
-        return Wire(Add<PopupMgr>(g));
-    }
-
     /// <summary>The manager the boot scene keeps for the whole session, with its popup plane.</summary>
     static AchievementsManager Achievements()
     {
@@ -377,7 +368,7 @@ public class HintAchievementStoreTests : GameTest
     {
         Application.platform = RuntimePlatform.IPhonePlayer;
         MainCamera();
-        var popups = Popups();
+        var popups = PopupManager();
         var manager = Achievements();
         Store();
         Assert.True(Showing("StoreWelcome"));
@@ -413,7 +404,7 @@ public class HintAchievementStoreTests : GameTest
     {
         Application.platform = RuntimePlatform.Android;
         MainCamera();
-        var popups = Popups();
+        var popups = PopupManager();
         var manager = Achievements();
         EngineHost.Frame(); // the billing check
         bool? paid = null;
@@ -437,7 +428,7 @@ public class HintAchievementStoreTests : GameTest
     public void StoreThatCannotSellSaysSo()
     {
         MainCamera();
-        var popups = Popups();
+        var popups = PopupManager();
         Store(); // no in-app purchases on this build
         TapNamed("BonusTab");
         Assert.Equal("Store Item Not Available!", popups.Text.text);

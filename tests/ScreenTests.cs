@@ -431,25 +431,9 @@ public class ScreenTests : GameTest
     [Fact]
     public void Popup_ConfirmAnswersThroughButtonsProcessTurnsGearsAndNoManagerAnswersNo()
     {
-        PopupMgr.HidePopup(); // a popup left open by an earlier screen
         MainCamera();
-        var root = new GameObject("Popup");
-        var blocker = (BoxCollider)root.AddComponent(typeof(BoxCollider));
-        blocker.size = new Vector3(20, 14, 1);
-        var popup = (PopupMgr)root.AddComponent(typeof(PopupMgr));
-        popup.Background = Spr("Background", root);
-        popup.Title = Spr("Title", root);
-        popup.Text = Add<TextMesh>("Text");
-        popup.TitleText = Add<TextMesh>("TitleText");
-        popup.YesButton = Button<button_generic_tap>("Yes", new Vector3(-4, -3, -1));
-        popup.NoButton = Button<button_generic_tap>("No", new Vector3(4, -3, -1));
-        popup.OkButton = Button<button_generic_tap>("Ok", new Vector3(0, -3, -1));
-        popup.XButton = Button<button_generic_tap>("X", new Vector3(8, 5, -1));
-        popup.Gears = Add<PopupMgr_Gears>("Gears");
-        popup.Gears.SmallGear = Spr("SmallGear", root);
-        popup.Gears.MiddleGear = Spr("MiddleGear", root);
-        popup.Gears.LargeGear = Spr("LargeGear", root);
-        popup.Gears.JujuSpr = Spr("Juju", root);
+        var popup = PopupManager();
+        var blocker = (BoxCollider)popup.GetComponent(typeof(BoxCollider));
         EngineHost.Frame();
         Assert.True(popup.Background.IsHidden() && popup.YesButton.sprite.IsHidden() && popup.Gears.SmallGear.IsHidden());
         Assert.Equal(Vector3.zero, blocker.size);
@@ -460,7 +444,7 @@ public class ScreenTests : GameTest
         Assert.Equal(("confirm", "Quit?", "Leave the game?"), (popup.Title.animName, popup.TitleText.text, popup.Text.text));
         Assert.False(popup.YesButton.sprite.IsHidden() || popup.NoButton.sprite.IsHidden() || popup.XButton.sprite.IsHidden());
         Assert.True(popup.OkButton.sprite.IsHidden());
-        Assert.Equal(new Vector3(20, 14, 1), blocker.size);
+        Assert.Equal(new Vector3(30, 20, 1), blocker.size);
         Tap(popup.YesButton.gameObject);
         Assert.Equal(new object[] { true }, answers.got);
         Assert.False(PopupMgr.IsPopupShowing());
@@ -474,7 +458,7 @@ public class ScreenTests : GameTest
         PopupMgr.HidePopup();
         Assert.True(popup.Gears.LargeGear.IsHidden());
 
-        Object.Destroy(root); // a screen without a popup manager: the caller gets "no" at once
+        Object.Destroy(popup.gameObject); // a screen without a popup manager: the caller gets "no" at once
         EngineHost.Frame();
         PopupMgr.ShowPopup("Oops", "No popup here", PopupMgrStyle.oops, answers);
         Assert.Equal(new object[] { true, false }, answers.got);

@@ -40,29 +40,6 @@ public class TradeSocialTests : GameTest
         return manager;
     }
 
-    static PopupMgr Popups()
-    {
-        var go = new GameObject("PopupMgr");
-        go.AddComponent(typeof(BoxCollider));
-        var p = (PopupMgr)go.AddComponent(typeof(PopupMgr));
-        p.Background = Sprite("PopupBack"); p.Title = Sprite("PopupTitle");
-        p.Text = Add<TextMesh>("PopupText"); p.TitleText = Add<TextMesh>("PopupTitleText");
-        p.YesButton = Button<button_generic_tap>("Yes", new Vector3(-3, -9, 0));
-        p.NoButton = Button<button_generic_tap>("No", new Vector3(-1, -9, 0));
-        p.OkButton = Button<button_generic_tap>("Ok", new Vector3(1, -9, 0));
-        p.XButton = Button<button_generic_tap>("X", new Vector3(3, -9, 0));
-        p.Gears = Add<PopupMgr_Gears>("Gears");
-        p.Gears.SmallGear = Sprite("g1"); p.Gears.MiddleGear = Sprite("g2"); p.Gears.LargeGear = Sprite("g3"); p.Gears.JujuSpr = Sprite("g4");
-        return p;
-    }
-
-    static FadeInOut Fade()
-    {
-        var fade = Add<FadeInOut>("Fade_Graphics");
-        fade.Dot_Pixel = Sprite("Dot_Pixel");
-        return fade;
-    }
-
     static void Credits()
     {
         var c = Add<CreditsLogic>("CreditsLogic");
@@ -82,7 +59,7 @@ public class TradeSocialTests : GameTest
         {
             MainCamera();
             am = Achievements();
-            popups = Popups();
+            popups = PopupManager();
             fb = Button<button_facebook>("Facebook", new Vector3(-8, 4, 0));
             button_followup_social Link(string name, float x) => Button<button_generic_tap>(name, new Vector3(x, -3, 0)).gameObject.AddComponent<button_followup_social>();
             Link("FacebookPage", -6).isFacebookButton = true;
@@ -170,7 +147,7 @@ public class TradeSocialTests : GameTest
         {
             MainCamera();
             am = Achievements();
-            popups = Popups();
+            popups = PopupManager();
             ends = Add<ViewEndings>("Endings");
             ends.Tv1 = Sprite("Tv1"); ends.Tv2 = Sprite("Tv2"); ends.Tv3 = Sprite("Tv3");
             button_generic_tap TvButton(int i)
@@ -253,7 +230,7 @@ public class TradeSocialTests : GameTest
         Application.platform = RuntimePlatform.Android;
         DeviceInfo.IsFirstGen = true;
         UserData.SetString("Total_Credits_Level", "menu_options");
-        EngineHost.RegisterLevel("menu_credits", () => { MainCamera(); Fade(); Credits(); popups = Popups(); });
+        EngineHost.RegisterLevel("menu_credits", () => { MainCamera(); Fade(); Credits(); popups = PopupManager(); });
         EngineHost.LoadLevelNow("menu_credits");
         EngineHost.Frames(2);
 
