@@ -58,7 +58,7 @@ namespace UnityEngine
             pendingLevel = null; pendingTouches = null;
             Time.now = Time.levelTime = Time.fixedNow = 0; Time.frameDelta = Time.smooth = 0; Time.inFixedStep = false;
             Time.frameCount = Time.renderedFrameCount = 0; Time.timeScale = 1f; Time.fixedDeltaTime = 0.02f;
-            Input.down = Input.held = Input.up = false; Input.mouse = Vector3.zero; Input.touchList = new Touch[0];
+            Input.down = Input.held = Input.up = false; Input.button = 0; Input.mouse = Vector3.zero; Input.touchList = new Touch[0];
             Input.keysDown.Clear(); Input.acceleration = Vector3.zero; Input.deviceOrientation = DeviceOrientation.Unknown;
             Screen.width = 480; Screen.height = 320; Screen.orientation = ScreenOrientation.LandscapeLeft;
             Application.platform = RuntimePlatform.WindowsPlayer; Application.isEditor = false;
@@ -136,9 +136,9 @@ namespace UnityEngine
             return done();
         }
 
-        public static void MouseDown(Vector3 screenPos) => inputQueue.Add(() => { Input.mouse = screenPos; Input.down = Input.held = true; });
+        public static void MouseDown(Vector3 screenPos, int button = 0) => inputQueue.Add(() => { Input.mouse = screenPos; Input.button = button; Input.down = Input.held = true; });
         public static void MouseMove(Vector3 screenPos) => inputQueue.Add(() => Input.mouse = screenPos);
-        public static void MouseUp(Vector3 screenPos) => inputQueue.Add(() => { Input.mouse = screenPos; Input.up = true; Input.held = false; });
+        public static void MouseUp(Vector3 screenPos, int button = 0) => inputQueue.Add(() => { Input.mouse = screenPos; Input.button = button; Input.up = true; Input.held = false; });
         public static void Click(Vector3 screenPos) { MouseDown(screenPos); Frame(); MouseUp(screenPos); Frame(); }
         public static void PressKey(KeyCode key) => inputQueue.Add(() => Input.keysDown.Add(key));
         public static void SetTouches(params Touch[] touches) => pendingTouches = touches;

@@ -33,6 +33,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static bool down, held, up;
+        internal static int button; // the mouse button that the host pressed last (0 left, 1 right)
         internal static Vector3 mouse;
         internal static Touch[] touchList = new Touch[0];
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -40,9 +41,9 @@ namespace UnityEngine
         public static Vector3 acceleration;
         public static DeviceOrientation deviceOrientation;
         public static Vector3 mousePosition => mouse;
-        public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down;
-        public static bool GetMouseButtonUp(int button) => button == 0 && up;
+        public static bool GetMouseButton(int button) => button == Input.button && held;
+        public static bool GetMouseButtonDown(int button) => button == Input.button && down;
+        public static bool GetMouseButtonUp(int button) => button == Input.button && up;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
         public static Touch[] touches => (Touch[])touchList.Clone();
         public static int touchCount => touchList.Length;
