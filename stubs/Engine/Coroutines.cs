@@ -18,6 +18,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal object wait;
         internal double resumeAt;
+        internal int frame; // the frame it last ran in: it resumes in a later one, as in Unity
         internal bool done;
     }
 

@@ -229,6 +229,7 @@ namespace UnityEngine
 
         static void Advance(Coroutine c)
         {
+            c.frame = Time.frameCount;
             try
             {
                 if (!c.routine.MoveNext()) { c.done = true; return; }
@@ -246,6 +247,7 @@ namespace UnityEngine
             {
                 if (c.done) continue;
                 if (!c.owner || !c.owner.go.active) { c.done = true; continue; }
+                if (c.frame == Time.frameCount) continue;
                 bool ready = c.wait switch
                 {
                     WaitForSeconds _ => Time.now >= c.resumeAt,
