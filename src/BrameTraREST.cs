@@ -177,7 +177,8 @@ public class BrameTraREST : MonoBehaviour
 	
 	/// <summary>
 	/// Turns the client's unquoted JSON into real JSON by quoting every bare key and value; quoted
-	/// strings, braces, brackets, colons, commas and white space are copied as they are.
+	/// strings, braces, brackets, colons, commas and white space are copied as they are, and a
+	/// missing value becomes "".
 	/// </summary>
 	public static string jsonQuotes(string str)
 	{
@@ -198,6 +199,9 @@ public class BrameTraREST : MonoBehaviour
 			else if ("{}[]:,".IndexOf(str[i]) >= 0 || char.IsWhiteSpace(str[i]))
 			{
 				json.Append(str[i++]);
+				// A key with no value (the login's unset email or name) gets an empty string.
+				if (str[i - 1] == ':' && str.Substring(i).TrimStart().IndexOfAny(new char[] { ',', '}' }) == 0)
+					json.Append("\"\"");
 			}
 			else
 			{

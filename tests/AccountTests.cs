@@ -296,11 +296,11 @@ public class AccountTests : GameTest
     [Fact]
     public void ClientJsonIsQuotedThenParsed()
     {
-        string json = BrameTraREST.jsonQuotes("{ type:anonymous, data : { deviceId:\"iOS 4\", n:-1.5, list:[a, \"b \\\"c\\\"\"]} }");
-        Assert.Equal("{ \"type\":\"anonymous\", \"data\" : { \"deviceId\":\"iOS 4\", \"n\":\"-1.5\", \"list\":[\"a\", \"b \\\"c\\\"\"]} }", json);
+        string json = BrameTraREST.jsonQuotes("{ type:anonymous, email:, data : { deviceId:\"iOS 4\", n:-1.5, list:[a, \"b \\\"c\\\"\"]} }");
+        Assert.Equal("{ \"type\":\"anonymous\", \"email\":\"\", \"data\" : { \"deviceId\":\"iOS 4\", \"n\":\"-1.5\", \"list\":[\"a\", \"b \\\"c\\\"\"]} }", json);
         var obj = JsonObj.Create(json);
         Assert.True(obj.IsValid());
-        Assert.Equal("anonymous", obj.GetString("type"));
+        Assert.Equal(("anonymous", ""), (obj.GetString("type"), obj.GetString("email")));
         Assert.Equal(("iOS 4", "-1.5"), (obj.GetObj("data").GetString("deviceId"), obj.GetObj("data").GetString("n")));
         Assert.Equal(new[] { "a", "b \"c\"" }, obj.GetObj("data").GetArray("list"));
 

@@ -8,6 +8,7 @@ using System.IO;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.Json;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 
@@ -205,42 +206,23 @@ public static class GameServerStandIn
 		return "{" + string.Join(",", parts) + "}";
 	}
 
-	// Every "key": value pair at any depth, the first of a name kept. Lenient, as the client's JSON
-	// may hold bare words and empty values ("username":,).
+	// Every key with a plain value, at any depth, the first of a name kept.
 	static Dictionary<string, string> Fields(string json)
 	{
-		List<KeyValuePair<bool, string>> tokens = new List<KeyValuePair<bool, string>>();
-		for (int i = 0; i < json.Length;)
-		{
-			char c = json[i];
-			if (c == '"')
-			{
-				StringBuilder text = new StringBuilder();
-				for (i++; i < json.Length && json[i] != '"'; i++)
-				{
-					if (json[i] == '\\' && i + 1 < json.Length) i++;
-					text.Append(json[i]);
-				}
-				i++;
-				tokens.Add(new KeyValuePair<bool, string>(true, text.ToString()));
-			}
-			else if ("{}[]:,".IndexOf(c) >= 0) { tokens.Add(new KeyValuePair<bool, string>(false, c.ToString())); i++; }
-			else if (char.IsWhiteSpace(c)) i++;
-			else
-			{
-				int start = i;
-				while (i < json.Length && "{}[]:,\"".IndexOf(json[i]) < 0 && !char.IsWhiteSpace(json[i])) i++;
-				tokens.Add(new KeyValuePair<bool, string>(true, json.Substring(start, i - start)));
-			}
-		}
 		Dictionary<string, string> fields = new Dictionary<string, string>();
-		for (int k = 0; k + 1 < tokens.Count; k++)
-		{
-			if (tokens[k].Key && !tokens[k + 1].Key && tokens[k + 1].Value == ":")
-			{
-				fields.TryAdd(tokens[k].Value, k + 2 < tokens.Count && tokens[k + 2].Key ? tokens[k + 2].Value : "");
-			}
-		}
+		Collect(JsonDocument.Parse(json).RootElement, fields);
 		return fields;
+	}
+
+	static void Collect(JsonElement e, Dictionary<string, string> fields)
+	{
+		if (e.ValueKind == JsonValueKind.Array)
+			foreach (JsonElement item in e.EnumerateArray()) Collect(item, fields);
+		if (e.ValueKind != JsonValueKind.Object) return;
+		foreach (JsonProperty p in e.EnumerateObject())
+		{
+			if (p.Value.ValueKind == JsonValueKind.Object || p.Value.ValueKind == JsonValueKind.Array) Collect(p.Value, fields);
+			else fields.TryAdd(p.Name, p.Value.ToString());
+		}
 	}
 }
