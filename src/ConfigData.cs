@@ -75,8 +75,7 @@ public class ConfigData : ConfigNode
 		return new ConfigData(null);
 	}
 
-	// The child for the running platform: <iphone>, <android>, else <default>; a platform without
-	// its own child uses <default>.
+	// The child for the running platform: <iphone>, <android>, else <default>.
 	public virtual ConfigData GetPlatform()
 	{
 		string name = "default";
@@ -84,7 +83,6 @@ public class ConfigData : ConfigNode
 			name = "iphone";
 		else if (Application.platform == RuntimePlatform.Android)
 			name = "android";
-		ConfigData node = GetSubConfig(name);
-		return node.IsEmpty ? GetSubConfig("default") : node;
+		return GetSubConfig(name);
 	}
 }

@@ -78,7 +78,6 @@ namespace UnityEngine
         static void Set(string key, string kind, string value) { values[key] = new[] { kind, value }; Save(); }
         static string Get(string key, string kind) => values.TryGetValue(key, out var e) && e[0] == kind ? e[1] : null;
 
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() { values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, "i", value.ToString(inv));
         public static void SetFloat(string key, float value) => Set(key, "f", value.ToString("R", inv));
@@ -99,11 +98,10 @@ namespace UnityEngine
                 foreach (var ext in new[] { "", ".txt", ".csv", ".xml", ".json" })
                 {
                     var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-                    if (File.Exists(file)) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
+                    if (File.Exists(file)) return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
                 }
                 return null;
             }
-            if (systemTypeInstance == typeof(AudioClip)) return new AudioClip { name = path };
             return new Texture2D(1, 1) { name = path };
         }
     }

@@ -99,8 +99,6 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     // Not simulated: keeps its values; forces change the velocity only.
     public class Rigidbody : Component
     {
@@ -110,15 +108,8 @@ namespace UnityEngine
         public bool isKinematic, useGravity = true;
 
         public Vector3 velocity { get => v; set { v = value; if (value != Vector3.zero) sleeping = false; } }
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
+        public void AddForce(Vector3 force) { v += force / mass * Time.fixedDeltaTime; sleeping = false; }
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            v += mode == ForceMode.Force ? force / mass * Time.fixedDeltaTime
-               : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-               : mode == ForceMode.Impulse ? force / mass : force;
-            sleeping = false;
-        }
         public void Sleep() => sleeping = true;
         public bool IsSleeping() => sleeping;
         public void WakeUp() => sleeping = false;
@@ -165,7 +156,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text;
-        public byte[] bytes;
     }
 
     public class AudioClip : Object

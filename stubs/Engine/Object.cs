@@ -7,8 +7,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-
     public class Object
     {
         static int lastId;
@@ -95,15 +93,13 @@ namespace UnityEngine
             foreach (var k in transform.kids.ToList()) k.gameObject.SetActiveRecursively(state);
         }
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, object value = null)
         {
             if (!active) return;
             bool received = false;
             foreach (var mb in comps.OfType<MonoBehaviour>().ToList())
                 if (mb && EngineHost.Message(mb, methodName, value, true)) received = true;
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
@@ -142,7 +138,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() where T : Component => go.GetComponentInChildren<T>();
         public Component[] GetComponentsInChildren(Type type) => go.GetComponentsInChildren(type);
         public T[] GetComponentsInChildren<T>() where T : Component => go.GetComponentsInChildren<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

@@ -8,15 +8,12 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = Vector3.Normalize(direction); }
-        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
@@ -31,7 +28,7 @@ namespace UnityEngine
             foreach (var c in EngineHost.Scene().Where(g => g.active).SelectMany(g => g.comps.OfType<Collider>()))
             {
                 if (!c.enabled || !c.Hit(ray, out float d) || d > distance || (found && d >= hitInfo.distance)) continue;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
+                hitInfo = new RaycastHit { collider = c, distance = d };
                 found = true;
             }
             return found;

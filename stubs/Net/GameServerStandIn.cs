@@ -21,7 +21,7 @@ public static class GameServerStandIn
 
 	public class Call
 	{
-		public string Name, Method, AuthToken, Body;
+		public string Name, AuthToken;
 		public Dictionary<string, string> Fields;
 	}
 
@@ -125,8 +125,7 @@ public static class GameServerStandIn
 		string signed = Convert.ToHexStringLower(SHA1.HashData(Concat(raw, Encoding.Latin1.GetBytes(ApplicationId))));
 		if (request.Headers["X_JB_API_KEY"] != apiKey || request.Headers["X_JB_SIGNATURE"] != signed) { status = 401; return Json("message", "auth.error.signature"); }
 
-		Call call = new Call { Name = name, Method = verb, AuthToken = request.Headers["X_JB_AUTH_TOKEN"], Body = Encoding.Latin1.GetString(raw) };
-		call.Fields = Fields(call.Body);
+		Call call = new Call { Name = name, AuthToken = request.Headers["X_JB_AUTH_TOKEN"], Fields = Fields(Encoding.Latin1.GetString(raw)) };
 		if (name == "account/login") return Login(call.Fields, ref status);
 
 		User user = Users.Find(u => u.AuthToken == call.AuthToken);

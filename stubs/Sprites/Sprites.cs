@@ -26,12 +26,11 @@ public struct CSpriteFrame
 public class PackedSprite : SpriteBase
 {
     public CSpriteFrame staticFrameInfo;
-    /// <summary>The animation last asked for, and whether it is playing.</summary>
+    /// <summary>The animation last asked for.</summary>
     public string animName;
-    public bool animating;
 
-    public void PlayAnim(string name) { animName = name; animating = true; }
-    public void StopAnim() { animating = false; }
+    public void PlayAnim(string name) { animName = name; }
+    public void StopAnim() { }
 }
 
 public class Sprite : SpriteBase
