@@ -154,7 +154,7 @@ public class BootMenuTests : GameTest
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Frame();
         Assert.True(PopupMgr.IsPopupShowing());
-        Assert.Equal("Exit The Mooniacs?", GameObject.Find("TitleText").GetComponent<TextMesh>().text);
+        Assert.Equal("Are you sure you want to exit?", GameObject.Find("Text").GetComponent<TextMesh>().text);
         Tap(GameObject.Find("NoButton"));
         Assert.False(PopupMgr.IsPopupShowing());
         Assert.False(Application.quitRequested);

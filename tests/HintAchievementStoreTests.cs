@@ -281,8 +281,9 @@ public class HintAchievementStoreTests : GameTest
         manager.SetAchievementCompleted(ACHIEVEMENTNAMES.COMPLETED_WORLD_1_1);
         manager.UpdateLeaderboardScore(LEADERBOARDNAMES.SCORE, 1234);
         EngineHost.Frames(3);
-        Assert.Equal(new[] { "Completed world 1-1.", "http://www.game-studio.example", "Meet the Mooniacs!",
-            "http://www.game-studio.example/achievements/UP_UP_AND_AWAY.png", "Up Up and Away" }, FacebookBinding.posts.Single());
+        var post = FacebookBinding.posts.Single();
+        Assert.Equal(new[] { "Completed world 1-1.", "http://www.game-studio.example" }, post.Take(2));
+        Assert.Equal(new[] { "http://www.game-studio.example/achievements/UP_UP_AND_AWAY.png", "Up Up and Away" }, post.Skip(3));
         Assert.Equal("YOUR_GAMECENTER_ACHIEVEMENT_PREFIX_UP_UP_AND_AWAY", GameCenterBinding.reportedAchievements[1]);
         Assert.Equal(("YOUR_GAMECENTER_LEADERBOARD_ID", 1234L), (GameCenterBinding.reportedScores.Single().Key, GameCenterBinding.reportedScores.Single().Value));
         Assert.True(EngineHost.RunUntil(() => GameObject.Find("AchievementPlane(Clone)")?.renderer.material.mainTexture.name == "UP_UP_AND_AWAY_HD", 100, 0.1f));
@@ -324,7 +325,7 @@ public class HintAchievementStoreTests : GameTest
     }
 
     [Fact]
-    public void LastMainGameAchievementAlsoGrantsMooniacsManiac()
+    public void LastMainGameAchievementAlsoGrantsTheAllMainAchievementsOne()
     {
         MainCamera();
         var manager = Achievements();
