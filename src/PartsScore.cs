@@ -8,13 +8,12 @@ public class PartsScore : MonoBehaviour
 	public Score_Manager ScoreObject;
 	public virtual void Start ()
 	{
-	   // Caps the stored total at 99, and saves the cap back, so the display never shows more than
-	   // two digits.
+	   // Caps the shown total at 99, so the display never shows more than two digits; the saved
+	   // total stays as it is.
 	   tscore = UserData.GetInt("TotalParts");
 	    if(tscore > 99)
 	   {
 	   	tscore = 99;
-		UserData.SetInt("TotalParts",99);
 	   }
 	   ScoreObject.score = tscore;
 	   ScoreObject.Restart();

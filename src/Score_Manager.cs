@@ -330,6 +330,11 @@ public class Score_Manager : MonoBehaviour
 	/// </summary>
 	public virtual void Update()
 	{
+		// The trading screen's send button starts the count; once it runs, the button is not read again.
+		if (SendingTofu && !isCounting && ButtonUtil.State(butt.gameObject) == ButtonUtil.BUTTON_RELEASED)
+		{
+			StartCount();
+		}
 		if (isCounting)
 		{
 			Timer += Time.deltaTime;

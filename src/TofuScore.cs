@@ -10,12 +10,10 @@ public class TofuScore : MonoBehaviour
 	{
 		tscore = UserData.GetInt("TotalTofu");
 
-		// Stored totals above 9999 are clamped and written back, so the saved value never exceeds
-		// the display cap.
+		// Stored totals above 9999 are shown as 9999; the saved value stays as it is.
 		if(tscore>9999)
 		{
 			tscore = 9999;
-			UserData.SetInt("TotalTofu", 9999);
 		}
 		ScoreObject.score = tscore;
 		ScoreObject.Restart();

@@ -97,6 +97,8 @@ public class TradeSocialTests : GameTest
             send.Score1 = Digits("spent");
             send.Score2 = Digits("gained");
             send.butt = sendButton = Sprite("SendButton");
+            sendButton.transform.position = new Vector3(0, 6, 0);
+            sendButton.gameObject.AddComponent<BoxCollider>();
             send.part_napis = parts;
             tvs = new[] { -8, 0, 8 }.Select((x, i) => Button<button_play_movie>("Tv" + (i + 1), new Vector3(x, -5, 0))).ToArray();
             for (int i = 1; i < 3; i++) { tvs[i].movieName = "outro" + (i + 1) + ".mp4"; tvs[i].partsNeeded = 100 * (i + 1); tvs[i].achievementNumber = 45 - i; }
@@ -116,7 +118,7 @@ public class TradeSocialTests : GameTest
         Assert.Equal("Locked", tvs[0].sprite.animName);
 
         // The send button: the digits count in, then whole hundreds of jujubees become parts.
-        send.gameObject.SendMessage("StartCount");
+        Tap(sendButton.gameObject);
         Assert.True(EngineHost.RunUntil(() => !sendButton.gameObject.active, 100, 0.1f));
         Assert.Equal(57, UserData.GetInt("TotalTofu"));
         Assert.Equal(101, UserData.GetInt("TotalParts"));
@@ -133,6 +135,16 @@ public class TradeSocialTests : GameTest
         Tap(tvs[0].gameObject);
         Assert.Equal(new[] { "outro1.mp4" }, NordeniaSystemUtils.videos);
         Assert.True(am.IsAchievementCompleted(45));
+
+        // A later visit shows totals past the counters' caps as the caps and keeps them saved.
+        UserData.SetInt("TotalTofu", 25000);
+        UserData.SetInt("TotalParts", 300);
+        EngineHost.LoadLevelNow("menu_tofu");
+        EngineHost.Frames(2);
+        Assert.Equal("009999", Shown(tofu));
+        Assert.Equal("000099", Shown(parts));
+        Assert.Equal((25000, 300), (UserData.GetInt("TotalTofu"), UserData.GetInt("TotalParts")));
+        Assert.Equal(new[] { "UnLocked", "UnLocked", "UnLocked" }, tvs.Select(t => t.sprite.animName));
         Assert.Empty(EngineHost.Exceptions);
     }
 
