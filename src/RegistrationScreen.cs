@@ -270,7 +270,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		// calls HidePopup, which would otherwise close the popup shown below.
 		SetRegistering( false );
 			
-		if( BrameTra.IsLoggedIn() )
+		if( BrameTra.IsLoggedIn() && !BrameTraREST.isErrorJson( json ) )
 		{
 			if( BrameTra.IsRegisteredWithBrameTra() )
 			{
@@ -328,7 +328,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		// Processing" one.
 		SetRegistering( false );
 		
-		if( BrameTra.IsLoggedIn() )
+		if( BrameTra.IsLoggedIn() && !BrameTraREST.isErrorJson( json ) )
 		{
 			if( BrameTra.IsRegisteredWithBrameTra() )
 			{
@@ -787,6 +787,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		// Every registration widget is shown exactly when every login widget is hidden, so only
 		// one form is visible at a time.
 		bool isRegister = (RegistrationScreenMode.Register == newMode);	
+		mode = newMode;
 		
 		Field_UserName.Show( isRegister );
 		Field_Email.Show( isRegister );

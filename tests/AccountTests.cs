@@ -200,11 +200,24 @@ public class AccountTests : GameTest
         Assert.False(screen.Field_UserName.IsShowing());
         Type(screen.Field_EmailOrUserName, "taken");
         Type(screen.Field_LoginPassword, "secret_9");
+        EngineHost.Frame();
+        Assert.Equal(("correct", "correct"), (screen.FieldIndicator_EmailOrUserName.animName, screen.FieldIndicator_LoginPassword.animName));
         Tap(screen.LoginButton.gameObject);
         Wait(() => Popup.TitleText.text == "Success!");
         Assert.Equal("Thank you for Logging In!", Popup.Text.text);
         Assert.Equal("taken", BrameTra.GetUserName());
         Assert.True(BrameTra.IsRegisteredWithBrameTra());
+
+        // A wrong password on the registered client is a failed login: the account stays as it was.
+        PopupMgr.HidePopup();
+        Type(screen.Field_LoginPassword, "");
+        EngineHost.Frame();
+        Assert.Equal("required", screen.FieldIndicator_LoginPassword.animName);
+        Type(screen.Field_LoginPassword, "secret_8");
+        Tap(screen.LoginButton.gameObject);
+        Wait(() => Popup.TitleText.text == "Incorrect Password");
+        Assert.Equal("taken", BrameTra.GetUserName());
+        Assert.True(BrameTra.IsRegisteredWithBrameTra() && BrameTra.IsLoggedIn());
         Assert.Empty(EngineHost.Exceptions);
     }
 
