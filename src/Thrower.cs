@@ -856,6 +856,11 @@ public class Thrower : MonoBehaviour
 		this.boxCollider.size = colliderSize;
 		this.rigidbody.isKinematic = false;
 		this.rigidbody.AddForce(this.launch_Impulse.x, this.launch_Impulse.y, 0f);
+		Trail trail = this.GetComponent<Trail>();
+		if (trail != null)
+		{
+			trail.SetLaunchDirection(this.launch_Impulse);
+		}
 		// The invisible floor is raised to 6.5 only once a shot is in flight.
 		Vector3 floorPosition = this.invisibleFloor.transform.position;
 		floorPosition.y = 6.5f;

@@ -19,8 +19,9 @@ public class Trail : MonoBehaviour
 	
 	public virtual void SetLaunchDirection(Vector2 direction)
 	{
-		// Normalized so each trail step is exactly two units long.
+		// Normalized so each trail step is exactly two units long; the dots start where the launch does.
 		launchDirection = Vector3.Normalize(direction);
+		last = transform.position;
 	}
 	// Use this for initialization
 	public virtual void Start ()
@@ -33,7 +34,14 @@ public class Trail : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update ()
 	{
-	
+		// Dots are laid for the distance moved since the last one, while the monster is thrown and
+		// no hard hit has stopped the trail.
+		if (SceneManager.instance.isThrow && thrower.CanDrawTrail && currentTrail < maxTrail)
+		{
+			float dist = (transform.position - last).magnitude;
+			if (UseLaunchDirectionStrictPath) DoStrictLaunchPathTrail(dist);
+			else DoPositionBasedPathTrail(dist);
+		}
 	}
 	
 	public virtual void DoStrictLaunchPathTrail(float dist)

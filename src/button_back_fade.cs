@@ -26,9 +26,8 @@ public class button_back_fade : MonoBehaviour
     {
         if (isDoingFadeIn)
         {
-            // The fade-in rate is fadeSpeed minus 0.3. With the default 0.3 this is zero, so alpha
-            // stays at 1 and the fade-in never ends. Only values above 0.3 make it move.
-            alpha += fadeDir * (fadeSpeed - 0.3f) * Time.deltaTime;
+            // The fade-in runs at fadeSpeed, as the fade-out does.
+            alpha += fadeDir * (fadeSpeed) * Time.deltaTime;
             if (alpha <= 0)
             {
                 alpha = 0;

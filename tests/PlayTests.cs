@@ -254,6 +254,52 @@ public class PlayTests : GameTest
     }
 
     [Fact]
+    public void Trail_DotsFollowTheLaunchAndReplayOnlyInTheSameLevel()
+    {
+        var dot = EngineHost.Prefab(new GameObject("dot") { tag = "dot" });
+        var replayed = EngineHost.Prefab(new GameObject("lastTrail") { tag = "replay" });
+        var fake = EngineHost.Prefab(new GameObject("fakeTrail"));
+        extras = () =>
+        {
+            ((Trail)body.AddComponent(typeof(Trail))).trail = dot;
+            var replay = C<createTrail>("TrailReplay");
+            (replay.trail, replay.trailFake) = (replayed, fake);
+        };
+        Vector3[] Dots() => GameObject.FindGameObjectsWithTag("dot").Select(d => d.transform.position).ToArray();
+        void Fly(float dx, float dy, int frames)
+        {
+            for (int i = 0; i < frames; i++) { body.transform.position += new Vector3(dx, dy, 0); EngineHost.Frame(); }
+        }
+        Load();
+        WaitForHud();
+        Assert.Empty(GameObject.FindGameObjectsWithTag("replay")); // no trail drawn here yet
+        Launch(-1.2f, -1.6f); // launched up-right along (3, 4)
+        var from = body.transform.position;
+        Fly(1.2f, 1.6f, 3); // a dot every two units along the launch line
+        var dots = Dots();
+        Assert.Equal(3, dots.Length);
+        Assert.True(dots.Select((d, i) => d == from + new Vector3(1.2f, 1.6f, 0) * (i + 1)).All(b => b));
+        Assert.Equal(Level, UserData.GetString("thisTrailLevel"));
+        Send(body.transform, "OnCollisionEnter", new Collision(null, new Vector3(0, 5, 0))); // a hard hit ends the trail
+        Fly(1.2f, 1.6f, 3);
+        Assert.Equal(3, Dots().Length);
+
+        Assert.True(EngineHost.RunUntil(() => tn.RetryButton.active, 60));
+        Tap(tn.RetryButton); // a retry shows the last trail again; a new flight stops at ten dots
+        Assert.True(EngineHost.RunUntil(() => GameObject.FindGameObjectsWithTag("replay").Length == 1, 10));
+        Assert.Empty(Dots());
+        WaitForHud();
+        Launch(0, -1f);
+        Fly(0, 2, 15);
+        Assert.Equal(10, Dots().Length);
+        EngineHost.RegisterLevel("world_1_1_02", Build);
+        EngineHost.LoadLevelNow("world_1_1_02");
+        Assert.Empty(GameObject.FindGameObjectsWithTag("replay"));
+        Assert.Null(GameObject.Find("TrailReplay"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void EveryJujubeeCollectedRightAfterTheLaunchStillEndsTheShot()
     {
         Load();

@@ -290,11 +290,11 @@ public class ScreenTests : GameTest
         back.levelToLoad = "menu_main";
         var backFade = Add<button_back_fade>("BackFade");
         backFade.target = back;
-        backFade.fadeSpeed = 1.3f;
         EngineHost.Frames(30);
-        Assert.Equal(0.5f, backFade.alpha, 2); // fades in at fadeSpeed - 0.3 a second
+        Assert.Equal(0.85f, backFade.alpha, 2); // fades in at fadeSpeed, 0.3 a second
+        Assert.True(EngineHost.RunUntil(() => backFade.alpha == 0, 180));
         backFade.fadeOut();
-        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu_main", 60));
+        Assert.True(EngineHost.RunUntil(() => Application.loadedLevelName == "menu_main", 210));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -344,42 +344,6 @@ public class ScreenTests : GameTest
         Assert.Equal((8, 8.75), XY(near));
         Assert.Equal((9, 8.25), XY(paralax.ParalaxObjects_Far[0]));
         Assert.Equal(100f, lava.renderer.material.mainTextureOffset.x);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void Trail_DotsFollowTheLaunchAndReplayOnlyInTheSameLevel()
-    {
-        var dot = EngineHost.Prefab(new GameObject("dot") { tag = "dot" });
-        var replayed = EngineHost.Prefab(new GameObject("lastTrail") { tag = "replay" });
-        var fake = EngineHost.Prefab(new GameObject("fakeTrail"));
-        Trail trail = null;
-        System.Action level = () =>
-        {
-            trail = Add<Trail>("Mr U");
-            trail.trail = dot;
-            var replay = Add<createTrail>("TrailReplay");
-            replay.trail = replayed;
-            replay.trailFake = fake;
-        };
-        EngineHost.RegisterLevel("world_1_1_01", level);
-        EngineHost.RegisterLevel("world_1_1_02", level);
-        EngineHost.LoadLevelNow("world_1_1_01");
-        Assert.Empty(GameObject.FindGameObjectsWithTag("replay")); // no trail drawn here yet
-
-        trail.SetLaunchDirection(new Vector2(3, 4));
-        trail.DoStrictLaunchPathTrail(5f); // a dot every two units
-        var dots = GameObject.FindGameObjectsWithTag("dot");
-        Assert.Equal(2, dots.Length);
-        Assert.True(dots[0].transform.position == new Vector3(1.2f, 1.6f, 0) && dots[1].transform.position == new Vector3(2.4f, 3.2f, 0));
-        Assert.Equal("world_1_1_01", UserData.GetString("thisTrailLevel"));
-
-        EngineHost.LoadLevelNow("world_1_1_01"); // a retry shows the last trail again
-        Assert.Single(GameObject.FindGameObjectsWithTag("replay"));
-        Assert.Empty(GameObject.FindGameObjectsWithTag("dot"));
-        EngineHost.LoadLevelNow("world_1_1_02");
-        Assert.Empty(GameObject.FindGameObjectsWithTag("replay"));
-        Assert.Null(GameObject.Find("TrailReplay"));
         Assert.Empty(EngineHost.Exceptions);
     }
 
