@@ -35,10 +35,10 @@ public class Trail : MonoBehaviour
 	public virtual void Update ()
 	{
 		// Dots are laid for the distance moved since the last one, while the monster is thrown and
-		// no hard hit has stopped the trail.
+		// no hard hit has stopped the trail; the distance is held to what the dots still allowed need.
 		if (SceneManager.instance.isThrow && thrower.CanDrawTrail && currentTrail < maxTrail)
 		{
-			float dist = (transform.position - last).magnitude;
+			float dist = Mathf.Min((transform.position - last).magnitude, (maxTrail - currentTrail) * 2);
 			if (UseLaunchDirectionStrictPath) DoStrictLaunchPathTrail(dist);
 			else DoPositionBasedPathTrail(dist);
 		}

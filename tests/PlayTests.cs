@@ -290,7 +290,7 @@ public class PlayTests : GameTest
         Assert.Empty(Dots());
         WaitForHud();
         Launch(0, -1f);
-        Fly(0, 2, 15);
+        Fly(0, 3, 10); // three units a frame owes two dots every other frame
         Assert.Equal(10, Dots().Length);
         EngineHost.RegisterLevel("world_1_1_02", Build);
         EngineHost.LoadLevelNow("world_1_1_02");
