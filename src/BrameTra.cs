@@ -515,7 +515,7 @@ public class BrameTra : MonoBehaviour
 	public static string CreateJbLoginJson(Request eventReq)
 	{
 		string str;
-		str = ((RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{ type:jb, data : { userId:", eventReq.userId), ", email:"), eventReq.userEmail), ", username:"), eventReq.userName), ", password:"), eventReq.userPassword), ", deviceId:"), BrameTraREST.GetDeviceId()), ", titleSKU:"), BrameTraREST.GetTitleSKU()), "} }") as string));
+		str = ((RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{ type:jb, data : { userId:", eventReq.userId), ", email:"), BrameTraREST.jsonString(eventReq.userEmail)), ", username:"), BrameTraREST.jsonString(eventReq.userName)), ", password:"), BrameTraREST.jsonString(eventReq.userPassword)), ", deviceId:"), BrameTraREST.GetDeviceId()), ", titleSKU:"), BrameTraREST.GetTitleSKU()), "} }") as string));
 		return BrameTraREST.jsonQuotes(str);
 	}
 
@@ -543,7 +543,7 @@ public class BrameTra : MonoBehaviour
 	public static string CreateBrameTraRegisterJson(Request eventReq)
 	{
 		string str;
-		str = ((RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{type:jb, user:{", "id:"), userId), ","), "username:"), eventReq.userName), ","), "email:"), eventReq.userEmail), ","), "password:"), eventReq.userPassword), ","), "birthDate:"), eventReq.userBirthdate), "}, device:{"), "deviceId:"), BrameTraREST.GetDeviceId()), ", titleSKU:"), BrameTraREST.GetTitleSKU()), "}}") as string));
+		str = ((RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("{type:jb, user:{", "id:"), userId), ","), "username:"), BrameTraREST.jsonString(eventReq.userName)), ","), "email:"), BrameTraREST.jsonString(eventReq.userEmail)), ","), "password:"), BrameTraREST.jsonString(eventReq.userPassword)), ","), "birthDate:"), eventReq.userBirthdate), "}, device:{"), "deviceId:"), BrameTraREST.GetDeviceId()), ", titleSKU:"), BrameTraREST.GetTitleSKU()), "}}") as string));
 		return BrameTraREST.jsonQuotes(str);
 	}
 

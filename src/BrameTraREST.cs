@@ -82,13 +82,12 @@ public class BrameTraREST : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// DateTime.Now is local time, so this is seconds since 1970 offset by the device's time zone.
-	/// One second is 10,000,000 ticks.
+	/// Seconds since 1970 in UTC, whatever the device's time zone. One second is 10,000,000 ticks.
 	/// </summary>
 	public static long GetTimeStamp()
 	{
 		DateTime oldDate = new DateTime(1970, 1, 1, 0, 0, 0); // or use Jan 1, 1880 for a Macintosh timestamp, or Jan 1, 2001 for a Mac OS X timestamp
-		DateTime newDate = DateTime.Now;
+		DateTime newDate = DateTime.UtcNow;
 		
 		TimeSpan ts = new TimeSpan(newDate.Ticks - oldDate.Ticks);
 		return  ts.Ticks / 10000000;
@@ -210,5 +209,14 @@ public class BrameTraREST : MonoBehaviour
 			}
 		}
 		return json.ToString();
+	}
+	
+	/// <summary>
+	/// Wraps a value that the user typed as a quoted JSON string, which jsonQuotes copies whole, so
+	/// a comma, colon, brace or quote in it stays part of the value.
+	/// </summary>
+	public static string jsonString(string str)
+	{
+		return "\"" + str.Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"";
 	}
 }

@@ -630,7 +630,9 @@ public partial class RegistrationScreen : MonoBehaviour {
 			if( showPopup ) { PopupMgr.ShowPopup( "Whoops...", "Please Enter a Birthday Day!", PopupMgrStyle.oops ); }						
 		}
 		else if( !AreAllGoodNumbers( Field_bd_day.Get() ) || 
-				 !IsGoodBirthDaySpecific( Field_bd_day.Get() ) )
+				 !IsGoodBirthDaySpecific( Field_bd_day.Get() ) ||
+				 ( IsGoodBirthMonth( false ) && IsGoodBirthYear( false ) &&
+				   int.Parse( Field_bd_day.Get() ) > DateTime.DaysInMonth( int.Parse( Field_bd_year.Get() ), int.Parse( Field_bd_month.Get() ) ) ) )
 		{
 			goodBirthDay = false;
 			if( showPopup ) { PopupMgr.ShowPopup( "Whoops...", "Please Enter a Valid Birthday Day!", PopupMgrStyle.oops ); }										

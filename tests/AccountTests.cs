@@ -152,8 +152,9 @@ public class AccountTests : GameTest
             (() => { Type(screen.Field_UserName, "moon fan"); }, "You can only use numbers, letters,\n and '_' or '-' in your Username!", screen.FieldIndicator_UserName, "error"),
             (() => { Type(screen.Field_UserName, "moonfan"); Type(screen.Field_Email, "fan@example"); }, "You must provide an\nEmail Address!", screen.FieldIndicator_Email, "error"),
             (() => { Type(screen.Field_Email, "fan@example.com"); Type(screen.Field_PasswordVerify, "secret_2"); }, "Your passwords do not Match!", screen.FieldIndicator_PasswordVerify, "error"),
+            (() => { Type(screen.Field_PasswordVerify, "secret_1"); Type(screen.Field_bd_day, "31"); Type(screen.Field_bd_month, "2"); }, "Please Enter a Valid Birthday Day!", screen.FieldIndicator_bd_day, "error"),
             // Under 13: every indicator shows an error and the age popup comes, whatever the e-mail holds.
-            (() => { Type(screen.Field_PasswordVerify, "secret_1"); Type(screen.Field_Email, ""); Type(screen.Field_bd_year, (DateTime.Today.Year - 5).ToString()); },
+            (() => { Type(screen.Field_bd_day, "28"); Type(screen.Field_Email, ""); Type(screen.Field_bd_year, (DateTime.Today.Year - 5).ToString()); },
                 "Sorry, but you must be 13 years\nor older to Register!", screen.FieldIndicator_Email, "error"),
         };
         foreach (var check in checks)
@@ -299,11 +300,14 @@ public class AccountTests : GameTest
         Assert.Equal("", UserData.GetString("BrameTraSpam"));
         Assert.Equal(2048, BrameTra.DeSerializeRequests(UserData.GetString("BrameTraNonCritical")).Count);
 
-        // The session record round-trips with its times.
-        BrameTra.SaveSession();
+        // The session record round-trips with its times, in UTC seconds whatever the device's time zone.
+        Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+        TimeZoneInfo.ClearCachedData();
+        try { BrameTra.SaveSession(); }
+        finally { Environment.SetEnvironmentVariable("TZ", null); TimeZoneInfo.ClearCachedData(); }
         var session = BrameTra.DeSerializeRequest(UserData.GetString("BrameTraSession"));
         Assert.Equal(RequestType.Session, session.requestType);
-        Assert.True(session.sessionEnd > 0);
+        Assert.InRange(session.sessionEnd, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds());
     }
 
     [Fact]
@@ -316,6 +320,13 @@ public class AccountTests : GameTest
         Assert.Equal(("anonymous", ""), (obj.GetString("type"), obj.GetString("email")));
         Assert.Equal(("iOS 4", "-1.5"), (obj.GetObj("data").GetString("deviceId"), obj.GetObj("data").GetString("n")));
         Assert.Equal(new[] { "a", "b \"c\"" }, obj.GetObj("data").GetArray("list"));
+
+        // What the user typed stays whole in the registration and the login, commas, colons, braces and quotes included.
+        var typed = new Request { userName = "moon fan", userEmail = "a,b@c.d", userPassword = "p:{\"1\"}", userBirthdate = "1/2/1990" };
+        var user = JsonObj.Create(BrameTra.CreateBrameTraRegisterJson(typed)).GetObj("user");
+        var login = JsonObj.Create(BrameTra.CreateJbLoginJson(typed)).GetObj("data");
+        Assert.Equal(("moon fan", "a,b@c.d", "p:{\"1\"}"), (user.GetString("username"), user.GetString("email"), user.GetString("password")));
+        Assert.Equal(("a,b@c.d", "p:{\"1\"}"), (login.GetString("email"), login.GetString("password")));
 
         // Broken JSON is invalid up to the root; an answer is an error when its message holds "error".
         Assert.False(JsonObj.Create("{ \"a\": { \"b\": \"c\" }").IsValid());
