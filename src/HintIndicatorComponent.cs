@@ -56,7 +56,8 @@ public class HintIndicatorComponent : MonoBehaviour
         // just fades out, and a pulse already running is left alone.
         if (curPhase == 1 || curPhase == 2)
         {
-            sprite.SetColor(BaseColor);
+            UpdateAlpha(BaseColor.a);
+            timer = 0;
             curPhase = 3;
         }
         else if (curPhase != 3)
@@ -80,7 +81,7 @@ public class HintIndicatorComponent : MonoBehaviour
                 // The timer is clamped at zero, so an exact comparison is enough to end the fade.
                 if (timer == 0)
                 {
-                    sprite.SetColor(BaseColor);
+                    UpdateAlpha(BaseColor.a);
                     curPhase = 2;
                 }
                 else

@@ -154,14 +154,15 @@ public class PopupMgr : MonoBehaviour
 
 	/// <summary>
 	/// Hide runs before the callback, so the callback may open a new popup. The field is cleared
-	/// after the call, which drops any callback that new popup stored.
+	/// before the call, so a callback that new popup stores is kept.
 	/// </summary>
 	public virtual void HideAndCallCallback(bool callbackResult) {
 		Hide();
 		
-		if(callbackFunc != null) {
-			callbackFunc.Call(new object[] { callbackResult });
+		ICallable callback = callbackFunc;
+		if(callback != null) {
 			callbackFunc = null;
+			callback.Call(new object[] { callbackResult });
 		}
 	}
 	

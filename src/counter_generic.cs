@@ -67,14 +67,14 @@ public class counter_generic : MonoBehaviour
 
             if (TrimLeadingZeros)
             {
-                // With six sprites and number 42, four leading sprites are hidden and the last two
-                // are drawn.
+                // With six sprites and number 42, the four leftmost sprites are hidden and the two
+                // on the right are drawn.
                 amountPadding = Math.Max(0, sprites.Length - GetNumberOfDigits(number));
             }
 
             for (int i = 0; i < amountPadding; i++)
             {
-                sprite = sprites[i];
+                sprite = sprites[sprites.Length - 1 - i];
                 sprite.Hide(true);
             }
 
@@ -82,12 +82,12 @@ public class counter_generic : MonoBehaviour
 
             for (int i = 0; i < maxDigits; i++)
             {
-                // Digit i of the number goes to sprite i + amountPadding, so low indexes are
-                // hidden padding.
-                sprite = sprites[i + amountPadding];
+                // Digit i of the number goes to sprite i, the ones place first, so the high indexes
+                // are the hidden padding. A hidden counter keeps its digits hidden.
+                sprite = sprites[i];
                 sprite.StopAnim();
                 sprite.PlayAnim(DigitFromNumber(number, i).ToString());
-                sprite.Hide(false);
+                sprite.Hide(isHidden);
             }
 
             // Cancels any spin in progress so Update does not overwrite the digits just set.
@@ -100,6 +100,7 @@ public class counter_generic : MonoBehaviour
                 sprite = sprites[i];
                 sprite.StopAnim();
                 sprite.PlayAnim("10");
+                sprite.Hide(isHidden);
             }
 
             // Reveal starts at sprite 0, the rightmost digit, since Awake places later sprites

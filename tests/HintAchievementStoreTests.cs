@@ -187,7 +187,10 @@ public class HintAchievementStoreTests : GameTest
         Drag(at, Aim(at, -60, 1.2f), 40);
         Assert.False(aim.IsHidden());
         Assert.True(place.IsHidden());
-        EngineHost.MouseMove(EngineHost.WorldToScreen(Aim(at, -106, 1.2f))); EngineHost.Frames(30, 0.1f);
+        // The aim marker has rested longer than a matched pulse lasts; its pulse still runs in full, at full alpha.
+        EngineHost.MouseMove(EngineHost.WorldToScreen(Aim(at, -106, 1.2f))); EngineHost.Frames(12, 0.1f);
+        Assert.Equal(0.8f, aim.color.a);
+        EngineHost.Frames(18, 0.1f);
         Assert.True(aim.IsHidden());
 
         EngineHost.MouseUp(EngineHost.WorldToScreen(Aim(at, -106, 1.2f))); EngineHost.Frame();

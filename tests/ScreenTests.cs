@@ -13,7 +13,8 @@ public class ScreenTests : GameTest
     class Calls : ICallable
     {
         public readonly List<object> got = new List<object>();
-        public object Call(object[] args) { got.Add(args.Length > 0 ? args[0] : null); return null; }
+        public System.Action then;
+        public object Call(object[] args) { got.Add(args.Length > 0 ? args[0] : null); then?.Invoke(); then = null; return null; }
     }
 
     static void SetStatic(System.Type type, string field, object value) =>
@@ -389,6 +390,20 @@ public class ScreenTests : GameTest
         Assert.Equal("101058", Shown());
         EngineHost.Frames(2, 0.11f);
         Assert.Equal("0058", Shown());
+
+        // Trimmed, the ones stay on the right and only the leading places hide; a hidden counter stays hidden,
+        // and a spin shows every place again.
+        string Visible() => string.Concat(digits.Reverse().Select(d => d.IsHidden() ? "_" : d.animName));
+        counter.TrimLeadingZeros = true;
+        counter.SetNumber(42, 0);
+        Assert.Equal("__42", Visible());
+        counter.Hide(true);
+        counter.SetNumber(7, 0);
+        Assert.Equal("____", Visible());
+        counter.Hide(false);
+        counter.SetNumber(42, 0);
+        counter.SetNumber(1234, 0.1f);
+        Assert.Equal("10101010", Visible());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -409,8 +424,12 @@ public class ScreenTests : GameTest
         Assert.False(popup.YesButton.sprite.IsHidden() || popup.NoButton.sprite.IsHidden() || popup.XButton.sprite.IsHidden());
         Assert.True(popup.OkButton.sprite.IsHidden());
         Assert.Equal(new Vector3(30, 20, 1), blocker.size);
+        var next = new Calls();
+        answers.then = () => PopupMgr.ShowPopup("Sure?", "Really leave?", PopupMgrStyle.confirm, next);
         Tap(popup.YesButton.gameObject);
         Assert.Equal(new object[] { true }, answers.got);
+        Tap(popup.NoButton.gameObject); // the popup that the answer opened keeps its own callback
+        Assert.Equal(new object[] { false }, next.got);
         Assert.False(PopupMgr.IsPopupShowing());
         Assert.True(popup.Background.IsHidden() && popup.YesButton.sprite.IsHidden());
 
