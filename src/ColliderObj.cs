@@ -107,9 +107,9 @@ public class ColliderObj : MonoBehaviour
             identity.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180));
             if (ScoreMultiplier != 2)
             {
-                var rotation = Packed.gameObject.transform.rotation;
+                var rotation = Packed.gameObject.transform.eulerAngles;
                 rotation.z = identity.eulerAngles.z;
-                Packed.gameObject.transform.rotation = rotation;
+                Packed.gameObject.transform.eulerAngles = rotation;
             }
             SoundManager.PlayOnce(theClip, theVolume, SceneManager.instance.m_Pitch);
             Packed.StopAnim();

@@ -22,10 +22,10 @@ public class GameDebugText : MonoBehaviour
 
     public static void UpdateValue(object fieldName, object valueString)
     {
-        if(GameDebug.ShowDebugText && gObj != null)
+        if(GameDebug.ShowDebugText && gObj != null && gObj.active && hide == false)
         {
             // Appends at the end; the list is cleared on every redraw, so values must be re-posted
-            // each frame to stay visible.
+            // each frame to stay visible. While the overlay is hidden nothing is kept.
             updates[updates.length] = fieldName + ": " + valueString;
             isDirty = true;
         }

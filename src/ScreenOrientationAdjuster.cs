@@ -19,8 +19,8 @@ public class ScreenOrientationAdjuster : MonoBehaviour
 
 	public static void PushKeyboardHack()
 	{
-		// Before initialization finishes, pushes are ignored and not counted, so a pop that comes
-		// after initialization can underflow.
+		// Before initialization finishes, pushes are ignored and not counted; a pop that comes
+		// after initialization then finds the count at zero.
 		if (Application.platform != RuntimePlatform.Android && isInitialized)
 		{
 			if (keyboardHackStack == 0)
@@ -39,11 +39,12 @@ public class ScreenOrientationAdjuster : MonoBehaviour
 	{
 		if (Application.platform != RuntimePlatform.Android && isInitialized)
 		{
-			// On underflow the error is logged, but the counter still goes negative. Later pushes
-			// then start from below zero.
+			// On underflow the error is logged and the counter stays at zero, so the next push
+			// enables rotation again.
 			if (keyboardHackStack <= 0)
 			{
 				Debug.LogError("Stack underflow in PopKeyboardHack");
+				return;
 			}
 			keyboardHackStack = checked(keyboardHackStack - 1);
 			if (keyboardHackStack == 0)

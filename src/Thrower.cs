@@ -890,7 +890,7 @@ public class Thrower : MonoBehaviour
 		SoundManager.PlayOnce(this.theClip, this.theVolume, 1);
 		this.ResetMonsterFloorRoll();
 		// The equality test makes the achievement fire on the 500th shot only.
-		if ((this.targetNumberScript.ShootCount = checked(this.targetNumberScript.ShootCount + 1)) == 500)
+		if ((this.targetNumberScript.ShootCount = checked(this.targetNumberScript.ShootCount + 1)) == 500 && (UnityEngine.Object)AchievementsManager.instance != (UnityEngine.Object)null)
 		{
 			AchievementsManager.instance.SetAchievementCompleted(6);
 		}

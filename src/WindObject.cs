@@ -30,9 +30,9 @@ public class WindObject : MonoBehaviour {
 			change=0;
 			if(wind_side == 1)
 			{
-			// Integer division: Random.Range(-10,10) returns an int from -10 to 9, so dividing by
-			// 10 gives 0 except at -10, which gives -1. SpeedModif is therefore only ever 0 or -1.
-			SpeedModif= Random.Range(-10,10)/10;
+			// Integer division: Random.Range(0,10) returns an int from 0 to 9, so dividing by 10
+			// gives 0, as on every respawn; a leaf never drifts against the wind.
+			SpeedModif= Random.Range(0,10)/10;
 			// Integer overload, so Timer starts at a whole number from -5 to 4, which offsets the
 			// sine phase between leaves.
 			Timer = Random.Range(-5,5);
@@ -60,7 +60,7 @@ public class WindObject : MonoBehaviour {
 			}
 			if(wind_side == 2)
 			{
-			SpeedModif= Random.Range(-10,10)/10;
+			SpeedModif= Random.Range(0,10)/10;
 			Timer = Random.Range(-5,5);
 			OriginalPosition = transform.position;
 			isFirst = false;
@@ -79,7 +79,7 @@ public class WindObject : MonoBehaviour {
 			}
 			if(wind_side == 3)
 			{
-			SpeedModif= Random.Range(-10,10)/10;
+			SpeedModif= Random.Range(0,10)/10;
 			Timer = Random.Range(-5,5);
 			OriginalPosition = transform.position;
 			isFirst = false;
@@ -98,7 +98,7 @@ public class WindObject : MonoBehaviour {
 			}
 			if(wind_side == 4)
 			{
-			SpeedModif= Random.Range(-10,10)/10;
+			SpeedModif= Random.Range(0,10)/10;
 			Timer = Random.Range(-5,5);
 			OriginalPosition = transform.position;
 			isFirst = false;
@@ -124,8 +124,7 @@ public class WindObject : MonoBehaviour {
 		if(wind_side == 1)
 		{
 		Vector3 pos = transform.position;
-		// SpeedModif is added per frame, not scaled by deltaTime, so a value of -1 here pushes the
-		// leaf backwards one unit every frame regardless of frame rate.
+		// SpeedModif is added per frame, not scaled by deltaTime.
 		pos.x = pos.x - (Speed*Time.deltaTime + SpeedModif);
 		pos.y = (change + OriginalPosition.y+Mathf.Sin(Timer)*yChange);
 		transform.position = pos;
@@ -137,8 +136,7 @@ public class WindObject : MonoBehaviour {
 		if(transform.position.x < -35)
 			{
 			change = 0;
-			// Range(0,10) is int, so this division always yields 0; after the first pass the speed
-			// offset disappears.
+			// Range(0,10) is int, so this division always yields 0.
 			SpeedModif= Random.Range(0,10)/10;
 			// Respawned leaves restart the sway at phase 0 rather than a random phase.
 			Timer = 0;

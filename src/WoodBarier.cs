@@ -33,7 +33,9 @@ public class WoodBarier : MonoBehaviour {
 		  Sprite.PlayAnim("After"); }
 		  // The count lives on the shared g_TargetNumber, so all barriers in the scene add to one
 		  // total.
-		  targetNumber.BrokenWoodCount++;
+		  // A barrier counts once, on its first collision.
+		  if(!CountTime)
+		  	targetNumber.BrokenWoodCount++;
 		  // Exact match, so the achievement fires once, on the sixth break only.
 		  if(targetNumber.BrokenWoodCount==6)
 		  {
@@ -42,7 +44,7 @@ public class WoodBarier : MonoBehaviour {
 				AchievementsManager.instance.SetAchievementCompleted(49);
 			}
 	   }
-		 // Each further collision before destruction sets this again and counts again.
+		 // Each further collision before destruction sets this again but does not count again.
 		 CountTime = true;
 	}
 }
