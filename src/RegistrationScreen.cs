@@ -375,8 +375,7 @@ public partial class RegistrationScreen : MonoBehaviour {
 		// never raises a popup. It returns false whenever any date part is missing or invalid.
 		if( IsGoodBirthDay( false ) &&
 			IsGoodBirthMonth( false ) &&
-			IsGoodBirthYear( false ) &&
-			int.Parse( Field_bd_day.Get() ) <= DateTime.DaysInMonth( int.Parse( Field_bd_year.Get() ), int.Parse( Field_bd_month.Get() ) ) )
+			IsGoodBirthYear( false ) )
 		{		
 			DateTime birthday = new DateTime( int.Parse( Field_bd_year.Get() ),
 											  int.Parse( Field_bd_month.Get() ),
