@@ -80,20 +80,20 @@ public class Store_Button_Bar : MonoBehaviour
 	{
 		Buttons = gameObject.GetComponentsInChildren<Store_Item_Button>();
 		Store_Item_Button[] buttons = Buttons;
-		int num = 0;
-		int num2 = ((Array)buttons).Length;
-		while (num < num2)
+		int i = 0;
+		int count = buttons.Length;
+		while (i < count)
 		{
-			buttons[num].SetStoreItemShowingDelegate(new PushedCallable(ButtonPushedDelegate));
+			buttons[i].SetStoreItemShowingDelegate(new PushedCallable(ButtonPushedDelegate));
 			checked
 			{
-				num++;
+				i++;
 			}
 		}
 		if (AllUnselectedItemPrefab != null)
 		{
-			GameObject gameObject = (GameObject)GameObject.Instantiate(AllUnselectedItemPrefab);
-			AllUnselectedItem = gameObject.GetComponent<Store_Item_Base>();
+			GameObject allUnselectedObject = (GameObject)GameObject.Instantiate(AllUnselectedItemPrefab);
+			AllUnselectedItem = allUnselectedObject.GetComponent<Store_Item_Base>();
 		}
 		StoreItemCloseButton.Show(false);
 	}
@@ -110,31 +110,31 @@ public class Store_Button_Bar : MonoBehaviour
 		}
 		if (startupButtonName != null)
 		{
-			bool flag = false;
+			bool found = false;
 			Store_Item_Button[] buttons = Buttons;
-			int num = 0;
-			int num2 = ((Array)buttons).Length;
-			while (num < num2)
+			int i = 0;
+			int count = buttons.Length;
+			while (i < count)
 			{
-				Store_Item_Button store_Item_Button = buttons[num];
+				Store_Item_Button store_Item_Button = buttons[i];
 				// Matches by substring, so the first button whose name contains the text wins.
-				if (((UnityEngine.Object)store_Item_Button.gameObject).name.Contains(startupButtonName))
+				if (store_Item_Button.gameObject.name.Contains(startupButtonName))
 				{
 					store_Item_Button.ForceToggle(true);
 					startupButtonName = null;
-					flag = true;
+					found = true;
 					break;
 				}
 				checked
 				{
-					num++;
+					i++;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				// The name is kept when no match is found, so a later bar would try the same name
 				// again.
-				Debug.LogError(RuntimeServices.op_Addition("Couldn't find the given startup button with a name containing: ", startupButtonName));
+				Debug.LogError("Couldn't find the given startup button with a name containing: " + startupButtonName);
 			}
 		}
 		else if (AllUnselectedItem != null)
@@ -144,25 +144,25 @@ public class Store_Button_Bar : MonoBehaviour
 		firstTime = false;
 	}
 
-	public virtual void ButtonPushedDelegate(bool toggled, GameObject obj)
+	public virtual void ButtonPushedDelegate(bool toggled, GameObject buttonObject)
 	{
 		// Toggling a button on turns all the others off. ForceToggle(false) may call back into
 		// this method with toggled = false.
 		if (toggled)
 		{
 			Store_Item_Button[] buttons = Buttons;
-			int num = 0;
-			int num2 = ((Array)buttons).Length;
-			while (num < num2)
+			int i = 0;
+			int count = buttons.Length;
+			while (i < count)
 			{
-				Store_Item_Button store_Item_Button = buttons[num];
-				if ((UnityEngine.Object)store_Item_Button.gameObject != (UnityEngine.Object)obj)
+				Store_Item_Button store_Item_Button = buttons[i];
+				if (store_Item_Button.gameObject != buttonObject)
 				{
 					store_Item_Button.ForceToggle(false);
 				}
 				checked
 				{
-					num++;
+					i++;
 				}
 			}
 			if (AllUnselectedItem != null)
@@ -173,24 +173,24 @@ public class Store_Button_Bar : MonoBehaviour
 		}
 		else if (AllUnselectedItem != null)
 		{
-			bool flag = false;
+			bool anyToggled = false;
 			Store_Item_Button[] buttons2 = Buttons;
-			int num3 = 0;
-			int num4 = ((Array)buttons2).Length;
-			while (num3 < num4)
+			int j = 0;
+			int count2 = buttons2.Length;
+			while (j < count2)
 			{
-				if (buttons2[num3].IsToggled())
+				if (buttons2[j].IsToggled())
 				{
-					flag = true;
+					anyToggled = true;
 					break;
 				}
 				checked
 				{
-					num3++;
+					j++;
 				}
 			}
 			// The default view returns only when no button remains toggled.
-			if (!flag)
+			if (!anyToggled)
 			{
 				AllUnselectedItem.Show(true);
 				StoreItemCloseButton.Show(false);
@@ -201,14 +201,14 @@ public class Store_Button_Bar : MonoBehaviour
 	public virtual void StoreItemClosed()
 	{
 		Store_Item_Button[] buttons = Buttons;
-		int num = 0;
-		int num2 = ((Array)buttons).Length;
-		while (num < num2)
+		int i = 0;
+		int count = buttons.Length;
+		while (i < count)
 		{
-			buttons[num].ForceToggle(false);
+			buttons[i].ForceToggle(false);
 			checked
 			{
-				num++;
+				i++;
 			}
 		}
 		if (AllUnselectedItem != null)

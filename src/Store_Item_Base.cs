@@ -92,15 +92,15 @@ public class Store_Item_Base : MonoBehaviour
 	public virtual void ShowAllSprites(bool show)
 	{
 		PackedSprite[] array = sprites;
-		int num = 0;
-		int num2 = ((Array)array).Length;
-		while (num < num2)
+		int i = 0;
+		int count = array.Length;
+		while (i < count)
 		{
-			PackedSprite packedSprite = array[num];
-			((SpriteBase)packedSprite).Hide(!show);
+			PackedSprite packedSprite = array[i];
+			packedSprite.Hide(!show);
 			checked
 			{
-				num++;
+				i++;
 			}
 		}
 	}
