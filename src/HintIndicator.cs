@@ -122,8 +122,8 @@ public class HintIndicator : MonoBehaviour
         {
             // Test mode follows the mouse across the world x axis against a fixed angle of 23 and
             // power of 0.
-            float position = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
-            Notify(position, 23, 0);
+            float mouseX = Camera.main.ScreenToWorldPoint(Input.mousePosition).x;
+            Notify(mouseX, 23, 0);
         }
     }
 

@@ -65,10 +65,9 @@ public class HintMenu : MonoBehaviour
         BuyHintGfx.Hide(true);
 
         //move into position
-        int x = 0;
         // The menu is shown by moving it to x 0 and hidden by moving it out to x 1000.
         Vector3 temp = gameObject.transform.localPosition;
-        temp.x = x;
+        temp.x = 0;
         gameObject.transform.localPosition = temp;
         hasSelectedAHintLevel = false;
 
@@ -88,9 +87,8 @@ public class HintMenu : MonoBehaviour
         SelectButton.Show(false);
         BuyHintGfx.Hide(true);
 
-        int x = 1000;
         Vector3 temp = gameObject.transform.localPosition;
-        temp.x = x;
+        temp.x = 1000;
         gameObject.transform.localPosition = temp;
 
         isShowing = false;

@@ -112,13 +112,13 @@ public class HintMgr : MonoBehaviour
         GameObject menuGO = UnityEngine.Object.Instantiate(this.HintMenuPrefab) as GameObject;
         Utils.AttachLocal(this.HintMenuLocation.transform, menuGO.transform);
         this.hintMenu = menuGO.GetComponent<HintMenu>();
-        int lvl = FindLevelMonster();
+        int levelMonster = FindLevelMonster();
         GameObject hint1 = UnityEngine.Object.Instantiate(this.HintPrefab) as GameObject;
         GameObject hint2 = UnityEngine.Object.Instantiate(this.HintPrefab) as GameObject;
         this.Hint1 = hint1.GetComponent<HintIndicator>();
         this.Hint2 = hint2.GetComponent<HintIndicator>();
-        this.Hint1.Setup(this.Hint1Position, this.Hint1Angle, this.Hint1Power, lvl, false);
-        this.Hint2.Setup(this.Hint2Position, this.Hint2Angle, this.Hint2Power, lvl, true);
+        this.Hint1.Setup(this.Hint1Position, this.Hint1Angle, this.Hint1Power, levelMonster, false);
+        this.Hint2.Setup(this.Hint2Position, this.Hint2Angle, this.Hint2Power, levelMonster, true);
         // Loads only the level data; the currency total is read when the menu is opened.
         this.PullInPlayerValues_LevelData();
     }
@@ -192,7 +192,7 @@ public class HintMgr : MonoBehaviour
                     // upgrading from 1 to 3 costs HintLevel2Cost(3) - HintLevel2Cost(1). checked
                     // makes an overflow throw instead of wrapping.
                     int cost = checked(HintCommon.HintLevel2Cost(hintLvlPurchased) - HintCommon.HintLevel2Cost(this.playerValue_purchasedHintLevel));
-                    int jujubeCost = 0;
+                    int hintLevelsGained = 0;
                     // If the menu offered a level the player cannot afford, nothing is deducted
                     // and the purchased level stays as it was, but the values are still posted
                     // below.
@@ -202,9 +202,9 @@ public class HintMgr : MonoBehaviour
                         BrameTra.PostEvent("hint_purchased", string.Empty, "{level:" + this.gameLevelNumber + ", prev_hint:" + this.playerValue_purchasedHintLevel + ", new_hint:" + hintLvlPurchased + ", cost:" + cost + "}", BrameTraEventQueue.Spam);
                         BrameTra.PostEvent("jujubees_sent", string.Empty, "{ sent:" + cost + ",total_sent:" + jbTotalSent + "}", BrameTraEventQueue.NonCritical);
                         this.playerValue_totalTofu = checked(this.playerValue_totalTofu - cost);
-                        // jujubeCost counts hint levels gained, e.g. 1 to 3 adds 2 to TotalHints;
-                        // it stays 0 when the purchase is refused.
-                        jujubeCost = checked(jujubeCost + (hintLvlPurchased - this.playerValue_purchasedHintLevel));
+                        // hintLevelsGained counts the levels bought, e.g. 1 to 3 adds 2 to
+                        // TotalHints; it stays 0 when the purchase is refused.
+                        hintLevelsGained = checked(hintLevelsGained + (hintLvlPurchased - this.playerValue_purchasedHintLevel));
                         this.playerValue_purchasedHintLevel = hintLvlPurchased;
                     }
                     else
@@ -213,7 +213,7 @@ public class HintMgr : MonoBehaviour
                     }
 
                     this.PostPlayerValues();
-                    UserData.AddToInt("TotalHints", jujubeCost);
+                    UserData.AddToInt("TotalHints", hintLevelsGained);
                 }
             }
 
@@ -291,14 +291,14 @@ public class HintMgr : MonoBehaviour
             string[] records = hintsTxt.Split('\n');
             foreach (string record in records)
             {
-            	string[] v = record.Split(',');
-                if ((v[0] == Application.loadedLevelName))
+            	string[] fields = record.Split(',');
+                if ((fields[0] == Application.loadedLevelName))
                 {
-                    float hint_pos = UnityBuiltins.parseFloat(v[1]);
-                    float hint_angle = UnityBuiltins.parseFloat(v[2]);
-                    float hint_power = UnityBuiltins.parseFloat(v[3]);
-                    float hint_time = UnityBuiltins.parseFloat(v[4]);
-                    int lvl = UnityBuiltins.parseInt(v[5]);
+                    float hint_pos = UnityBuiltins.parseFloat(fields[1]);
+                    float hint_angle = UnityBuiltins.parseFloat(fields[2]);
+                    float hint_power = UnityBuiltins.parseFloat(fields[3]);
+                    float hint_time = UnityBuiltins.parseFloat(fields[4]);
+                    int lvl = UnityBuiltins.parseInt(fields[5]);
                     this.Hint2Time = hint_time;
                     this.Hint1Time = hint_time;
                     this.Hint2Power = hint_power;
