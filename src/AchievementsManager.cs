@@ -148,8 +148,8 @@ public class AchievementsManager : MonoBehaviour
 		DontDestroyOnLoad (this);
 		
 		//setup achievements
-		AchievementsTable = new bool[128];
-		AwaitingAchievementsTable = new bool[128];
+		AchievementsTable = new bool[(int)ACHIEVEMENTS.ACHIEVEMENT_MAX];
+		AwaitingAchievementsTable = new bool[(int)ACHIEVEMENTS.ACHIEVEMENT_MAX];
 		
 		//setup levelpacks
 		LevelPacks = new bool[MaxLevelPacks];
@@ -255,8 +255,8 @@ public class AchievementsManager : MonoBehaviour
 	
 	public void ResetAll()
 	{
-		AchievementsTable = new bool[128];
-		AwaitingAchievementsTable = new bool[128];
+		AchievementsTable = new bool[(int)ACHIEVEMENTS.ACHIEVEMENT_MAX];
+		AwaitingAchievementsTable = new bool[(int)ACHIEVEMENTS.ACHIEVEMENT_MAX];
 		ScoresToPost = new int[NumLeaderboards];
 		
 		CompletedLevelsCount = 0;
@@ -287,7 +287,7 @@ public class AchievementsManager : MonoBehaviour
 	//call when appropriate to set an achievement of the number
 	public void SetAchievementCompleted(int number)
 	{
-		if( number >= 128 )
+		if( number >= (int)ACHIEVEMENTS.ACHIEVEMENT_MAX )
 			Debug.Log("Achievement number is too high");
 		
 		if( !IsAchievementCompleted(number) )
@@ -302,7 +302,7 @@ public class AchievementsManager : MonoBehaviour
 		}
 		
 		if( CompletedMainGameAchievementsCount == 46 - 1 )		//ensure this is the last needed to complete
-			SetAchievementCompleted(2);
+			SetAchievementCompleted(ACHIEVEMENTS.MOONIACS_MANIAC);
 	}
 	
 	//for completing bonus packs
@@ -316,7 +316,7 @@ public class AchievementsManager : MonoBehaviour
 	
 	public bool IsAchievementCompleted(int number)
 	{
-		if( number >= 128 )
+		if( number >= (int)ACHIEVEMENTS.ACHIEVEMENT_MAX )
 		{
 			Debug.Log("Achievement number is too high");
 		}
@@ -432,7 +432,7 @@ public class AchievementsManager : MonoBehaviour
 						CurrentSentScore = i;
 						
 						//send the score, cleared once it is confirmed
-						GameCenterBinding.reportScore((long)ScoresToPost[i], LeaderboardNames[i]);
+						GameCenterBinding.reportScore(ScoresToPost[i], LeaderboardNames[i]);
 					}
 					
 					if( IsAndroidCompatible )					
@@ -584,13 +584,13 @@ public class AchievementsManager : MonoBehaviour
 		
 		if( data != null )
 		{
-			string[] arrayThing = data.Split(Convert.ToChar("\n"));
+			string[] lines = data.Split(Convert.ToChar("\n"));
 			
-			for( int i = 0; i < 128; i++ )
+			for( int i = 0; i < (int)ACHIEVEMENTS.ACHIEVEMENT_MAX; i++ )
 			{
-				if( i <= arrayThing.Length-1 && arrayThing[i] != null && arrayThing[i] != string.Empty )
+				if( i <= lines.Length-1 && lines[i] != null && lines[i] != string.Empty )
 				{
-					AchievementsGCIdentifiers.Add(i, (string.Empty + arrayThing[i]));
+					AchievementsGCIdentifiers.Add(i, (string.Empty + lines[i]));
 				}
 				else
 				{
@@ -927,12 +927,12 @@ public class AchievementsManager : MonoBehaviour
 		if( LastFacebookPostCountsTowardsSocialScore )
 		{
 			//count the social posts and grant an achievement at 3
-			SetAchievementCompleted(18);
+			SetAchievementCompleted(ACHIEVEMENTS.SOCIAL_MOONIAC);
 			int numSocialPosts = UserData.GetInt("SocialPosts") + 1;
 			
 			//don't check higher than 3, because we dont want the user to auto gain this achievement again
 			if( numSocialPosts == 3 )
-				SetAchievementCompleted(19);
+				SetAchievementCompleted(ACHIEVEMENTS.SOCIAL_BUTTERFLY);
 				
 			if( numSocialPosts <= 3 )
 				UserData.SetInt("SocialPosts",numSocialPosts);
