@@ -11,10 +11,8 @@ public class TofuScreenLogic : MonoBehaviour
 	public virtual void Start ()
 	{	
 		// Pushes the frame to z 100 so it sits at that depth; only the z coordinate changes.
-		var newZ = 100;
-		
 		var v3 = CompleteFrame.gameObject.transform.position;
-		v3.z = newZ;
+		v3.z = 100;
 		CompleteFrame.gameObject.transform.position = v3;
 	}
 	

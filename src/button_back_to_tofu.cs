@@ -43,16 +43,13 @@ public class button_back_to_tofu : MonoBehaviour
                     fadecomp.LoadLevelName = UserData.GetString("Total_Level");
                     if (fadecomp.LoadLevelName == "world_2_menu")
                     {
-                        string tempWorldLevelName = "World_1_1_CompleteSum";
-                        string tempWorldLevelName2 = "World_1_2_CompleteSum";
-                        string tempWorldLevelName3 = "World_1_3_CompleteSum";
-                        int IntMaps = UserData.GetInt(tempWorldLevelName);
-                        int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                        int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
+                        int world1_1Sum = UserData.GetInt("World_1_1_CompleteSum");
+                        int world1_2Sum = UserData.GetInt("World_1_2_CompleteSum");
+                        int world1_3Sum = UserData.GetInt("World_1_3_CompleteSum");
                         // World1 is 75 points over world 1's three sums. For example, sums of 30,
                         // 25 and 10 leave 10 short, so the "_alt" menu is used.
-                        int Tofucount = World1 - IntMaps - IntMaps2 - IntMaps3;
-                        if (Tofucount > 0)
+                        int pointsShort = World1 - world1_1Sum - world1_2Sum - world1_3Sum;
+                        if (pointsShort > 0)
                         {
                             fadecomp.LoadLevelName = "world_2_menu_alt";
                         }
@@ -68,21 +65,15 @@ public class button_back_to_tofu : MonoBehaviour
                     {
                         if (fadecomp.LoadLevelName == "world_3_menu")
                         {
-                            string tempWorldLevelName = "World_2_1_CompleteSum";
-                            string tempWorldLevelName2 = "World_2_2_CompleteSum";
-                            string tempWorldLevelName3 = "World_2_3_CompleteSum";
-                            string tempWorldLevelName4 = "World_1_1_CompleteSum";
-                            string tempWorldLevelName5 = "World_1_2_CompleteSum";
-                            string tempWorldLevelName6 = "World_1_3_CompleteSum";
-                            int IntMaps = UserData.GetInt(tempWorldLevelName);
-                            int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                            int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
-                            int IntMaps4 = UserData.GetInt(tempWorldLevelName4);
-                            int IntMaps5 = UserData.GetInt(tempWorldLevelName5);
-                            int IntMaps6 = UserData.GetInt(tempWorldLevelName6);
+                            int world2_1Sum = UserData.GetInt("World_2_1_CompleteSum");
+                            int world2_2Sum = UserData.GetInt("World_2_2_CompleteSum");
+                            int world2_3Sum = UserData.GetInt("World_2_3_CompleteSum");
+                            int world1_1Sum = UserData.GetInt("World_1_1_CompleteSum");
+                            int world1_2Sum = UserData.GetInt("World_1_2_CompleteSum");
+                            int world1_3Sum = UserData.GetInt("World_1_3_CompleteSum");
                             // World2 is 150 points over the three sums of each of worlds 1 and 2.
-                            int Tofucount = World2 - IntMaps - IntMaps2 - IntMaps3 - IntMaps4 - IntMaps5 - IntMaps6;
-                            if (Tofucount > 0)
+                            int pointsShort = World2 - world2_1Sum - world2_2Sum - world2_3Sum - world1_1Sum - world1_2Sum - world1_3Sum;
+                            if (pointsShort > 0)
                             {
                                 fadecomp.LoadLevelName = "world_3_menu_alt";
                             }

@@ -45,16 +45,13 @@ public class button_back_tofu : MonoBehaviour
                     // loaded as it is.
                     if (fadecomp.LoadLevelName == "world_2_menu")
                     {
-                        string tempWorldLevelName = "World_1_1_CompleteSum";
-                        string tempWorldLevelName2 = "World_1_2_CompleteSum";
-                        string tempWorldLevelName3 = "World_1_3_CompleteSum";
-                        int IntMaps = UserData.GetInt(tempWorldLevelName);
-                        int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                        int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
+                        int world1_1Sum = UserData.GetInt("World_1_1_CompleteSum");
+                        int world1_2Sum = UserData.GetInt("World_1_2_CompleteSum");
+                        int world1_3Sum = UserData.GetInt("World_1_3_CompleteSum");
                         // For example, 75 minus sums of 25, 25 and 25 is 0, which is not short, so
                         // the plain menu stays.
-                        int Tofucount = World1 - IntMaps - IntMaps2 - IntMaps3;
-                        if (Tofucount > 0)
+                        int pointsShort = World1 - world1_1Sum - world1_2Sum - world1_3Sum;
+                        if (pointsShort > 0)
                         {
                             fadecomp.LoadLevelName = "world_2_menu_alt";
                         }
@@ -63,21 +60,15 @@ public class button_back_tofu : MonoBehaviour
                     {
                         if (fadecomp.LoadLevelName == "world_3_menu")
                         {
-                            string tempWorldLevelName = "World_2_1_CompleteSum";
-                            string tempWorldLevelName2 = "World_2_2_CompleteSum";
-                            string tempWorldLevelName3 = "World_2_3_CompleteSum";
-                            string tempWorldLevelName4 = "World_1_1_CompleteSum";
-                            string tempWorldLevelName5 = "World_1_2_CompleteSum";
-                            string tempWorldLevelName6 = "World_1_3_CompleteSum";
-                            int IntMaps = UserData.GetInt(tempWorldLevelName);
-                            int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                            int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
-                            int IntMaps4 = UserData.GetInt(tempWorldLevelName4);
-                            int IntMaps5 = UserData.GetInt(tempWorldLevelName5);
-                            int IntMaps6 = UserData.GetInt(tempWorldLevelName6);
+                            int world2_1Sum = UserData.GetInt("World_2_1_CompleteSum");
+                            int world2_2Sum = UserData.GetInt("World_2_2_CompleteSum");
+                            int world2_3Sum = UserData.GetInt("World_2_3_CompleteSum");
+                            int world1_1Sum = UserData.GetInt("World_1_1_CompleteSum");
+                            int world1_2Sum = UserData.GetInt("World_1_2_CompleteSum");
+                            int world1_3Sum = UserData.GetInt("World_1_3_CompleteSum");
                             // The total needed is 150 over the six sums of worlds 1 and 2.
-                            int Tofucount = World2 - IntMaps - IntMaps2 - IntMaps3 - IntMaps4 - IntMaps5 - IntMaps6;
-                            if (Tofucount > 0)
+                            int pointsShort = World2 - world2_1Sum - world2_2Sum - world2_3Sum - world1_1Sum - world1_2Sum - world1_3Sum;
+                            if (pointsShort > 0)
                             {
                                 fadecomp.LoadLevelName = "world_3_menu_alt";
                             }
