@@ -147,11 +147,11 @@ public class ColliderObj : MonoBehaviour
                     Xx.PlayAnim("" + SceneManager.instance.localMultiplier);
                     XxBoing.Boing();
                     targetNumber.Fat3Counter = targetNumber.Fat3Counter + 1;
-                    // Achievement 5 is for three multiplier tofus in a row; any plain tofu resets
+                    // The achievement is for three multiplier tofus in a row; any plain tofu resets
                     // the streak.
                     if (targetNumber.Fat3Counter == 3 && AchievementsManager.instance)
                     {
-                        AchievementsManager.instance.SetAchievementCompleted(5);
+                        AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.TRIPLE_PLAY);
                     }
                 }
                 else

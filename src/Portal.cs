@@ -47,10 +47,10 @@ public class Portal : MonoBehaviour
 				if(PortalColor == PortalColorEnum.Red) {
 					// The counters are shared on g_TargetNumber and reach exactly 3 only once, so
 					// each achievement fires at most once per level.
-					if(++targetNumber.RedPortalCount == 3) AchievementsManager.instance.SetAchievementCompleted(50);
+					if(++targetNumber.RedPortalCount == 3) AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.BP2_PORTAL_RED_PUREBRED);
 				}
 				else if(PortalColor == PortalColorEnum.Blue) {
-					if(++targetNumber.BluePortalCount == 3) AchievementsManager.instance.SetAchievementCompleted(51);
+					if(++targetNumber.BluePortalCount == 3) AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.BP2_PORTAL_BLUE_KUNG_FU);
 				}
 			}
 			

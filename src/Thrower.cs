@@ -287,7 +287,7 @@ public class Thrower : MonoBehaviour
 		// hard.
 		if (!(this.targetNumberScript.timer <= 10f) && !this.stopTimer && AchievementsManager.instance)
 		{
-			AchievementsManager.instance.SetAchievementCompleted(17);
+			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.NICE_HANGTIME);
 		}
 		if (!this.gameInProgress && !this.isDrag)
 		{
@@ -884,7 +884,7 @@ public class Thrower : MonoBehaviour
 		// A negative y impulse means the monster was fired downward.
 		if (!(this.launch_Impulse.y >= 0f) && (UnityEngine.Object)AchievementsManager.instance != (UnityEngine.Object)null)
 		{
-			AchievementsManager.instance.SetAchievementCompleted(7);
+			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.YOU_RE_DOING_IT_WRONG);
 		}
 		this.Cien.active = false;
 		SoundManager.PlayOnce(this.theClip, this.theVolume, 1);
@@ -892,7 +892,7 @@ public class Thrower : MonoBehaviour
 		// The equality test makes the achievement fire on the 500th shot only.
 		if ((this.targetNumberScript.ShootCount = checked(this.targetNumberScript.ShootCount + 1)) == 500 && (UnityEngine.Object)AchievementsManager.instance != (UnityEngine.Object)null)
 		{
-			AchievementsManager.instance.SetAchievementCompleted(6);
+			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.TRIGGER_HAPPY);
 		}
 		this.monsterSprite.PlayAnim("Fly");
 	}

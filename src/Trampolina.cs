@@ -16,8 +16,8 @@ public class Trampolina : MonoBehaviour
 		
 		pSprite = transform.GetComponent<PackedSprite>();
 		
-		// The jump counter restarts each level only while achievement 10 is still open.
-		if(AchievementsManager.instance && !AchievementsManager.instance.IsAchievementCompleted(10))
+		// The jump counter restarts each level only while the achievement is still open.
+		if(AchievementsManager.instance && !AchievementsManager.instance.IsAchievementCompleted(ACHIEVEMENTS.BOING_BOING))
 			targetNumber.TrampolinaJumps = 0;
 	}
 	
@@ -30,13 +30,13 @@ public class Trampolina : MonoBehaviour
 	
 		if(other==monster)
 		{
-			if(AchievementsManager.instance && !AchievementsManager.instance.IsAchievementCompleted(10))
+			if(AchievementsManager.instance && !AchievementsManager.instance.IsAchievementCompleted(ACHIEVEMENTS.BOING_BOING))
 			{
-				// The sixth counted bounce completes achievement 10; the counter is not advanced
+				// The sixth counted bounce completes the achievement; the counter is not advanced
 				// once it is done.
 				if(++targetNumber.TrampolinaJumps >= 6)
 				{
-					AchievementsManager.instance.SetAchievementCompleted(10);
+					AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.BOING_BOING);
 				}
 			}
 			

@@ -41,7 +41,7 @@ public class WoodBarier : MonoBehaviour {
 		  {
 		  	if(AchievementsManager.instance != null) 
 			{
-				AchievementsManager.instance.SetAchievementCompleted(49);
+				AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.BP2_BREAKING_WOOD);
 			}
 	   }
 		 // Each further collision before destruction sets this again but does not count again.
