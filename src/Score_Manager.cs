@@ -64,42 +64,33 @@ public class Score_Manager : MonoBehaviour
 
 	public virtual void Start()
 	{
-		GameObject gameObject = (GameObject)GameObject.Find("g_TargetNumber");
-		if ((bool)gameObject)
+		GameObject targetNumberObject = GameObject.Find("g_TargetNumber");
+		if (targetNumberObject)
 		{
-			targetNumberScript = gameObject.GetComponent<g_TargetNumber>();
+			targetNumberScript = targetNumberObject.GetComponent<g_TargetNumber>();
 		}
 		if (SelfCount)
 		{
 			if (WorldNumber == 2)
 			{
-				string theKey = "World_1_1_CompleteSum";
-				string theKey2 = "World_1_2_CompleteSum";
-				string theKey3 = "World_1_3_CompleteSum";
-				string theKey4 = "World_2_1_CompleteSum";
-				string theKey5 = "World_2_2_CompleteSum";
-				string theKey6 = "World_2_3_CompleteSum";
-				int @int = UserData.GetInt(theKey);
-				int int2 = UserData.GetInt(theKey2);
-				int int3 = UserData.GetInt(theKey3);
-				int int4 = UserData.GetInt(theKey4);
-				int int5 = UserData.GetInt(theKey5);
-				int int6 = UserData.GetInt(theKey6);
+				int w11sum = UserData.GetInt("World_1_1_CompleteSum");
+				int w12sum = UserData.GetInt("World_1_2_CompleteSum");
+				int w13sum = UserData.GetInt("World_1_3_CompleteSum");
+				int w21sum = UserData.GetInt("World_2_1_CompleteSum");
+				int w22sum = UserData.GetInt("World_2_2_CompleteSum");
+				int w23sum = UserData.GetInt("World_2_3_CompleteSum");
 				// Remaining total for world 2 is 150 minus the six saved level sums of worlds 1
 				// and 2. For example, sums of 20, 25, 30, 10, 15 and 20 leave 30. If the saved
 				// sums exceed the total, the score goes negative.
-				score = checked(World2 - @int - int2 - int3 - int4 - int5 - int6);
+				score = checked(World2 - w11sum - w12sum - w13sum - w21sum - w22sum - w23sum);
 			}
 			if (WorldNumber == 1)
 			{
-				string theKey7 = "World_1_1_CompleteSum";
-				string theKey8 = "World_1_2_CompleteSum";
-				string theKey9 = "World_1_3_CompleteSum";
-				int int7 = UserData.GetInt(theKey7);
-				int int8 = UserData.GetInt(theKey8);
-				int int9 = UserData.GetInt(theKey9);
+				int w11sum = UserData.GetInt("World_1_1_CompleteSum");
+				int w12sum = UserData.GetInt("World_1_2_CompleteSum");
+				int w13sum = UserData.GetInt("World_1_3_CompleteSum");
 				// World 1 uses only its three levels. For example, 75 - 20 - 25 - 10 leaves 20.
-				score = checked(World1 - int7 - int8 - int9);
+				score = checked(World1 - w11sum - w12sum - w13sum);
 			}
 		}
 		tick = 0;
@@ -108,42 +99,42 @@ public class Score_Manager : MonoBehaviour
 		// Splits the score into six decimal digits. For example, 42317 gives 0,4,2,3,1,7. A score
 		// of 1,000,000 or more makes the first digit 10 or higher, and a negative score gives
 		// negative digits. Either way the animation name will not be a single digit.
-		int num = score / 100000;
-		int num2 = checked(score - num * 100000) / 10000;
-		int num3 = checked(score - num * 100000 - num2 * 10000) / 1000;
-		int num4 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000) / 100;
-		int num5 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100) / 10;
-		int num6 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100 - num5 * 10);
+		int digit1 = score / 100000;
+		int digit2 = checked(score - digit1 * 100000) / 10000;
+		int digit3 = checked(score - digit1 * 100000 - digit2 * 10000) / 1000;
+		int digit4 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000) / 100;
+		int digit5 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100) / 10;
+		int digit6 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100 - digit5 * 10);
 		if (sprite1 != null)
 		{
 			sprite1.StopAnim();
 			// Each digit's animation is named by the digit as text, "0" to "9".
-			sprite1.PlayAnim(RuntimeServices.op_Addition(num, string.Empty));
+			sprite1.PlayAnim(RuntimeServices.op_Addition(digit1, string.Empty));
 		}
 		if (sprite2 != null)
 		{
 			sprite2.StopAnim();
-			sprite2.PlayAnim(RuntimeServices.op_Addition(num2, string.Empty));
+			sprite2.PlayAnim(RuntimeServices.op_Addition(digit2, string.Empty));
 		}
 		if (sprite3 != null)
 		{
 			sprite3.StopAnim();
-			sprite3.PlayAnim(RuntimeServices.op_Addition(num3, string.Empty));
+			sprite3.PlayAnim(RuntimeServices.op_Addition(digit3, string.Empty));
 		}
 		if (sprite4 != null)
 		{
 			sprite4.StopAnim();
-			sprite4.PlayAnim(RuntimeServices.op_Addition(num4, string.Empty));
+			sprite4.PlayAnim(RuntimeServices.op_Addition(digit4, string.Empty));
 		}
 		if (sprite5 != null)
 		{
 			sprite5.StopAnim();
-			sprite5.PlayAnim(RuntimeServices.op_Addition(num5, string.Empty));
+			sprite5.PlayAnim(RuntimeServices.op_Addition(digit5, string.Empty));
 		}
 		if (sprite6 != null)
 		{
 			sprite6.StopAnim();
-			sprite6.PlayAnim(RuntimeServices.op_Addition(num6, string.Empty));
+			sprite6.PlayAnim(RuntimeServices.op_Addition(digit6, string.Empty));
 		}
 	}
 
@@ -156,9 +147,8 @@ public class Score_Manager : MonoBehaviour
 	{
 		if (sprite1 != null)
 		{
-			float num = sprite1.transform.position.y - change;
 			Vector3 position = sprite1.transform.position;
-			position.y = num;
+			position.y = sprite1.transform.position.y - change;
 			sprite1.transform.position = position;
 			sprite1.StopAnim();
 			// "10" is the placeholder animation shown until the digit is revealed.
@@ -166,45 +156,40 @@ public class Score_Manager : MonoBehaviour
 		}
 		if (sprite2 != null)
 		{
-			float num2 = sprite2.transform.position.y - change;
 			Vector3 position2 = sprite2.transform.position;
-			position2.y = num2;
+			position2.y = sprite2.transform.position.y - change;
 			sprite2.transform.position = position2;
 			sprite2.StopAnim();
 			sprite2.PlayAnim("10");
 		}
 		if (sprite3 != null)
 		{
-			float num3 = sprite3.transform.position.y - change;
 			Vector3 position3 = sprite3.transform.position;
-			position3.y = num3;
+			position3.y = sprite3.transform.position.y - change;
 			sprite3.transform.position = position3;
 			sprite3.StopAnim();
 			sprite3.PlayAnim("10");
 		}
 		if (sprite4 != null)
 		{
-			float num4 = sprite4.transform.position.y - change;
 			Vector3 position4 = sprite4.transform.position;
-			position4.y = num4;
+			position4.y = sprite4.transform.position.y - change;
 			sprite4.transform.position = position4;
 			sprite4.StopAnim();
 			sprite4.PlayAnim("10");
 		}
 		if (sprite5 != null)
 		{
-			float num5 = sprite5.transform.position.y - change;
 			Vector3 position5 = sprite5.transform.position;
-			position5.y = num5;
+			position5.y = sprite5.transform.position.y - change;
 			sprite5.transform.position = position5;
 			sprite5.StopAnim();
 			sprite5.PlayAnim("10");
 		}
 		if (sprite6 != null)
 		{
-			float num6 = sprite6.transform.position.y - change;
 			Vector3 position6 = sprite6.transform.position;
-			position6.y = num6;
+			position6.y = sprite6.transform.position.y - change;
 			sprite6.transform.position = position6;
 			sprite6.StopAnim();
 			sprite6.PlayAnim("10");
@@ -218,41 +203,41 @@ public class Score_Manager : MonoBehaviour
 	/// </summary>
 	public virtual void Restart()
 	{
-		int num = score / 100000;
-		int num2 = checked(score - num * 100000) / 10000;
-		int num3 = checked(score - num * 100000 - num2 * 10000) / 1000;
-		int num4 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000) / 100;
-		int num5 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100) / 10;
-		int num6 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100 - num5 * 10);
+		int digit1 = score / 100000;
+		int digit2 = checked(score - digit1 * 100000) / 10000;
+		int digit3 = checked(score - digit1 * 100000 - digit2 * 10000) / 1000;
+		int digit4 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000) / 100;
+		int digit5 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100) / 10;
+		int digit6 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100 - digit5 * 10);
 		if (sprite1 != null)
 		{
 			sprite1.StopAnim();
-			sprite1.PlayAnim(RuntimeServices.op_Addition(num, string.Empty));
+			sprite1.PlayAnim(RuntimeServices.op_Addition(digit1, string.Empty));
 		}
 		if (sprite2 != null)
 		{
 			sprite2.StopAnim();
-			sprite2.PlayAnim(RuntimeServices.op_Addition(num2, string.Empty));
+			sprite2.PlayAnim(RuntimeServices.op_Addition(digit2, string.Empty));
 		}
 		if (sprite3 != null)
 		{
 			sprite3.StopAnim();
-			sprite3.PlayAnim(RuntimeServices.op_Addition(num3, string.Empty));
+			sprite3.PlayAnim(RuntimeServices.op_Addition(digit3, string.Empty));
 		}
 		if (sprite4 != null)
 		{
 			sprite4.StopAnim();
-			sprite4.PlayAnim(RuntimeServices.op_Addition(num4, string.Empty));
+			sprite4.PlayAnim(RuntimeServices.op_Addition(digit4, string.Empty));
 		}
 		if (sprite5 != null)
 		{
 			sprite5.StopAnim();
-			sprite5.PlayAnim(RuntimeServices.op_Addition(num5, string.Empty));
+			sprite5.PlayAnim(RuntimeServices.op_Addition(digit5, string.Empty));
 		}
 		if (sprite6 != null)
 		{
 			sprite6.StopAnim();
-			sprite6.PlayAnim(RuntimeServices.op_Addition(num6, string.Empty));
+			sprite6.PlayAnim(RuntimeServices.op_Addition(digit6, string.Empty));
 		}
 	}
 
@@ -262,64 +247,58 @@ public class Score_Manager : MonoBehaviour
 	/// </summary>
 	public virtual void Ticky()
 	{
-		int num = score / 100000;
-		int num2 = checked(score - num * 100000) / 10000;
-		int num3 = checked(score - num * 100000 - num2 * 10000) / 1000;
-		int num4 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000) / 100;
-		int num5 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100) / 10;
-		int num6 = checked(score - num * 100000 - num2 * 10000 - num3 * 1000 - num4 * 100 - num5 * 10);
+		int digit1 = score / 100000;
+		int digit2 = checked(score - digit1 * 100000) / 10000;
+		int digit3 = checked(score - digit1 * 100000 - digit2 * 10000) / 1000;
+		int digit4 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000) / 100;
+		int digit5 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100) / 10;
+		int digit6 = checked(score - digit1 * 100000 - digit2 * 10000 - digit3 * 1000 - digit4 * 100 - digit5 * 10);
 		if (sprite1 != null && tick == 1)
 		{
 			sprite1.StopAnim();
-			sprite1.PlayAnim(RuntimeServices.op_Addition(num, string.Empty));
-			float num7 = sprite1.transform.position.y + change;
+			sprite1.PlayAnim(RuntimeServices.op_Addition(digit1, string.Empty));
 			Vector3 position = sprite1.transform.position;
-			position.y = num7;
+			position.y = sprite1.transform.position.y + change;
 			sprite1.transform.position = position;
 		}
 		if (sprite2 != null && tick == 2)
 		{
 			sprite2.StopAnim();
-			sprite2.PlayAnim(RuntimeServices.op_Addition(num2, string.Empty));
-			float num8 = sprite2.transform.position.y + change;
+			sprite2.PlayAnim(RuntimeServices.op_Addition(digit2, string.Empty));
 			Vector3 position2 = sprite2.transform.position;
-			position2.y = num8;
+			position2.y = sprite2.transform.position.y + change;
 			sprite2.transform.position = position2;
 		}
 		if (sprite3 != null && tick == 3)
 		{
 			sprite3.StopAnim();
-			sprite3.PlayAnim(RuntimeServices.op_Addition(num3, string.Empty));
-			float num9 = sprite3.transform.position.y + change;
+			sprite3.PlayAnim(RuntimeServices.op_Addition(digit3, string.Empty));
 			Vector3 position3 = sprite3.transform.position;
-			position3.y = num9;
+			position3.y = sprite3.transform.position.y + change;
 			sprite3.transform.position = position3;
 		}
 		if (sprite4 != null && tick == 4)
 		{
 			sprite4.StopAnim();
-			sprite4.PlayAnim(RuntimeServices.op_Addition(num4, string.Empty));
-			float num10 = sprite4.transform.position.y + change;
+			sprite4.PlayAnim(RuntimeServices.op_Addition(digit4, string.Empty));
 			Vector3 position4 = sprite4.transform.position;
-			position4.y = num10;
+			position4.y = sprite4.transform.position.y + change;
 			sprite4.transform.position = position4;
 		}
 		if (sprite5 != null && tick == 5)
 		{
 			sprite5.StopAnim();
-			sprite5.PlayAnim(RuntimeServices.op_Addition(num5, string.Empty));
-			float num11 = sprite5.transform.position.y + change;
+			sprite5.PlayAnim(RuntimeServices.op_Addition(digit5, string.Empty));
 			Vector3 position5 = sprite5.transform.position;
-			position5.y = num11;
+			position5.y = sprite5.transform.position.y + change;
 			sprite5.transform.position = position5;
 		}
 		if (sprite6 != null && tick == 6)
 		{
 			sprite6.StopAnim();
-			sprite6.PlayAnim(RuntimeServices.op_Addition(num6, string.Empty));
-			float num12 = sprite6.transform.position.y + change;
+			sprite6.PlayAnim(RuntimeServices.op_Addition(digit6, string.Empty));
 			Vector3 position6 = sprite6.transform.position;
-			position6.y = num12;
+			position6.y = sprite6.transform.position.y + change;
 			sprite6.transform.position = position6;
 		}
 	}
@@ -369,17 +348,15 @@ public class Score_Manager : MonoBehaviour
 							HighScoreMark.PlayAnim("0");
 						}
 						HighScore.gameObject.active = true;
-						int num = 30;
 						Vector3 position = HighScore.gameObject.transform.position;
 						// Setting z to 30 places the high score in front of the other result
 						// sprites. The same applies to the mark below.
-						float num2 = (position.z = num);
-						Vector3 vector = (HighScore.gameObject.transform.position = position);
+						position.z = 30;
+						HighScore.gameObject.transform.position = position;
 						HighScoreMark.gameObject.active = true;
-						int num3 = 30;
 						Vector3 position2 = HighScoreMark.gameObject.transform.position;
-						float num4 = (position2.z = num3);
-						Vector3 vector2 = (HighScoreMark.gameObject.transform.position = position2);
+						position2.z = 30;
+						HighScoreMark.gameObject.transform.position = position2;
 						HighScoreBoing.gameObject.active = true;
 						HighScoreBoing.Boing();
 					}
@@ -387,27 +364,26 @@ public class Score_Manager : MonoBehaviour
 				if (tick == 7 && SendingTofu)
 				{
 					Sprite.gameObject.active = true;
-					int num5 = 15;
 					Vector3 position3 = Sprite.gameObject.transform.position;
-					float num6 = (position3.z = num5);
-					Vector3 vector3 = (Sprite.gameObject.transform.position = position3);
-					int @int = UserData.GetInt("TotalTofu");
+					position3.z = 15;
+					Sprite.gameObject.transform.position = position3;
+					int totalTofu = UserData.GetInt("TotalTofu");
 					// Only whole hundreds of tofu convert: 357 gives 300 converted, 57 kept, and 3
 					// parts added. Below 100, nothing changes.
-					int num7 = checked(@int / 100 * 100);
+					int convertedTofu = checked(totalTofu / 100 * 100);
 					// The remainder is written back before the parts are added. If the parts write
 					// is skipped, the converted tofu is lost.
-					UserData.SetInt("TotalTofu", checked(@int - num7));
-					Score1.score = num7;
+					UserData.SetInt("TotalTofu", checked(totalTofu - convertedTofu));
+					Score1.score = convertedTofu;
 					Score1.Restart();
-					Score2.score = num7 / 100;
+					Score2.score = convertedTofu / 100;
 					Score2.Restart();
-					int int2 = UserData.GetInt("TotalParts");
+					int totalParts = UserData.GetInt("TotalParts");
 					// Score1 shows the tofu spent and Score2 shows the parts gained. part_napis
 					// then reads the new total back from storage.
-					UserData.SetInt("TotalParts", checked(int2 + num7 / 100));
-					d component = Sprite.GetComponent<d>();
-					component.Boing();
+					UserData.SetInt("TotalParts", checked(totalParts + convertedTofu / 100));
+					d boing = Sprite.GetComponent<d>();
+					boing.Boing();
 					// Hides the button so the conversion can't be triggered again from this
 					// screen.
 					butt.gameObject.active = false;
