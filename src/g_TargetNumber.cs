@@ -329,8 +329,8 @@ public class g_TargetNumber : MonoBehaviour
 		
 		Fat3Counter=0;
 
-		GameObject tmp=GameObject.Find("Fade_Graphics");
-		FadeSprite=tmp.GetComponent<FadeInOut>();
+		GameObject fadeObject=GameObject.Find("Fade_Graphics");
+		FadeSprite=fadeObject.GetComponent<FadeInOut>();
 		
 		hintMgr.SetGameLevelNumber(level_number);
 		
@@ -351,8 +351,8 @@ public class g_TargetNumber : MonoBehaviour
 		// the scene is found by then.
 		if(isFirst)
 		{
-			GameObject[] myArray = GameObject.FindGameObjectsWithTag("tofu");
-			AllTofusNumber=myArray.Length;
+			GameObject[] tofus = GameObject.FindGameObjectsWithTag("tofu");
+			AllTofusNumber=tofus.Length;
 			isFirst=false;
 			LocalTofuCounter=0;
 			MultiTofuCounter=0;
@@ -360,8 +360,7 @@ public class g_TargetNumber : MonoBehaviour
 			pushed=false;
 		}
 		
-		bool tru = true;
-		if(TofuCounter.active == tru){
+		if(TofuCounter.active){
 			if(!level_done)
 			{
 				// The counter shows how many items are still needed. It clamps at 0, and reaching
@@ -585,9 +584,8 @@ public class g_TargetNumber : MonoBehaviour
 			
 			Frame.gameObject.active=true;
 			
-			int tru=5;
 			Vector3 framePosition=Frame.gameObject.transform.position;
-			framePosition.z=tru;
+			framePosition.z=5;
 			Frame.gameObject.transform.position=framePosition;
 		
 			// Score = 200 per item counted in MultiTofuCounter + 100 per second left. Example: 6
@@ -640,9 +638,9 @@ public class g_TargetNumber : MonoBehaviour
 				if(two_moonsters && AchievementsManager.instance)
 					AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTNAMES.A_BUNCH_OF_MOONSTERS);
 					
-				GameObject moonster=GameObject.Find("Wind") as GameObject;
+				GameObject windObject=GameObject.Find("Wind");
 		
-				if(moonster!=null && AchievementsManager.instance)
+				if(windObject!=null && AchievementsManager.instance)
 					AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTNAMES.BETTER_SECRET_LEVEL);
 				
 				//zdobyto 5 gwyazdek
@@ -650,9 +648,9 @@ public class g_TargetNumber : MonoBehaviour
 				{
 					if(UserData.GetString("LastSavedAwesomeLevel")!=Application.loadedLevelName)
 					{
-						int tmp=UserData.GetInt("5AwesomeCount");
-						++tmp;
-						if(tmp==5)
+						int awesomeCount=UserData.GetInt("5AwesomeCount");
+						++awesomeCount;
+						if(awesomeCount==5)
 						{
 							if(AchievementsManager.instance!=null)
 							AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTNAMES.LOTS_OF_MOONSTERS);							
@@ -660,7 +658,7 @@ public class g_TargetNumber : MonoBehaviour
 						else
 						{
 							UserData.SetString("LastSavedAwesomeLevel", Application.loadedLevelName);
-							UserData.SetInt("5AwesomeCount", tmp);
+							UserData.SetInt("5AwesomeCount", awesomeCount);
 						}
 					}
 					else
@@ -799,19 +797,17 @@ public class g_TargetNumber : MonoBehaviour
 	public virtual void ShowTofuCounter()
 	{
 		
-		bool tru = true;
-		if(TofuCounter.active != tru)
+		if(!TofuCounter.active)
 		{
 			if(!level_done)
 			{
-				TofuCounter.SetActiveRecursively(tru);
+				TofuCounter.SetActiveRecursively(true);
 			
 				d boing=TofuCounter.GetComponent(typeof(d)) as d;
 				boing.Boing();
 			
-				int tru2 = 30;
 				Vector3 counterPosition=tofu_counter2.gameObject.transform.position;
-				counterPosition.z=tru2;
+				counterPosition.z=30;
 				tofu_counter2.gameObject.transform.position=counterPosition;
 			
 				Vector3 vect=UserData.GetVector3(thisLevelName);
@@ -832,17 +828,15 @@ public class g_TargetNumber : MonoBehaviour
 					}
 					highscore_counter1.Restart();
 			
-					HighScoreCounter.active=tru;
+					HighScoreCounter.active=true;
 					boing=HighScoreCounter.GetComponent(typeof(d)) as d;
 					boing.Boing();
 				
-					tru2 = 30;
 					Vector3 highscorePosition=highscore_counter1.gameObject.transform.position;
-					highscorePosition.z=tru2;
+					highscorePosition.z=30;
 					highscore_counter1.gameObject.transform.position=highscorePosition;
-					int tru3 = 30;
 					Vector3 markPosition=HighScoreMark.gameObject.transform.position;
-					markPosition.z=tru3;
+					markPosition.z=30;
 					HighScoreMark.gameObject.transform.position=markPosition;
 				}
 			}
@@ -870,10 +864,9 @@ public class g_TargetNumber : MonoBehaviour
 	
 	public virtual void ShowRetryButton()
 	{
-		bool tru=true;
-		if(RetryButton.active!=tru)
+		if(!RetryButton.active)
 		{
-			RetryButton.active=tru;
+			RetryButton.active=true;
 			d boing=RetryButton.GetComponent(typeof(d)) as d;
 			boing.Boing();
 		}
@@ -886,10 +879,9 @@ public class g_TargetNumber : MonoBehaviour
 	
 	public virtual void ShowNextButton()
 	{
-		bool tru=true;
-		if(NextLevelButton.active!=tru)
+		if(!NextLevelButton.active)
 		{
-			NextLevelButton.active=tru;
+			NextLevelButton.active=true;
 			d boing=NextLevelButton.GetComponent(typeof(d)) as d;
 			boing.Boing();
 		}
@@ -1022,12 +1014,12 @@ public class g_TargetNumber : MonoBehaviour
 				LevelWasSaved=true;
 				
 				
-				int tofu_score__=200*MultiTofuCounter;
-				int time_score__=(int)((TimeLimit-timer<=0 ? 0 : TimeLimit-timer)*100);
+				int tofuScore=200*MultiTofuCounter;
+				int timeScore=(int)((TimeLimit-timer<=0 ? 0 : TimeLimit-timer)*100);
 				
 				Vector3 v=UserData.GetVector3(Application.loadedLevelName);
 				
-				int TotalScore=time_score__+tofu_score__;
+				int TotalScore=timeScore+tofuScore;
 				// The stored level vector holds x = unlocked flag, y = best rank, z = best score.
 				// Only z changes here; y is merged further down.
 				UserData.SetVector3(Application.loadedLevelName, new Vector3(1,v.y,Math.Max(TotalScore, v.z)));
@@ -1051,17 +1043,17 @@ public class g_TargetNumber : MonoBehaviour
 				}
 				
 				{
-					int tmp;
+					int tofuToAdd;
 					// Items are counted toward TotalTofu unless this run used autoplay and the
 					// autoplay hint was already marked used. One autoplay run can therefore still
 					// add its items once.
 					if((!launchData_WasAutoplay) || (!hintMgr.HasAutoPlayHintBeenUsed()))
 					{
-						tmp=LocalTofuCounter;
+						tofuToAdd=LocalTofuCounter;
 						// Each fat item counts as five. Example: 7 items with 2 fat gives 7 - 2 +
 						// 10 = 15.
-						tmp=tmp-LocalFatTofuCounter+LocalFatTofuCounter*5;					
-						UserData.AddToInt("TotalTofu", tmp);
+						tofuToAdd=tofuToAdd-LocalFatTofuCounter+LocalFatTofuCounter*5;					
+						UserData.AddToInt("TotalTofu", tofuToAdd);
 					}
 				}
 				
@@ -1082,10 +1074,10 @@ public class g_TargetNumber : MonoBehaviour
 				// is the completion test below.
 				if(saveLevelRank>v.y)
 				{
-					int complete30=UserData.GetInt(completeSum);
-					complete30+=(saveLevelRank-(int)v.y);
+					int rankSum=UserData.GetInt(completeSum);
+					rankSum+=(saveLevelRank-(int)v.y);
 					
-					UserData.SetInt(completeSum, complete30);
+					UserData.SetInt(completeSum, rankSum);
 				}
 				
 				UserData.SetVector3(Application.loadedLevelName, new Vector3(1,Math.Max(v.y, saveLevelRank),v.z));
@@ -1096,9 +1088,9 @@ public class g_TargetNumber : MonoBehaviour
 				{
 					UserData.SetVector3(NextLevelName, new Vector3(1,0,0));
 				
-					int c=UserData.GetInt(complete);
-					++c;
-					UserData.SetInt(complete, c);
+					int completeCount=UserData.GetInt(complete);
+					++completeCount;
+					UserData.SetInt(complete, completeCount);
 					
 					if(level_number <= 90)
 					{
