@@ -33,7 +33,7 @@ public class Thrower : MonoBehaviour
 
 	private float timeToLoadNext;
 
-	private GameObject go;
+	private GameObject targetNumberObject;
 
 	private g_TargetNumber targetNumberScript;
 
@@ -183,7 +183,7 @@ public class Thrower : MonoBehaviour
 		this.dir = 1f;
 		this.isCameraSeq = true;
 		// Holds 999 until Start counts the objects tagged "tofu".
-		this.AllTofusNumber = 0x3E7;
+		this.AllTofusNumber = 999;
 		this.isFirst = true;
 		this.CanDrawTrail = true;
 		this.launch_Phase = MonsterLaunchPhase.None;
@@ -209,10 +209,10 @@ public class Thrower : MonoBehaviour
 		this.rigidbody.sleepVelocity = 1f;
 		this.rigidbody.sleepAngularVelocity = 1f;
 		this.rigidbody.isKinematic = true;
-		this.go = GameObject.Find("g_TargetNumber");
-		this.targetNumberScript = (g_TargetNumber)this.go.GetComponent<g_TargetNumber>();
+		this.targetNumberObject = GameObject.Find("g_TargetNumber");
+		this.targetNumberScript = this.targetNumberObject.GetComponent<g_TargetNumber>();
 		this.invisibleFloor = GameObject.Find("invisiblefloor").gameObject;
-		this.hintMgr = ((HintMgr)this.go.GetComponent<HintMgr>());
+		this.hintMgr = this.targetNumberObject.GetComponent<HintMgr>();
 		if (this.Second_Monster != null)
 		{
 			this.targetNumberScript.two_moonsters = true;
@@ -222,8 +222,8 @@ public class Thrower : MonoBehaviour
 		{
 			this.AutoPlayHintOnLoad = true;
 		}
-		this.boxCollider = ((BoxCollider)this.Monster.GetComponent<BoxCollider>());
-		this.invisibleFloorCollider = (Collider)this.invisibleFloor.GetComponent<Collider>();
+		this.boxCollider = this.Monster.GetComponent<BoxCollider>();
+		this.invisibleFloorCollider = this.invisibleFloor.GetComponent<Collider>();
 	}
 
 	public virtual void Start()
@@ -260,7 +260,7 @@ public class Thrower : MonoBehaviour
 			this.AllTofusNumber = tofus.Length;
 			this.isFirst = false;
 		}
-		this.monsterSprite = (PackedSprite)this.Monster.GetComponentInChildren<PackedSprite>();
+		this.monsterSprite = this.Monster.GetComponentInChildren<PackedSprite>();
 		this.targetNumberScript.ShowBackToMenu();
 		BoxCollider monsterCollider = this.Monster.GetComponent<BoxCollider>();
 		if (monsterCollider != null)
@@ -531,7 +531,7 @@ public class Thrower : MonoBehaviour
 			{
 				if (this.numFixedUpdateFrames > this.targetFixedUpdateFrame)
 				{
-					GameDebugText.LogWarning(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Autoplay late -- target frame: ", (object)this.targetFixedUpdateFrame), ", cur frame: "), (object)this.numFixedUpdateFrames));
+					GameDebugText.LogWarning(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Autoplay late -- target frame: ", this.targetFixedUpdateFrame), ", cur frame: "), this.numFixedUpdateFrames));
 				}
 				this.UpInternal(this.autoPlayTargetPosition, this.autoPlayTargetAngle, this.autoPlayTargetPower);
 				this.autoPlayPhase = AutoPlayPhase.None;
@@ -644,13 +644,13 @@ public class Thrower : MonoBehaviour
 			// launch line, and anything else, including empty space, drags the camera.
 			if (Physics.Raycast(Camera.main.ScreenPointToRay(InputManager.instance.touchPosition()), out this.hit))
 			{
-				if ((UnityEngine.Object)this.hit.collider.gameObject == (UnityEngine.Object)this.Monster)
+				if (this.hit.collider.gameObject == this.Monster)
 				{
 					this.isDrag = true;
 					SceneManager.instance.isGameplayActive = true;
 					this.startVec = InputManager.instance.touchPosition();
 				}
-				else if ((UnityEngine.Object)this.hit.collider.gameObject == (UnityEngine.Object)this.Bubble)
+				else if (this.hit.collider.gameObject == this.Bubble)
 				{
 					this.isMove = true;
 					this.MoveBubbleVec = this.transform.position - touchWorldPosition;
@@ -722,7 +722,7 @@ public class Thrower : MonoBehaviour
 		this.hintMgr.Notify(this.transform.position.x, angle, dist2D.magnitude);
 		if (GameDebug.ShowMonsterLaunchInfo)
 		{
-			GameDebugText.UpdateValue("Monster", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("pos: ", (object)this.transform.position.x), ", angle: "), (object)angle), ", pow: "), (object)dist2D.magnitude));
+			GameDebugText.UpdateValue("Monster", RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("pos: ", this.transform.position.x), ", angle: "), angle), ", pow: "), dist2D.magnitude));
 		}
 		float monsterX = this.transform.position.x + dist2D.x;
 		Vector3 monsterPosition = this.Monster.transform.position;
@@ -769,7 +769,7 @@ public class Thrower : MonoBehaviour
 		this.hintMgr.Notify(this.transform.position.x, 0f, 0f);
 		if (GameDebug.ShowMonsterLaunchInfo)
 		{
-			GameDebugText.UpdateValue("Monster", RuntimeServices.op_Addition("pos: ", (object)this.transform.position.x));
+			GameDebugText.UpdateValue("Monster", RuntimeServices.op_Addition("pos: ", this.transform.position.x));
 		}
 	}
 
@@ -814,7 +814,7 @@ public class Thrower : MonoBehaviour
 		// The impulse points opposite the drag, like a slingshot, and scales linearly with power
 		// up to drawDistance. For example, angle -90, power 0.75, drawDistance 1.5 and speed 10
 		// give -((0,-1) * 0.5 * 10) = (0, 5), an upward push.
-		this.launch_Impulse = -(this.launch_Impulse * clampedPower / this.drawDistance * (float)this.speed);
+		this.launch_Impulse = -(this.launch_Impulse * clampedPower / this.drawDistance * this.speed);
 		this.isDrag = false;
 		this.gameInProgress = true;
 		SceneManager.instance.isThrow = true;
@@ -878,11 +878,11 @@ public class Thrower : MonoBehaviour
 		this.targetNumberScript.SetPreviousLaunchIndicator(this.launch_PositionX, this.launch_Angle);
 		if (GameDebug.ShowMonsterLaunchInfo)
 		{
-			GameDebugText.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Launched!: pos: ", (object)this.launch_PositionX), ", angle: "), (object)this.launch_Angle), ", pow: "), (object)this.launch_Power), ", frame: "), (object)this.launch_Frame));
+			GameDebugText.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Launched!: pos: ", this.launch_PositionX), ", angle: "), this.launch_Angle), ", pow: "), this.launch_Power), ", frame: "), this.launch_Frame));
 		}
 		this.targetNumberScript.SetLaunchData(this.launch_PositionX, this.launch_Angle, this.launch_Power, this.launch_Time);
 		// A negative y impulse means the monster was fired downward.
-		if (!(this.launch_Impulse.y >= 0f) && (UnityEngine.Object)AchievementsManager.instance != (UnityEngine.Object)null)
+		if (!(this.launch_Impulse.y >= 0f) && AchievementsManager.instance != null)
 		{
 			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.YOU_RE_DOING_IT_WRONG);
 		}
@@ -890,7 +890,7 @@ public class Thrower : MonoBehaviour
 		SoundManager.PlayOnce(this.theClip, this.theVolume, 1);
 		this.ResetMonsterFloorRoll();
 		// The equality test makes the achievement fire on the 500th shot only.
-		if ((this.targetNumberScript.ShootCount = checked(this.targetNumberScript.ShootCount + 1)) == 500 && (UnityEngine.Object)AchievementsManager.instance != (UnityEngine.Object)null)
+		if ((this.targetNumberScript.ShootCount = checked(this.targetNumberScript.ShootCount + 1)) == 500 && AchievementsManager.instance != null)
 		{
 			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.TRIGGER_HAPPY);
 		}
@@ -970,7 +970,7 @@ public class Thrower : MonoBehaviour
 		{
 			this.CanDrawTrail = false;
 		}
-		if (SceneManager.instance.isThrow && !(collision.relativeVelocity.magnitude <= 1f) && (UnityEngine.Object)collision.collider == (UnityEngine.Object)this.invisibleFloorCollider)
+		if (SceneManager.instance.isThrow && !(collision.relativeVelocity.magnitude <= 1f) && collision.collider == this.invisibleFloorCollider)
 		{
 			this.stopTimer = true;
 		}
