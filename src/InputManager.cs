@@ -35,8 +35,7 @@ public class InputManager : MonoBehaviour
         }
         else
         {
-            Vector3 noTouch = default(Vector3);
-            mPos = noTouch;
+            mPos = default(Vector3);
         }
 
         return mPos;
@@ -54,10 +53,9 @@ public class InputManager : MonoBehaviour
     }
     public virtual bool isTouchDevice()
     {
-        bool _tp_rv = (!this._forceMouse
+        return (!this._forceMouse
                     && ((Application.platform == RuntimePlatform.IPhonePlayer)
                     || (Application.platform == RuntimePlatform.Android)));
-        return _tp_rv;
     }
     public virtual bool hasTouchEvent()
     {
@@ -68,14 +66,13 @@ public class InputManager : MonoBehaviour
 
         // On touch devices any active touch counts; otherwise mouse button state for this frame.
         // The last clause is already covered by GetMouseButton(0).
-        bool _tp_rv = (this.isTouchDevice()
+        return (this.isTouchDevice()
                     ? (Input.touchCount > 0)
                     : (Input.GetMouseButton(0)
                         || Input.GetMouseButtonDown(0)
                         || Input.GetMouseButtonUp(0)
                         || (Input.GetMouseButton(0)
                         && (Input.mousePosition != this._touch_MouseLastPosition))));
-        return _tp_rv;
     }
 
     /// <summary>
@@ -113,10 +110,9 @@ public class InputManager : MonoBehaviour
     public virtual Vector3 touchPosition()
     {
         this.AssertHasTouches();
-        Vector3 _tp_rv = (this.isTouchDevice()
+        return (this.isTouchDevice()
                     ? new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0)
                     : Input.mousePosition);
-        return _tp_rv;
     }
     /// <summary>
     /// LateUpdate runs after every Update, so input code this frame still sees the previous frame's

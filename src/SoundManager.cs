@@ -31,13 +31,13 @@ public class SoundManager : MonoBehaviour
 		// created later start muted if sound is off.
 		if (enable != isSoundEnabled)
 		{
-			int num = 0;
-			while (num < MaxSounds)
+			int i = 0;
+			while (i < MaxSounds)
 			{
-				audioSources[num].mute = !enable;
+				audioSources[i].mute = !enable;
 				checked
 				{
-					num++;
+					i++;
 				}
 			}
 			musicSource.mute = !enable;
@@ -54,19 +54,19 @@ public class SoundManager : MonoBehaviour
 	{
 		CheckInitialized();
 		AudioSource audioSource = null;
-		int num = 0;
+		int i = 0;
 		// Takes the first idle source in the pool. If all 8 are busy, the sound is dropped with a
 		// warning and nothing is queued.
-		while (num < MaxSounds)
+		while (i < MaxSounds)
 		{
-			if (!audioSources[num].isPlaying)
+			if (!audioSources[i].isPlaying)
 			{
-				audioSource = audioSources[num];
+				audioSource = audioSources[i];
 				break;
 			}
 			checked
 			{
-				num++;
+				i++;
 			}
 		}
 		if (audioSource != null)
@@ -98,24 +98,24 @@ public class SoundManager : MonoBehaviour
 		if (!isInitiliazed)
 		{
 			audioSources = new AudioSource[MaxSounds];
-			int num = 0;
-			while (num < MaxSounds)
+			int i = 0;
+			while (i < MaxSounds)
 			{
-				GameObject gameObject = new GameObject(RuntimeServices.op_Addition("SoundManager AudioSource ", num));
-				UnityEngine.Object.DontDestroyOnLoad(gameObject);
-				AudioSource audioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
+				GameObject sourceObject = new GameObject(RuntimeServices.op_Addition("SoundManager AudioSource ", i));
+				UnityEngine.Object.DontDestroyOnLoad(sourceObject);
+				AudioSource audioSource = (AudioSource)sourceObject.AddComponent(typeof(AudioSource));
 				audioSource.playOnAwake = false;
 				audioSource.loop = false;
 				audioSource.mute = !isSoundEnabled;
-				audioSources[num] = audioSource;
+				audioSources[i] = audioSource;
 				checked
 				{
-					num++;
+					i++;
 				}
 			}
-			GameObject gameObject2 = new GameObject("SoundManager Music Source ");
-			UnityEngine.Object.DontDestroyOnLoad(gameObject2);
-			musicSource = (AudioSource)gameObject2.AddComponent(typeof(AudioSource));
+			GameObject musicObject = new GameObject("SoundManager Music Source ");
+			UnityEngine.Object.DontDestroyOnLoad(musicObject);
+			musicSource = (AudioSource)musicObject.AddComponent(typeof(AudioSource));
 			musicSource.playOnAwake = false;
 			musicSource.loop = true;
 			musicSource.mute = !isSoundEnabled;
