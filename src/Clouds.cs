@@ -26,7 +26,7 @@ public class Clouds : MonoBehaviour
         // Scrolls the texture left by scroll_speed pixels per second, keeping the fractional
         // position in _real.
         _real.x = _real.x - Time.deltaTime * scroll_speed;
-        sprite.SetLowerLeftPixel(new Vector2(_real.x, _real.y));
+        sprite.SetLowerLeftPixel(_real);
     }
 
     public virtual void Main()

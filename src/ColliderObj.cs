@@ -49,7 +49,7 @@ public class ColliderObj : MonoBehaviour
 
     public virtual void Start()
     {
-        var targetNumberObject = GameObject.Find("g_TargetNumber") as GameObject;
+        var targetNumberObject = GameObject.Find("g_TargetNumber");
         targetNumber = targetNumberObject.GetComponent<g_TargetNumber>();
         if (Bubble != null)
         {
@@ -103,12 +103,12 @@ public class ColliderObj : MonoBehaviour
         // only once.
         if (start)
         {
-            var identity = Quaternion.identity;
-            identity.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180));
+            var randomRotation = Quaternion.identity;
+            randomRotation.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 180));
             if (ScoreMultiplier != 2)
             {
                 var rotation = Packed.gameObject.transform.eulerAngles;
-                rotation.z = identity.eulerAngles.z;
+                rotation.z = randomRotation.eulerAngles.z;
                 Packed.gameObject.transform.eulerAngles = rotation;
             }
             SoundManager.PlayOnce(theClip, theVolume, SceneManager.instance.m_Pitch);

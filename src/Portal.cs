@@ -15,7 +15,7 @@ public class Portal : MonoBehaviour
 
 	public virtual void Start () {
 		// Throws in Start if no object named "g_TargetNumber" exists in the scene.
-		GameObject go = GameObject.Find("g_TargetNumber") as GameObject;
+		GameObject go = GameObject.Find("g_TargetNumber");
 		targetNumber = go.GetComponent<g_TargetNumber>();
 	}
 	

@@ -11,7 +11,7 @@ public class Trampolina : MonoBehaviour
 
 	public virtual void Start ()
 	{
-		var go = GameObject.Find("g_TargetNumber") as GameObject;
+		var go = GameObject.Find("g_TargetNumber");
 		targetNumber = go.GetComponent<g_TargetNumber>();
 		
 		pSprite = transform.GetComponent<PackedSprite>();
@@ -41,7 +41,7 @@ public class Trampolina : MonoBehaviour
 			}
 			
 			// Direction of travel in the x-y plane, taken before the velocity is cleared.
-			Vector3 nn = Vector3.Normalize(new Vector3(other.transform.rigidbody.velocity.x, other.transform.rigidbody.velocity.y, 0));
+			Vector3 direction = Vector3.Normalize(new Vector3(other.transform.rigidbody.velocity.x, other.transform.rigidbody.velocity.y, 0));
 			Vector3 velocity = other.transform.rigidbody.velocity;
 			// Zeroing x and y removes the incoming motion so the bounce force alone sets the new
 			// path.
@@ -50,11 +50,11 @@ public class Trampolina : MonoBehaviour
 			velocity = other.transform.rigidbody.velocity;
 			velocity.y = 0;
 			other.transform.rigidbody.velocity = velocity;
-			// Reflects the incoming direction about the trampoline's up axis: d = n - 2(n·up)up,
+			// Reflects the incoming direction about the trampoline's up axis: r = n - 2(n·up)up,
 			// so falling straight down onto an upright pad gives straight up.
-			Vector3 d = nn - 2 * Vector3.Dot(nn, transform.up)* transform.up;
+			Vector3 reflected = direction - 2 * Vector3.Dot(direction, transform.up)* transform.up;
 			
-			other.transform.rigidbody.AddForce(d*ForceValue);	
+			other.transform.rigidbody.AddForce(reflected*ForceValue);	
 			
 			pSprite.StopAnim();
 			pSprite.PlayAnim("push");

@@ -12,8 +12,8 @@ public class WoodBarier : MonoBehaviour {
 	    if(!Sprite)
        	 Debug.Log("No PackedSprite connected to: "+name);
 		 // Requires an object named g_TargetNumber in the scene; otherwise the next line throws.
-		 GameObject mazeObject = GameObject.Find("g_TargetNumber") as GameObject;
-		 targetNumber = mazeObject.GetComponent<g_TargetNumber>();
+		 GameObject targetNumberObject = GameObject.Find("g_TargetNumber");
+		 targetNumber = targetNumberObject.GetComponent<g_TargetNumber>();
 	}
 	public void FixedUpdate(){
 		if(CountTime)

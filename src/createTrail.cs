@@ -10,7 +10,7 @@ public class createTrail : MonoBehaviour {
 	// Use this for initialization
 	public virtual void Awake () {
 		// The fake trail is spawned on every Awake, independent of the level check.
-		GameObject newTrail = (GameObject) Instantiate(trailFake,transform.position,transform.rotation);
+		Instantiate(trailFake,transform.position,transform.rotation);
 	}
 	
 	
@@ -26,7 +26,7 @@ public class createTrail : MonoBehaviour {
 			}
 			if (destroy) Destroy(gameObject);
 			else {
-			GameObject newTrail = (GameObject) Instantiate(trail,transform.position,transform.rotation);
+			Instantiate(trail,transform.position,transform.rotation);
 			once = true;
 			destroy = true;
 			}

@@ -22,8 +22,8 @@ public class triggerGravity : MonoBehaviour
 			return;
 
 		Component[] rigidbodies = this.gameObject.GetComponentsInChildren(typeof(Rigidbody));
-		foreach (Rigidbody go in rigidbodies) {
-			go.useGravity = true;
+		foreach (Rigidbody body in rigidbodies) {
+			body.useGravity = true;
 			 // The achievement is set once per rigidbody found, so a bubble with no bodies never
 			 // grants it.
 			 if( AchievementsManager.instance )

@@ -73,7 +73,7 @@ public class triggerMrUforMsSmile : MonoBehaviour
 				// The old joint is released before the new hinge attaches, so the body is never
 				// held by both.
 				jointToBreak.connectedBody = null;
-				mrU.transform.parent = monster.transform;;
+				mrU.transform.parent = monster.transform;
 				myJoint.connectedBody = monsterBody;
 				PackedSprite MrU_ps = mrU.GetComponentInChildren( typeof(PackedSprite) ) as PackedSprite;
 				MrU_ps.StopAnim();
