@@ -30,7 +30,7 @@ public class BrameTra : MonoBehaviour
 
 	private static bool wasEnabledAtPause = false;
 
-	private static bool isInititalized = false;
+	private static bool isInitialized = false;
 
 	private static int sessionStart = 0;
 
@@ -60,9 +60,7 @@ public class BrameTra : MonoBehaviour
 		Request request = new Request();
 		request.requestType = RequestType.Evnt;
 		request.sessionId = BrameTra.curSessionId;
-		Request request2 = request;
-		int eventCount = BrameTra.eventCount;
-		request2.eventCount = eventCount;
+		request.eventCount = BrameTra.eventCount;
 		// Under checked arithmetic this throws once the count passes int.MaxValue.
 		BrameTra.eventCount = checked(BrameTra.eventCount + 1);
 		request.eventName = eventName;
@@ -180,7 +178,7 @@ public class BrameTra : MonoBehaviour
 
 	public static bool IsInitialized()
 	{
-		return BrameTra.isInititalized;
+		return BrameTra.isInitialized;
 	}
 
 	/// <summary>
@@ -213,8 +211,8 @@ public class BrameTra : MonoBehaviour
 		// This is cleared after the queues load. The stored id decides whether to log in
 		// anonymously or as the saved user.
 		BrameTra.userId = string.Empty;
-		string @string = UserData.GetString("BrameTra_UserId");
-		if (@string == string.Empty)
+		string savedUserId = UserData.GetString("BrameTra_UserId");
+		if (savedUserId == string.Empty)
 		{
 			BrameTra.SetAnonymousLogin(null);
 		}
@@ -222,7 +220,7 @@ public class BrameTra : MonoBehaviour
 		{
 			// Null name and password become empty strings here, which still selects the jb login
 			// form in CreateLoginJson.
-			BrameTra.SetBrameTraLogin(@string, null, null, null, null);
+			BrameTra.SetBrameTraLogin(savedUserId, null, null, null, null);
 		}
 		BrameTra.PostDeviceInformation();
 		// The loop starts before sending is enabled; until then it polls every 0.5 seconds.
@@ -230,7 +228,7 @@ public class BrameTra : MonoBehaviour
 		BrameTra.EnableBrameTraCommunication(true);
 		// The previous run's session record is queued once, then cleared so it is not sent twice.
 		BrameTra.EnqueueSavedSession();
-		BrameTra.isInititalized = true;
+		BrameTra.isInitialized = true;
 	}
 
 	public static void RestoreBrameTraGUID()
@@ -340,7 +338,7 @@ public class BrameTra : MonoBehaviour
 		reqType = req.requestType;
 		if (reqType == RequestType.Login)
 		{
-			yield return StartCoroutine_Auto(SendRequest(JujuHttpCmd.POST, "account/login", BrameTra.CreateLoginJson(req), (string)null));
+			yield return StartCoroutine_Auto(SendRequest(JujuHttpCmd.POST, "account/login", BrameTra.CreateLoginJson(req), null));
 			// processCallback is false for login because the callback must run only after the auth
 			// token, user id and state below are stored. On failure it is invoked further down.
 			if (HandleRequestResult(httpJsonResult, req, queue, false))
@@ -562,13 +560,13 @@ public class BrameTra : MonoBehaviour
 
 	public static void EnqueueSavedSession()
 	{
-		string @string;
+		string savedSession;
 		// An empty string means no session was saved by a previous run.
-		@string = UserData.GetString("BrameTraSession");
-		if (@string != string.Empty)
+		savedSession = UserData.GetString("BrameTraSession");
+		if (savedSession != string.Empty)
 		{
 			Request request;
-			request = BrameTra.DeSerializeRequest(@string);
+			request = BrameTra.DeSerializeRequest(savedSession);
 			if (BrameTra.pendingRequestsNonCritical.Count >= BrameTra.MaxPendingRequests)
 			{
 				BrameTra.pendingRequestsNonCritical.Dequeue();
@@ -580,15 +578,15 @@ public class BrameTra : MonoBehaviour
 
 	public static void LoadQueues()
 	{
-		string string2;
-		string string3;
-		string string4;
-		string2 = UserData.GetString("BrameTraCritical");
-		string3 = UserData.GetString("BrameTraNonCritical");
-		string4 = UserData.GetString("BrameTraSpam");
-		BrameTra.pendingRequestsCritical = BrameTra.DeSerializeRequests(string2);
-		BrameTra.pendingRequestsNonCritical = BrameTra.DeSerializeRequests(string3);
-		BrameTra.pendingRequestsSpam = BrameTra.DeSerializeRequests(string4);
+		string criticalData;
+		string nonCriticalData;
+		string spamData;
+		criticalData = UserData.GetString("BrameTraCritical");
+		nonCriticalData = UserData.GetString("BrameTraNonCritical");
+		spamData = UserData.GetString("BrameTraSpam");
+		BrameTra.pendingRequestsCritical = BrameTra.DeSerializeRequests(criticalData);
+		BrameTra.pendingRequestsNonCritical = BrameTra.DeSerializeRequests(nonCriticalData);
+		BrameTra.pendingRequestsSpam = BrameTra.DeSerializeRequests(spamData);
 		// Enforces the 2048 cap on reloaded data by keeping the newest entries.
 		while (BrameTra.pendingRequestsNonCritical.Count > BrameTra.MaxPendingRequests)
 		{
@@ -602,15 +600,15 @@ public class BrameTra : MonoBehaviour
 
 	public static void SaveQueues()
 	{
-		string string2;
-		string string3;
-		string string4;
-		string2 = BrameTra.SerializeRequests(BrameTra.pendingRequestsCritical);
-		string3 = BrameTra.SerializeRequests(BrameTra.pendingRequestsNonCritical);
-		string4 = BrameTra.SerializeRequests(BrameTra.pendingRequestsSpam);
-		UserData.SetString("BrameTraCritical", string2);
-		UserData.SetString("BrameTraNonCritical", string3);
-		UserData.SetString("BrameTraSpam", string4);
+		string criticalData;
+		string nonCriticalData;
+		string spamData;
+		criticalData = BrameTra.SerializeRequests(BrameTra.pendingRequestsCritical);
+		nonCriticalData = BrameTra.SerializeRequests(BrameTra.pendingRequestsNonCritical);
+		spamData = BrameTra.SerializeRequests(BrameTra.pendingRequestsSpam);
+		UserData.SetString("BrameTraCritical", criticalData);
+		UserData.SetString("BrameTraNonCritical", nonCriticalData);
+		UserData.SetString("BrameTraSpam", spamData);
 		UnityEngine.Debug.Log("BrameTra: Queues Saved");
 	}
 
@@ -691,9 +689,9 @@ public class BrameTra : MonoBehaviour
 			// version differs from RequestVersion, the whole queue is discarded rather than
 			// parsed. An empty string gives an empty queue.
 			ary = str.Split("\n"[0]);
-			int num;
-			num = int.Parse(ary[0]);
-			if (num == BrameTra.RequestVersion)
+			int version;
+			version = int.Parse(ary[0]);
+			if (version == BrameTra.RequestVersion)
 			{
 				for (int i = 1; i < Extensions.get_length(ary); i = checked(i + 1))
 				{
