@@ -90,7 +90,7 @@ public class BrameTraREST : MonoBehaviour
 		DateTime newDate = DateTime.UtcNow;
 		
 		TimeSpan ts = new TimeSpan(newDate.Ticks - oldDate.Ticks);
-		return  ts.Ticks / 10000000;
+		return  ts.Ticks / TimeSpan.TicksPerSecond;
 	}
 	
 	public static string GetAPIKey()

@@ -85,7 +85,6 @@ public class FlurryInitializer : MonoBehaviour {
 	    // epoch seconds.
 	    DateTime epoch = new System.DateTime(1970, 1, 1, 0, 0, 0);
 	    long elapsedTicks = curTime.Ticks - epoch.Ticks;
-	    long elapsedSpan = elapsedTicks/System.TimeSpan.TicksPerSecond;
-	    return elapsedSpan;
+	    return elapsedTicks/System.TimeSpan.TicksPerSecond;
  	}
 }

@@ -67,7 +67,6 @@ public class Utils : MonoBehaviour
 		System.DateTime dt1970 = new System.DateTime(1970,1,1,0,0,0);
 		System.DateTime current = System.DateTime.Now;
 		System.TimeSpan span = new System.TimeSpan(current.Ticks - dt1970.Ticks);
-		long seconds = span.Ticks/10000000;
-		return seconds; 
+		return span.Ticks/System.TimeSpan.TicksPerSecond;
 	}
 }
