@@ -45,13 +45,11 @@ public class d : MonoBehaviour
                 doTheBoing = false;
                 offset = 0;
             }
-            var scaleX = 1 + offset;
             var scale = Sprite.transform.localScale;
-            scale.x = scaleX;
+            scale.x = 1 + offset;
             Sprite.transform.localScale = scale;
-            var scaleY = 1 - offset;
             var scale2 = Sprite.transform.localScale;
-            scale2.y = scaleY;
+            scale2.y = 1 - offset;
             Sprite.transform.localScale = scale2;
         }
     }

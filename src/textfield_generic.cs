@@ -146,17 +146,15 @@ public class textfield_generic : MonoBehaviour
 				float Max = MaxFullSizeCharacters;
 				var Perc = Max/Count;
 				var Scale = Perc * originalScale;
-				var S = Scale;
 				var Scalar = textMesh.gameObject.transform.localScale;
-				Scalar.x = S;
+				Scalar.x = Scale;
 				textMesh.gameObject.transform.localScale = Scalar;
 			}
 			else
 			{
-				var Scale2 = originalScale;
-				var Scalar2 = textMesh.gameObject.transform.localScale;
-				Scalar2.x = Scale2;
-				textMesh.gameObject.transform.localScale = Scalar2;
+				var Scalar = textMesh.gameObject.transform.localScale;
+				Scalar.x = originalScale;
+				textMesh.gameObject.transform.localScale = Scalar;
 			}
 		}
 	}
