@@ -11,7 +11,7 @@ using UnityEngine;
 public class button_enter_registration_screen : MonoBehaviour
 {
     public string LevelName;
-    private FadeInOut e_Sprite;
+    private FadeInOut fadeScript;
     public virtual void Awake()
     {
         button_generic_tap btn_gen_tap = (button_generic_tap)gameObject.GetComponent(typeof(button_generic_tap));
@@ -19,7 +19,7 @@ public class button_enter_registration_screen : MonoBehaviour
         // throws.
         btn_gen_tap.SetDelegate(new CompilerGenerated.ad(OnPress));
         GameObject Fadeobj = GameObject.Find("Fade_Graphics");
-        e_Sprite = (FadeInOut)Fadeobj.GetComponent(typeof(FadeInOut));
+        fadeScript = (FadeInOut)Fadeobj.GetComponent(typeof(FadeInOut));
     }
     
     public virtual void OnPress()
@@ -39,8 +39,8 @@ public class button_enter_registration_screen : MonoBehaviour
                 // An empty or null LevelName only logs a warning, and the fade does not start.
                 if (LevelName != null && LevelName != String.Empty)
                 {
-                    e_Sprite.LoadLevelName = LevelName;
-                    e_Sprite.fadeOut();
+                    fadeScript.LoadLevelName = LevelName;
+                    fadeScript.fadeOut();
                 }
                 else
                 {
