@@ -174,7 +174,7 @@ static class Program
     static PackedSprite Boingy(string name, GameObject parent = null)
     {
         var s = Sprite(name, parent);
-        var boing = Add<d>(s.gameObject); boing.Sprite = s.gameObject; boing.Wychylenie = 0.2f;
+        var boing = Add<SquashStretch>(s.gameObject); boing.Sprite = s.gameObject; boing.Wychylenie = 0.2f;
         return s;
     }
 

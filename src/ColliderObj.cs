@@ -36,7 +36,7 @@ public class ColliderObj : MonoBehaviour
 
     public PackedSprite Xx;
 
-    private d XxBoing;
+    private SquashStretch XxBoing;
 
     private g_TargetNumber targetNumber;
 
@@ -57,7 +57,7 @@ public class ColliderObj : MonoBehaviour
         }
         if (Xx != null)
         {
-            XxBoing = Xx.GetComponent<d>();
+            XxBoing = Xx.GetComponent<SquashStretch>();
         }
         start = false;
         counted = false;

@@ -41,7 +41,7 @@ public class HintMenu : MonoBehaviour
     /// </summary>
     int tofu;
     int purchasedLevel;
-    d boing;
+    SquashStretch boing;
 
     public virtual void Show(int curPurchasedHintLevel, int curNumTofu)
     {
@@ -71,7 +71,7 @@ public class HintMenu : MonoBehaviour
         gameObject.transform.localPosition = temp;
         hasSelectedAHintLevel = false;
 
-        // Plays the entry bounce animation from the d component.
+        // Plays the entry bounce animation from the SquashStretch component.
         boing.Boing();
 
         isShowing = true;
@@ -139,7 +139,7 @@ public class HintMenu : MonoBehaviour
         //these guys don't support a void multicast delegate assignment syntax
         SelectButton.SetDelegate(new CallableAction(this.SelectButtonPressed));
         CloseButton.SetDelegate(new CallableAction(this.CloseButtonPressed));
-        boing = gameObject.GetComponent<d>();
+        boing = gameObject.GetComponent<SquashStretch>();
 
         // Marked as showing so that Hide in Start runs its full teardown once.
         isShowing = true;

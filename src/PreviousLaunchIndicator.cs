@@ -19,7 +19,7 @@ public class PreviousLaunchIndicator : MonoBehaviour
 	/// </summary>
 	static public bool HadPreviousLaunch() { return lastLevel == Application.loadedLevel; }
 	
-	private d arrowBoing;
+	private SquashStretch arrowBoing;
 	
 	public virtual void Show() {
 		if(!isShowing)
@@ -63,7 +63,7 @@ public class PreviousLaunchIndicator : MonoBehaviour
 	}
 
 	public virtual void Awake() {
-		arrowBoing = ArrowSprite.gameObject.GetComponent<d>();
+		arrowBoing = ArrowSprite.gameObject.GetComponent<SquashStretch>();
 	}
 	
 	public virtual void Start() {

@@ -40,7 +40,7 @@ public class Score_Manager : MonoBehaviour
 
 	public PackedSprite Sprite;
 
-	public d SpriteBoing;
+	public SquashStretch SpriteBoing;
 
 	public Score_Manager Score1;
 
@@ -52,7 +52,7 @@ public class Score_Manager : MonoBehaviour
 
 	public Score_Manager HighScore;
 
-	public d HighScoreBoing;
+	public SquashStretch HighScoreBoing;
 
 	public g_TargetNumber targetNumberScript;
 
@@ -382,7 +382,7 @@ public class Score_Manager : MonoBehaviour
 					// Score1 shows the tofu spent and Score2 shows the parts gained. part_napis
 					// then reads the new total back from storage.
 					UserData.SetInt("TotalParts", checked(totalParts + convertedTofu / 100));
-					d boing = Sprite.GetComponent<d>();
+					SquashStretch boing = Sprite.GetComponent<SquashStretch>();
 					boing.Boing();
 					// Hides the button so the conversion can't be triggered again from this
 					// screen.

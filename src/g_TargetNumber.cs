@@ -29,12 +29,12 @@ public class g_TargetNumber : MonoBehaviour
 	public GameObject HighScoreCounter;
 	
 	public GameObject LevelDone;
-	public d LevelDoneBoing;
+	public SquashStretch LevelDoneBoing;
 	public PackedSprite NapisObject;
 	public PackedSprite MarkObject;
 	
 	public PackedSprite NewHighScore;
-	public d NewHighScoreBoing;
+	public SquashStretch NewHighScoreBoing;
 	
 	string thisLevelName;
 	
@@ -211,9 +211,9 @@ public class g_TargetNumber : MonoBehaviour
 		NextLevelButtonSprite =NextLevelButton.GetComponent<PackedSprite>();
 		BackToMenuSprite =BackToMenu.GetComponent<PackedSprite>();
 		
-		LevelDoneBoing = LevelDone.GetComponent<d>();
+		LevelDoneBoing = LevelDone.GetComponent<SquashStretch>();
 		
-		NewHighScoreBoing= NewHighScore.GetComponent<d>();
+		NewHighScoreBoing= NewHighScore.GetComponent<SquashStretch>();
 		
 		SetupFacebookButton();
 		
@@ -770,7 +770,7 @@ public class g_TargetNumber : MonoBehaviour
 			
 			numStarsEarned = star;
 			
-			d boing=Frame.GetComponent(typeof(d)) as d;
+			SquashStretch boing=Frame.GetComponent(typeof(SquashStretch)) as SquashStretch;
 			boing.Boing();
 			
 			NapisObject.Hide(true);
@@ -803,7 +803,7 @@ public class g_TargetNumber : MonoBehaviour
 			{
 				TofuCounter.SetActiveRecursively(true);
 			
-				d boing=TofuCounter.GetComponent(typeof(d)) as d;
+				SquashStretch boing=TofuCounter.GetComponent(typeof(SquashStretch)) as SquashStretch;
 				boing.Boing();
 			
 				Vector3 counterPosition=tofu_counter2.gameObject.transform.position;
@@ -829,7 +829,7 @@ public class g_TargetNumber : MonoBehaviour
 					highscore_counter1.Restart();
 			
 					HighScoreCounter.active=true;
-					boing=HighScoreCounter.GetComponent(typeof(d)) as d;
+					boing=HighScoreCounter.GetComponent(typeof(SquashStretch)) as SquashStretch;
 					boing.Boing();
 				
 					Vector3 highscorePosition=highscore_counter1.gameObject.transform.position;
@@ -867,7 +867,7 @@ public class g_TargetNumber : MonoBehaviour
 		if(!RetryButton.active)
 		{
 			RetryButton.active=true;
-			d boing=RetryButton.GetComponent(typeof(d)) as d;
+			SquashStretch boing=RetryButton.GetComponent(typeof(SquashStretch)) as SquashStretch;
 			boing.Boing();
 		}
 	}
@@ -882,7 +882,7 @@ public class g_TargetNumber : MonoBehaviour
 		if(!NextLevelButton.active)
 		{
 			NextLevelButton.active=true;
-			d boing=NextLevelButton.GetComponent(typeof(d)) as d;
+			SquashStretch boing=NextLevelButton.GetComponent(typeof(SquashStretch)) as SquashStretch;
 			boing.Boing();
 		}
 	}
@@ -893,7 +893,7 @@ public class g_TargetNumber : MonoBehaviour
 		{
 			NapisObject.Hide(false);
 			
-			d boing=NapisObject.GetComponent(typeof(d)) as d;
+			SquashStretch boing=NapisObject.GetComponent(typeof(SquashStretch)) as SquashStretch;
 			boing.Boing();
 			
 		}

@@ -30,16 +30,16 @@ public class HintAchievementStoreTests : GameTest
     /// own under it, as the scene wires them.</summary>
     static T Wire<T>(T c) where T : Component
     {
-        var parts = new[] { typeof(GameObject), typeof(PackedSprite), typeof(TextMesh), typeof(d), typeof(Score_Manager),
+        var parts = new[] { typeof(GameObject), typeof(PackedSprite), typeof(TextMesh), typeof(SquashStretch), typeof(Score_Manager),
             typeof(button_generic_tap), typeof(PopupMgr_Gears), typeof(counter_generic) };
         foreach (var f in c.GetType().GetFields().Where(f => parts.Contains(f.FieldType) && !(f.GetValue(c) as UnityEngine.Object)))
         {
             var g = Child(f.Name, c);
             if (f.FieldType == typeof(TextMesh)) { Add<Renderer>(g); f.SetValue(c, Add<TextMesh>(g)); continue; }
             var sprite = Add<PackedSprite>(g);
-            Add<d>(g).Sprite = g;
+            Add<SquashStretch>(g).Sprite = g;
             var part = f.FieldType == typeof(GameObject) ? g : f.FieldType == typeof(PackedSprite) ? sprite
-                : f.FieldType == typeof(d) ? g.GetComponent<d>() : (object)g.AddComponent(f.FieldType);
+                : f.FieldType == typeof(SquashStretch) ? g.GetComponent<SquashStretch>() : (object)g.AddComponent(f.FieldType);
             f.SetValue(c, part);
             if (part is button_generic_tap tap) { Add<BoxCollider>(g); tap.hitObject = g; tap.sprite = sprite; }
             if (part is PopupMgr_Gears || part is counter_generic) Wire((Component)part);
@@ -104,7 +104,7 @@ public class HintAchievementStoreTests : GameTest
         var choice = new GameObject("HintChoice");
         Add<BoxCollider>(choice).size = new Vector3(3, 2, 1);
         var menu = Add<HintMenu>(new GameObject("HintMenu"));
-        Add<d>(menu.gameObject).Sprite = menu.gameObject;
+        Add<SquashStretch>(menu.gameObject).Sprite = menu.gameObject;
         menu.HintButtonPrefab = EngineHost.Prefab(Wire(Add<HintMenuButton>(choice)).gameObject);
         menu.ButtonLocationHint1 = Child("Choice1", menu, -6);
         menu.ButtonLocationHint2 = Child("Choice2", menu, 0);

@@ -24,11 +24,11 @@ public class PlayTests : GameTest
         return go.GetComponent<T>() ?? (T)go.AddComponent(typeof(T));
     }
 
-    /// <summary>A sprite with its squash-and-stretch (d), and a collider when it is touched.</summary>
+    /// <summary>A sprite with its SquashStretch, and a collider when it is touched.</summary>
     static PackedSprite Spr(string name, Transform parent = null, float x = 0, float y = 0, bool hit = false)
     {
         var s = C<PackedSprite>(name, parent, x, y);
-        ((d)s.gameObject.AddComponent(typeof(d))).Sprite = s.gameObject;
+        ((SquashStretch)s.gameObject.AddComponent(typeof(SquashStretch))).Sprite = s.gameObject;
         if (hit) s.gameObject.AddComponent(typeof(BoxCollider));
         return s;
     }
@@ -128,7 +128,7 @@ public class PlayTests : GameTest
         button.Background = Spr("bg", button.transform);
         var menu = C<HintMenu>("HintMenu");
         var t = menu.transform;
-        ((d)menu.gameObject.AddComponent(typeof(d))).Sprite = menu.gameObject;
+        ((SquashStretch)menu.gameObject.AddComponent(typeof(SquashStretch))).Sprite = menu.gameObject;
         menu.HintButtonPrefab = EngineHost.Prefab(button.gameObject);
         menu.ButtonLocationHint1 = C<Transform>("1", t).gameObject;
         menu.ButtonLocationHint2 = C<Transform>("2", t).gameObject;

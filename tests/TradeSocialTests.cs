@@ -90,7 +90,7 @@ public class TradeSocialTests : GameTest
             Add<PartsScore>("PartsScore").ScoreObject = parts = Digits("parts");
             Add<YourScore>("YourScore").ScoreObject = yours = Digits("yours");
             frame = Sprite("CompleteFrame");
-            frame.gameObject.AddComponent<d>().Sprite = frame.gameObject;
+            frame.gameObject.AddComponent<SquashStretch>().Sprite = frame.gameObject;
             send = Add<Score_Manager>("SendTofu");
             send.SendingTofu = true;
             send.Sprite = frame;

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public class d : MonoBehaviour
+public class SquashStretch : MonoBehaviour
 {
     private float Timer;
 
@@ -16,7 +16,7 @@ public class d : MonoBehaviour
 
     private float StartWychylenie;
 
-    public d()
+    public SquashStretch()
     {
         Zmiana = 1f;
     }
