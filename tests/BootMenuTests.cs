@@ -2,7 +2,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1 (boot), 2 (main menu) and 3 (world and level select), and the game's data files (issue 5).</summary>
+/// <summary>Jobs 1 (boot), 2 (main menu) and 3 (world and level select), and the game's data files.</summary>
 public class BootMenuTests : GameTest
 {
     static T New<T>(string name, float x = 0, float y = 0) where T : Component
@@ -392,7 +392,7 @@ public class BootMenuTests : GameTest
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    // ---- Issue 5: the data files ----
+    // ---- the data files ----
 
     [Fact]
     public void DataFiles_LevelRowHintRowAndAchievementLine_ReadThroughTheGameReaders()
