@@ -10,7 +10,7 @@ public class FadeInOut : MonoBehaviour {
 	
 	private float fadeSpeed = 2.0f;
 	private float alpha = 1.0f;
-	private float alpha2 = 1.0f;
+	private float loadingAlpha = 1.0f;
 	private int fadeDir = -1;
 	
 	private bool isFadeInDone = false;
@@ -41,7 +41,7 @@ public class FadeInOut : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	public new virtual void Update () {
+	public virtual void Update () {
 		// Re-read every frame; when TechFade is true the overlays are hidden and the level loads
 		// without any alpha animation.
 		TechFade = !DeviceInfo.IsFirstGen;
@@ -50,10 +50,10 @@ public class FadeInOut : MonoBehaviour {
 		{
 			if(isDoingFadeIn) //alpha from 1 to 0
 			{
-				// Overlay alpha drops at 1.7/s, or 3.4/s on a refade; alpha2 drops twice as fast,
+				// Overlay alpha drops at 1.7/s, or 3.4/s on a refade; loadingAlpha drops twice as fast,
 				// so the loading text and tip clear first.
 				alpha += fadeDir * (fadeSpeed-0.3f) * (!isRefadeIn ? 1 : 2) * Time.deltaTime;
-				alpha2 += fadeDir * (fadeSpeed-0.3f) * ((!isRefadeIn ? 2 : 4) * Time.deltaTime);
+				loadingAlpha += fadeDir * (fadeSpeed-0.3f) * ((!isRefadeIn ? 2 : 4) * Time.deltaTime);
 				// All state flags reset when the fade ends, which lets the next fade call be
 				// accepted.
 				if( alpha <= 0 )
@@ -69,9 +69,9 @@ public class FadeInOut : MonoBehaviour {
 				if(!isRefadeIn)
 				{
 					if( Loading_Tex != null )
-						SetAlpha( Loading_Tex, alpha2 );
+						SetAlpha( Loading_Tex, loadingAlpha );
 					if( Tip != null )
-						SetAlpha( Tip, alpha2 );
+						SetAlpha( Tip, loadingAlpha );
 				}
 				else
 				{
@@ -210,7 +210,7 @@ public class FadeInOut : MonoBehaviour {
 		if( isFadeInDone == false && isFadeOutDone == false && isDoingFadeIn == false && isDoingFadeOut == false)
 		{
 			alpha = 1;
-			alpha2 = 1;
+			loadingAlpha = 1;
 			fadeDir = -1;
 			isFadeInDone = false;
 			isFadeOutDone = false;
@@ -225,7 +225,7 @@ public class FadeInOut : MonoBehaviour {
 		if( isFadeInDone == false && isFadeOutDone == false && isDoingFadeIn == false && isDoingFadeOut == false)
 		{
 			alpha = 1;
-			alpha2 = 0;
+			loadingAlpha = 0;
 			fadeDir = -1;
 			isFadeInDone = false;
 			isFadeOutDone = false;
@@ -288,7 +288,7 @@ public class FadeInOut : MonoBehaviour {
 		TechFade = !DeviceInfo.IsFirstGen;
 	}
 	
-	public new virtual void Start()
+	public virtual void Start()
 	{
 		// Dot_Pixel must be assigned; it is dereferenced without a null check.
 		Vector3 dotPos = Dot_Pixel.transform.localPosition;

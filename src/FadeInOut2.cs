@@ -9,7 +9,7 @@ public class FadeInOut2 : MonoBehaviour {
 	
 	private float fadeSpeed = 2.0f;
 	private float alpha = 1.0f;
-	private float alpha2 = 1.0f;
+	private float loadingAlpha = 1.0f;
 	private int fadeDir = -1;
 	
 	public Texture tex_to_destroy;
@@ -42,10 +42,10 @@ public class FadeInOut2 : MonoBehaviour {
 	}
 	
 	// Update is called once per frame
-	public new virtual void Update () {
+	public virtual void Update () {
 	}
 	
-	public new virtual void Start()
+	public virtual void Start()
 	{
 		// TechFade is set in Awake, which runs before Start. The overlays are moved to x = 1000 to
 		// get them out of view; all three sprites must be assigned.
