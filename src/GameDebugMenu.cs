@@ -112,11 +112,11 @@ public class GameDebugMenu : MonoBehaviour
 	
 	public virtual bool AddMenuItem( object str, bool isOn, int menuCount )
 	{
-		bool selected = isOn;;
+		bool selected = isOn;
 		
 		bool largeScreen = (Screen.width >= 512);
 		
-		int itemHeight = (int)(15 );
+		int itemHeight = 15;
 		
 		float lineSpacing = (itemHeight + this.guiText.lineSpacing) * (!largeScreen ? 2.0f : 3.0f );
 		

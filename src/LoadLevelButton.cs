@@ -19,7 +19,7 @@ public class LoadLevelButton : MonoBehaviour {
 public void  Start (){
 	GameObject tGo = GameObject.Find("Fade_Graphics");
 
-    FadeInOut tFade = (FadeInOut) tGo.GetComponent<FadeInOut> ();
+    FadeInOut tFade = tGo.GetComponent<FadeInOut> ();
     	 tFade.LoadLevelName=levelToLoad;
      tFade.fadeIn();
 }
@@ -102,7 +102,7 @@ public void Update(){
 			    UserData.SetInt("MoveCamera", 0);
 				GameObject tGo = GameObject.Find("Fade_Graphics");
 
-                FadeInOut tFade = (FadeInOut) tGo.GetComponent<FadeInOut> ();
+                FadeInOut tFade = tGo.GetComponent<FadeInOut> ();
     	 		tFade.LoadLevelName=levelToLoad;
                 // The first level with no last-played record goes through the tutorial instead.
                 if(levelToLoad =="world_1_1_01" &&  UserData.GetString("Total_Last_Played") == string.Empty)
@@ -119,9 +119,8 @@ public void Update(){
 			 	  else
 			 	  {
 			 	  	Application.LoadLevel(UserData.GetString("FadeLevel"));
-			 	  	int tmp =5;
 			 	  	 Vector3 temp = LoadingLvl.transform.position;
-			   	 temp.z = tmp;
+			   	 temp.z = 5;
  					LoadingLvl.transform.position=temp;
 			 	  }
 			       

@@ -19,7 +19,7 @@ public class LoadLevelButtonMenu : MonoBehaviour {
 	public void Start () {
 		GameObject tGo = GameObject.Find("Fade_Graphics");
 
-         FadeInOut tFade = (FadeInOut) tGo.GetComponent<FadeInOut> ();
+         FadeInOut tFade = tGo.GetComponent<FadeInOut> ();
     	 tFade.LoadLevelName=levelToLoad;
     	 tFade.fadeIn();
     	 UserData.SetString("Total_Level",("menu_menu"));
@@ -51,7 +51,7 @@ public class LoadLevelButtonMenu : MonoBehaviour {
 			    UserData.SetInt("MoveCamera", 0);
 			    GameObject tGo = GameObject.Find("Fade_Graphics");
 
-                FadeInOut tFade = (FadeInOut) tGo.GetComponent<FadeInOut> ();
+                FadeInOut tFade = tGo.GetComponent<FadeInOut> ();
     	 		tFade.LoadLevelName=levelToLoad;
 			    if(isTofuButton)
 			    {

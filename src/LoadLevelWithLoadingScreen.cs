@@ -183,8 +183,7 @@ public class LoadLevelWithLoadingScreen : MonoBehaviour
 	/// </summary>
 	public virtual bool GetSafeTouch()
 	{
-		bool b = DeviceInfo.IsTouchDevice ? (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended) : Input.GetMouseButtonUp(0);
-		return b;
+		return DeviceInfo.IsTouchDevice ? (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended) : Input.GetMouseButtonUp(0);
 	}
 	
 	public void StartLoading()

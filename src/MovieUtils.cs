@@ -15,7 +15,7 @@ public class MovieUtils : MonoBehaviour
         if(Screen.currentResolution.width > 512) {
             // Splits on every dot and keeps only the first two pieces, so the name must contain
             // exactly one dot.
-            string[] pieces = fileName.Split(".".ToCharArray()[0]);
+            string[] pieces = fileName.Split('.');
             fileName = pieces[0] + "_hd." + pieces[1];
         }
 

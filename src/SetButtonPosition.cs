@@ -16,17 +16,15 @@ public class SetButtonPosition : MonoBehaviour
 	{
 		if (DeviceInfo.IsFirstGen)
 		{
-			float num = myYPos;
 			Vector3 position = myButton.transform.position;
-			float num2 = (position.y = num);
-			Vector3 vector = (myButton.transform.position = position);
+			position.y = myYPos;
+			myButton.transform.position = position;
 		}
 		else if (!GameCenterBinding.isGameCenterAvailable())
 		{
-			float num3 = myYPos;
-			Vector3 position2 = myButton.transform.position;
-			float num4 = (position2.y = num3);
-			Vector3 vector2 = (myButton.transform.position = position2);
+			Vector3 position = myButton.transform.position;
+			position.y = myYPos;
+			myButton.transform.position = position;
 		}
 	}
 }

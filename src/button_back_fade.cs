@@ -50,10 +50,8 @@ public class button_back_fade : MonoBehaviour
         }
         if (alpha > 0)
         {
-            float multipliedColorValue;
             Color color = GUI.color;
-            multipliedColorValue = alpha;
-            color.a = multipliedColorValue;
+            color.a = alpha;
             GUI.color = color;
             GUI.depth = drawDepth;
             GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeOutTexture);

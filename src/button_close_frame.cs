@@ -23,12 +23,10 @@ public class button_close_frame : MonoBehaviour
         int objState = ButtonUtil.State(hitObject);
         if (objState == ButtonUtil.BUTTON_RELEASED)
         {
-            float multipliedZ;
             Vector3 pos = sprite.gameObject.transform.position;
             // The frame is pushed to z 100 to hide it behind the camera's view instead of
             // disabling it. All three butt references must be set, or Reload throws.
-            multipliedZ = 100;
-            pos.z = multipliedZ;
+            pos.z = 100;
             sprite.gameObject.transform.position = pos;
             butt1.Reload();
             butt2.Reload();
