@@ -28,37 +28,37 @@ public void Update(){
 	if(FirstTime)
 	{
 	Unlocked = false;
-	Vector3 temp2;
+	Vector3 levelRecord;
 	// Saved per level name: x == 1 marks unlocked, y holds the rating 0 to 4; other y values leave
 	// the current animation.
-	temp2 = UserData.GetVector3(levelToLoad);
-	if(temp2.x == 1 || AllwaysActive || GameDebug.UnlockAllLevels)
+	levelRecord = UserData.GetVector3(levelToLoad);
+	if(levelRecord.x == 1 || AllwaysActive || GameDebug.UnlockAllLevels)
 	Unlocked = true;
 	else
 	Unlocked = false;
 	if(Unlocked)
 	{
-	if(temp2.y == 0)
+	if(levelRecord.y == 0)
 	{
 		StatusObject.StopAnim();
 	    StatusObject.PlayAnim("Tofu");
 	}
-	if(temp2.y == 1)
+	if(levelRecord.y == 1)
 	{
 		StatusObject.StopAnim();
 	    StatusObject.PlayAnim("1Star");
 	}
-	if(temp2.y == 2)
+	if(levelRecord.y == 2)
 	{
 		StatusObject.StopAnim();
 	    StatusObject.PlayAnim("2Star");
 	}
-	if(temp2.y == 3)
+	if(levelRecord.y == 3)
 	{
 		StatusObject.StopAnim();
 	    StatusObject.PlayAnim("3Star");
 	}
-	if(temp2.y == 4)
+	if(levelRecord.y == 4)
 	{
 		StatusObject.StopAnim();
 	    StatusObject.PlayAnim("Superstar");

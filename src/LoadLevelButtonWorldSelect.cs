@@ -46,16 +46,16 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
             isFirst = false;
             // Builds the key "World_<WorldNumber>_<WorldLevel>_Complete". For example, world 2
             // level 3 gives "World_2_3_Complete". The "Sum" key below follows the same pattern.
-            string idString = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel), "_Complete");
-            string idStringSum = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel), "_CompleteSum");
+            string idString = "World_" + WorldNumber + "_" + WorldLevel + "_Complete";
+            string idStringSum = "World_" + WorldNumber + "_" + WorldLevel + "_CompleteSum";
             int levelComplete = UserData.GetInt(idString);
-            int levelTimeRight = UserData.GetInt(idStringSum);
-            string textCloudLeft = RuntimeServices.op_Addition(string.Empty, levelComplete);
+            int levelScoreSum = UserData.GetInt(idStringSum);
+            string numberText = levelComplete.ToString();
             NumberObject.StopAnim();
-            NumberObject.PlayAnim(textCloudLeft);
+            NumberObject.PlayAnim(numberText);
             // A sum of zero means the level has no score, so it is locked unless it is
             // AlwaysActive or the debug unlock is on.
-            if (levelTimeRight == 0 && !AlwaysActive && !GameDebug.UnlockAllLevels)
+            if (levelScoreSum == 0 && !AlwaysActive && !GameDebug.UnlockAllLevels)
             {
                 StatusObject.StopAnim();
                 StatusObject.PlayAnim("Lock");
@@ -71,7 +71,7 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
                 // The sum picks the rating in bands of 10: 1-9 shows tofu, 10-19 one star, 20-29
                 // two, 30-39 three, and exactly 40 superstar. A value above 40 or below zero
                 // leaves the sprite as it was.
-                if (levelTimeRight < 10)
+                if (levelScoreSum < 10)
                 {
                     StatusObject.StopAnim();
                     StatusObject.PlayAnim("tofu");
@@ -83,7 +83,7 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
                 }
                 else
                 {
-                    if (levelTimeRight >= 10 && levelTimeRight < 20)
+                    if (levelScoreSum >= 10 && levelScoreSum < 20)
                     {
                         StatusObject.StopAnim();
                         StatusObject.PlayAnim("1star");
@@ -95,7 +95,7 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
                     }
                     else
                     {
-                        if (levelTimeRight >= 20 && levelTimeRight < 30)
+                        if (levelScoreSum >= 20 && levelScoreSum < 30)
                         {
                             StatusObject.StopAnim();
                             StatusObject.PlayAnim("2star");
@@ -107,7 +107,7 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
                         }
                         else
                         {
-                            if (levelTimeRight >= 30 && levelTimeRight < 40)
+                            if (levelScoreSum >= 30 && levelScoreSum < 40)
                             {
                                 StatusObject.StopAnim();
                                 StatusObject.PlayAnim("3star");
@@ -119,7 +119,7 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
                             }
                             else
                             {
-                                if (levelTimeRight == 40)
+                                if (levelScoreSum == 40)
                                 {
                                     StatusObject.StopAnim();
                                     StatusObject.PlayAnim("superstar");
@@ -137,11 +137,11 @@ public class LoadLevelButtonWorldSelect : MonoBehaviour
             // A locked level opens anyway once the level before it in the same world has a
             // Complete value of exactly 10. WorldLevel 1 never checks this, because it has no
             // earlier level.
-            if (!AlwaysActive && !GameDebug.UnlockAllLevels && levelTimeRight == 0 && WorldLevel > 1)
+            if (!AlwaysActive && !GameDebug.UnlockAllLevels && levelScoreSum == 0 && WorldLevel > 1)
             {
-                string idStringD = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("World_", WorldNumber), "_"), WorldLevel - 1), "_Complete");
-                int levelCompleteD = UserData.GetInt(idStringD);
-                if (levelCompleteD == 10)
+                string previousIdString = "World_" + WorldNumber + "_" + (WorldLevel - 1) + "_Complete";
+                int previousLevelComplete = UserData.GetInt(previousIdString);
+                if (previousLevelComplete == 10)
                 {
                     StatusObject.StopAnim();
                     StatusObject.PlayAnim("tofu");

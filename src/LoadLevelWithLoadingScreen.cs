@@ -119,8 +119,8 @@ public class LoadLevelWithLoadingScreen : MonoBehaviour
 			
 			if (!mIsBlending)
 			{
-				bool b = ImageSkippable[mImageIndex] && GetSafeTouch();
-				if (mImageTimer >= ImageDisplayTimes[mImageIndex] || b)
+				bool skipTapped = ImageSkippable[mImageIndex] && GetSafeTouch();
+				if (mImageTimer >= ImageDisplayTimes[mImageIndex] || skipTapped)
 				{
 					// The incoming image is placed one unit nearer at z-1 and fully transparent,
 					// then faded in over the current image.

@@ -43,7 +43,7 @@ public class counter_generic : MonoBehaviour
 
     private int spinnerPressedDigit = -1;
 
-    private int hasHadFirstUpdate;
+    private int firstUpdateCount;
 
     /// <summary>
     /// A spinDigitTime of zero sets every digit at once; otherwise digits are shown as "10" and
@@ -199,10 +199,10 @@ public class counter_generic : MonoBehaviour
     {
         // Reapplies the current number for the first ten frames, which also cancels a spin started
         // in that time.
-        if (hasHadFirstUpdate < 10)
+        if (firstUpdateCount < 10)
         {
             SetNumber(curNumber, 0);
-            hasHadFirstUpdate++;
+            firstUpdateCount++;
         }
 
         if (curSpinDigit > -1)
@@ -238,19 +238,19 @@ public class counter_generic : MonoBehaviour
                 }
                 else if (Input.GetMouseButtonUp(0) && spinnerPressedDigit == i)
                 {
-                    int incr;
+                    int newDigit;
 
                     // Dragging up or not moving adds one with wrap 9 to 0; dragging down subtracts
                     // with wrap 0 to 9.
                     if (Input.mousePosition.y >= spinnerPressedYPos)
-                        incr = (DigitFromNumber(curNumber, i) + 1) % 10;
+                        newDigit = (DigitFromNumber(curNumber, i) + 1) % 10;
                     else
-                        incr = (DigitFromNumber(curNumber, i) <= 0) ? 9 : DigitFromNumber(curNumber, i) - 1;
+                        newDigit = (DigitFromNumber(curNumber, i) <= 0) ? 9 : DigitFromNumber(curNumber, i) - 1;
 
                     sprite.StopAnim();
-                    sprite.PlayAnim(incr.ToString());
+                    sprite.PlayAnim(newDigit.ToString());
 
-                    curNumber = ReplaceDigit(curNumber, i, incr);
+                    curNumber = ReplaceDigit(curNumber, i, newDigit);
 
                     if (NumberModifiedDelegate != null)
                         NumberModifiedDelegate.Call(new object[] { curNumber });
