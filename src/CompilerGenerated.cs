@@ -2,16 +2,17 @@ using System;
 using Boo.Lang;
 
 /// <summary>
-/// The ICallable adapters the script compiler made for methods handed over as callables: ad for a
-/// method with no argument (any arguments given are ignored), ah for one taking a bool.
+/// The ICallable adapters the script compiler made for methods handed over as callables:
+/// NoArgCallable for a method with no argument (any arguments given are ignored), BoolArgCallable
+/// for one taking a bool.
 /// </summary>
 public static class CompilerGenerated
 {
-	public class ad : ICallable
+	public class NoArgCallable : ICallable
 	{
 		private Action method;
 
-		public ad(Action method) { this.method = method; }
+		public NoArgCallable(Action method) { this.method = method; }
 
 		public object Call(object[] args)
 		{
@@ -20,11 +21,11 @@ public static class CompilerGenerated
 		}
 	}
 
-	public class ah : ICallable
+	public class BoolArgCallable : ICallable
 	{
 		private Action<bool> method;
 
-		public ah(Action<bool> method) { this.method = method; }
+		public BoolArgCallable(Action<bool> method) { this.method = method; }
 
 		public object Call(object[] args)
 		{

@@ -31,7 +31,7 @@ public class MenuMain : MonoBehaviour
 	void Update() {
         // iOS has no back button. The popup check stops stacked prompts from repeated presses.
         if (Application.platform != RuntimePlatform.IPhonePlayer && InputManager.isBackButtonPressed() && !PopupMgr.IsPopupShowing()) {
-			PopupMgr.ShowPopup("Exit The Mooniacs?", "Are you sure you want to exit?", PopupMgrStyle.confirm, new CompilerGenerated.ah(OnExitDialog));
+			PopupMgr.ShowPopup("Exit The Mooniacs?", "Are you sure you want to exit?", PopupMgrStyle.confirm, new CompilerGenerated.BoolArgCallable(OnExitDialog));
 		}
 	}
 	

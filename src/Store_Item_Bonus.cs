@@ -18,9 +18,9 @@ public class Store_Item_Bonus : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		BuyBonusButton.SetDelegate(new CompilerGenerated.ad(this.Buy));
-		BuyBonusButton_TextVersion.SetDelegate(new CompilerGenerated.ad(this.Buy));
-		VisitSyrorexButton.SetDelegate(new CompilerGenerated.ad(this.VisitSyrorex));
+		BuyBonusButton.SetDelegate(new CompilerGenerated.NoArgCallable(this.Buy));
+		BuyBonusButton_TextVersion.SetDelegate(new CompilerGenerated.NoArgCallable(this.Buy));
+		VisitSyrorexButton.SetDelegate(new CompilerGenerated.NoArgCallable(this.VisitSyrorex));
 	}
 
 	public virtual void Start()

@@ -39,7 +39,7 @@ public class Store_Item_Button : MonoBehaviour
 	public virtual void Start()
 	{
 		button = gameObject.GetComponent<button_generic_toggle>();
-		button.SetDelegate(new CompilerGenerated.ah(this.ButtonDelegate));
+		button.SetDelegate(new CompilerGenerated.BoolArgCallable(this.ButtonDelegate));
 		
 		if (StoreItemPrefab != null)
 		{			
@@ -47,7 +47,7 @@ public class Store_Item_Button : MonoBehaviour
 			storeItem = StoreItemObj.GetComponent<Store_Item_Base>();
 			
 			// The spawned item reports its availability back here, so later taps can be refused.
-			storeItem.SetAvailabilityDelegate(new CompilerGenerated.ah(this.StoreItemIsAvailable));
+			storeItem.SetAvailabilityDelegate(new CompilerGenerated.BoolArgCallable(this.StoreItemIsAvailable));
 		}
 	}
 	

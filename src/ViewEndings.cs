@@ -46,13 +46,13 @@ public class ViewEndings : MonoBehaviour
 		TvButton2Text = TvButton2.gameObject.GetComponentInChildren<TextMesh>();
 		TvButton3Text = TvButton3.gameObject.GetComponentInChildren<TextMesh>();
 		
-		TvButton1.SetDelegate(new CompilerGenerated.ad(Tv1Play));
-		TvButton2.SetDelegate(new CompilerGenerated.ad(Tv2Play));
-		TvButton3.SetDelegate(new CompilerGenerated.ad(Tv3Play));
+		TvButton1.SetDelegate(new CompilerGenerated.NoArgCallable(Tv1Play));
+		TvButton2.SetDelegate(new CompilerGenerated.NoArgCallable(Tv2Play));
+		TvButton3.SetDelegate(new CompilerGenerated.NoArgCallable(Tv3Play));
 		
 		var buttonBar = gameObject.GetComponent<Store_Item_Base>();
 		if(buttonBar != null)
-			buttonBar.SetShowDelegate(new CompilerGenerated.ah(Show));
+			buttonBar.SetShowDelegate(new CompilerGenerated.BoolArgCallable(Show));
 	}
 	
 	public virtual void Start ()

@@ -17,7 +17,7 @@ public class button_enter_registration_screen : MonoBehaviour
         button_generic_tap btn_gen_tap = (button_generic_tap)gameObject.GetComponent(typeof(button_generic_tap));
         // OnPress is called through button_generic_tap, which must be on the same object or Awake
         // throws.
-        btn_gen_tap.SetDelegate(new CompilerGenerated.ad(OnPress));
+        btn_gen_tap.SetDelegate(new CompilerGenerated.NoArgCallable(OnPress));
         GameObject Fadeobj = GameObject.Find("Fade_Graphics");
         fadeScript = (FadeInOut)Fadeobj.GetComponent(typeof(FadeInOut));
     }

@@ -15,7 +15,7 @@ public class button_followup_social : MonoBehaviour
     public virtual void Start()
     {
         button_generic_tap btn_gen_tap = (button_generic_tap)gameObject.GetComponent(typeof(button_generic_tap));
-        btn_gen_tap.SetDelegate(new CompilerGenerated.ad(Click));
+        btn_gen_tap.SetDelegate(new CompilerGenerated.NoArgCallable(Click));
     }
     
     public virtual void Click()

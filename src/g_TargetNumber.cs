@@ -171,7 +171,7 @@ public class g_TargetNumber : MonoBehaviour
 		
 		// get the hint mgr component
 		hintMgr = GetComponent<HintMgr>();
-		hintMgr.SetMenuIsDisplayedDelegate(new CompilerGenerated.ah(HintMenuIsDisplayed));
+		hintMgr.SetMenuIsDisplayedDelegate(new CompilerGenerated.BoolArgCallable(HintMenuIsDisplayed));
 		
 		// record whether we are doing autoplay
 		launchData_WasAutoplay = AutoPlayHintOnLoad;
@@ -342,7 +342,7 @@ public class g_TargetNumber : MonoBehaviour
 	{
 		GameObject go=GameObject.Find("SendToFacebook");
 		SendToFaceBook=go.GetComponent<button_generic_tap>();		
-		SendToFaceBook.SetDelegate(new CompilerGenerated.ad(SendHighScoreToFaceBook));
+		SendToFaceBook.SetDelegate(new CompilerGenerated.NoArgCallable(SendHighScoreToFaceBook));
 	}
 	
 	public virtual void Update()

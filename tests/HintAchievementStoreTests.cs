@@ -412,7 +412,7 @@ public class HintAchievementStoreTests : GameTest
         var manager = Achievements();
         EngineHost.Frame(); // the billing check
         bool? paid = null;
-        Assert.True(manager.BuyProduct((int)PRODUCTS.JUJU_2500, 1, new CompilerGenerated.ah(ok => paid = ok)));
+        Assert.True(manager.BuyProduct((int)PRODUCTS.JUJU_2500, 1, new CompilerGenerated.BoolArgCallable(ok => paid = ok)));
         Assert.Equal(new[] { "YOUR_GOOGLE_ID_JUJU_2500" }, IABAndroid.purchaseRequests);
         Assert.False(paid);
         Assert.Equal("Purchase Cancelled!", popups.TitleText.text);

@@ -365,7 +365,7 @@ public class TradeSocialTests : GameTest
 
         bool done = false;
         am.ResetAll();
-        BrameTra.ResetAll(new CompilerGenerated.ad(() =>
+        BrameTra.ResetAll(new CompilerGenerated.NoArgCallable(() =>
         {
             Utils.ErasePlayerPrefsExcept(new[] { "RateApp_LastBuildVersion" });
             AchievementsManager.instance.AfterResetAllData();
