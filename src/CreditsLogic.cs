@@ -106,7 +106,7 @@ public class CreditsLogic : MonoBehaviour
                 CreditsDone = true;
                 if (AchievementsManager.instance != null)
                 {
-                    AchievementsManager.instance.SetAchievementCompleted(32);
+                    AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.IT_S_NEVER_REALLY_OVER);
                 }
             }
         }
@@ -131,7 +131,7 @@ public class CreditsLogic : MonoBehaviour
                 graphEye.Hide(true);
                 if (AchievementsManager.instance != null)
                 {
-                    AchievementsManager.instance.SetAchievementCompleted(8);
+                    AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.A_POKE_IN_THE_EYE);
                 }
             }
         }

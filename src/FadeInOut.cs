@@ -310,7 +310,7 @@ public class FadeInOut : MonoBehaviour {
 		
 		if ( Application.loadedLevelName == "world_3_1_menu" )
 		{
-			AchievementsManager.instance.SetAchievementCompleted(4);
+			AchievementsManager.instance.SetAchievementCompleted(ACHIEVEMENTS.WORLD_EXPLORER);
 		}
 
 		if ( Application.loadedLevelName == "world_1_3_menu" )

@@ -62,15 +62,15 @@ public class ViewEndings : MonoBehaviour
 	
 	public virtual void Tv1Play()
 	{
-		MovieUtils.PlayEnding("outro1.mp4", 45);
+		MovieUtils.PlayEnding("outro1.mp4", (int)ACHIEVEMENTS.HAPPILY_EVER_AFTER);
 	}
 	public virtual void Tv2Play()
 	{
-		MovieUtils.PlayEnding("outro2.mp4", 44);
+		MovieUtils.PlayEnding("outro2.mp4", (int)ACHIEVEMENTS.BIG_BAD_MAMMA);
 	}
 	public virtual void Tv3Play()
 	{
-		MovieUtils.PlayEnding("outro3.mp4", 43);
+		MovieUtils.PlayEnding("outro3.mp4", (int)ACHIEVEMENTS.THE_CLIFFHANGER);
 	}
 	
 	public virtual void SetDisabled(button_generic_tap button, TextMesh buttonText, PackedSprite tv, int partsNeeded, int totalParts)

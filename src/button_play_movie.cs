@@ -11,7 +11,7 @@ public class button_play_movie : MonoBehaviour
     public PackedSprite sprite;
     public string movieName = "outro1.mp4";
     public int partsNeeded = 100;
-    public int achievementNumber = 45;
+    public int achievementNumber = (int)ACHIEVEMENTS.HAPPILY_EVER_AFTER;
     private bool isUnlocked;
     public virtual void Start()
     {
