@@ -85,13 +85,13 @@ public class GameDebugMenu : MonoBehaviour
 		{
 			// The toggle needs 3 touches on iPhone and 2 on other touch devices; it fires when the
 			// last of them ends.
-			int steps = (Application.platform != RuntimePlatform.IPhonePlayer) ? 2 : 3;
+			int touchesNeeded = (Application.platform != RuntimePlatform.IPhonePlayer) ? 2 : 3;
 			
 			int touches = Input.touchCount;
 		
-			if ( touches == steps )
+			if ( touches == touchesNeeded )
 			{
-				Touch touch = Input.GetTouch( steps - 1 );
+				Touch touch = Input.GetTouch( touchesNeeded - 1 );
 				
 				if ( touch.phase == TouchPhase.Ended )
 				{

@@ -55,12 +55,9 @@ public class button_change_little_world : MonoBehaviour
                         // points are short, they go to the world's "_alt" menu instead.
                         if (fadecomp.LoadLevelName == "world_2_1_menu")
                         {
-                            string tempWorldLevelName = "World_1_1_CompleteSum";
-                            string tempWorldLevelName2 = "World_1_2_CompleteSum";
-                            string tempWorldLevelName3 = "World_1_3_CompleteSum";
-                            int IntMaps = UserData.GetInt(tempWorldLevelName);
-                            int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                            int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
+                            int IntMaps = UserData.GetInt("World_1_1_CompleteSum");
+                            int IntMaps2 = UserData.GetInt("World_1_2_CompleteSum");
+                            int IntMaps3 = UserData.GetInt("World_1_3_CompleteSum");
                             // The 75-point total is compared with the sum of world 1's three
                             // scores.
                             int Tofucount = World1 - IntMaps - IntMaps2 - IntMaps3;
@@ -73,18 +70,12 @@ public class button_change_little_world : MonoBehaviour
                         {
                             if (fadecomp.LoadLevelName == "world_3_1_menu")
                             {
-                                string tempWorldLevelName = "World_2_1_CompleteSum";
-                                string tempWorldLevelName2 = "World_2_2_CompleteSum";
-                                string tempWorldLevelName3 = "World_2_3_CompleteSum";
-                                string tempWorldLevelName4 = "World_1_1_CompleteSum";
-                                string tempWorldLevelName5 = "World_1_2_CompleteSum";
-                                string tempWorldLevelName6 = "World_1_3_CompleteSum";
-                                int IntMaps = UserData.GetInt(tempWorldLevelName);
-                                int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                                int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
-                                int IntMaps4 = UserData.GetInt(tempWorldLevelName4);
-                                int IntMaps5 = UserData.GetInt(tempWorldLevelName5);
-                                int IntMaps6 = UserData.GetInt(tempWorldLevelName6);
+                                int IntMaps = UserData.GetInt("World_2_1_CompleteSum");
+                                int IntMaps2 = UserData.GetInt("World_2_2_CompleteSum");
+                                int IntMaps3 = UserData.GetInt("World_2_3_CompleteSum");
+                                int IntMaps4 = UserData.GetInt("World_1_1_CompleteSum");
+                                int IntMaps5 = UserData.GetInt("World_1_2_CompleteSum");
+                                int IntMaps6 = UserData.GetInt("World_1_3_CompleteSum");
                                 // The 150-point total is compared with the sum of all six scores
                                 // from worlds 1 and 2.
                                 int Tofucount = World2 - IntMaps - IntMaps2 - IntMaps3 - IntMaps4 - IntMaps5 - IntMaps6;

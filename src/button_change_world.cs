@@ -47,12 +47,9 @@ public class button_change_world : MonoBehaviour
                     // set in the Inspector.
                     if (WorldNumber == 3)
                     {
-                        string tempWorldLevelName = "World_1_1_CompleteSum";
-                        string tempWorldLevelName2 = "World_1_2_CompleteSum";
-                        string tempWorldLevelName3 = "World_1_3_CompleteSum";
-                        int IntMaps = UserData.GetInt(tempWorldLevelName);
-                        int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                        int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
+                        int IntMaps = UserData.GetInt("World_1_1_CompleteSum");
+                        int IntMaps2 = UserData.GetInt("World_1_2_CompleteSum");
+                        int IntMaps3 = UserData.GetInt("World_1_3_CompleteSum");
                         int Tofucount = World1 - IntMaps - IntMaps2 - IntMaps3;
                         if (Tofucount > 0 && !(GameDebug.UnlockAllLevels))
                         {
@@ -69,18 +66,12 @@ public class button_change_world : MonoBehaviour
                     {
                         if (WorldNumber == 2)
                         {
-                            string tempWorldLevelName = "World_2_1_CompleteSum";
-                            string tempWorldLevelName2 = "World_2_2_CompleteSum";
-                            string tempWorldLevelName3 = "World_2_3_CompleteSum";
-                            string tempWorldLevelName4 = "World_1_1_CompleteSum";
-                            string tempWorldLevelName5 = "World_1_2_CompleteSum";
-                            string tempWorldLevelName6 = "World_1_3_CompleteSum";
-                            int IntMaps = UserData.GetInt(tempWorldLevelName);
-                            int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                            int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
-                            int IntMaps4 = UserData.GetInt(tempWorldLevelName4);
-                            int IntMaps5 = UserData.GetInt(tempWorldLevelName5);
-                            int IntMaps6 = UserData.GetInt(tempWorldLevelName6);
+                            int IntMaps = UserData.GetInt("World_2_1_CompleteSum");
+                            int IntMaps2 = UserData.GetInt("World_2_2_CompleteSum");
+                            int IntMaps3 = UserData.GetInt("World_2_3_CompleteSum");
+                            int IntMaps4 = UserData.GetInt("World_1_1_CompleteSum");
+                            int IntMaps5 = UserData.GetInt("World_1_2_CompleteSum");
+                            int IntMaps6 = UserData.GetInt("World_1_3_CompleteSum");
                             // The 150-point total is checked against the six sums of worlds 1 and
                             // 2.
                             int Tofucount = World2 - IntMaps - IntMaps2 - IntMaps3 - IntMaps4 - IntMaps5 - IntMaps6;
@@ -97,12 +88,9 @@ public class button_change_world : MonoBehaviour
                         {
                             if (WorldNumber == 1)
                             {
-                                string tempWorldLevelName = "World_1_1_CompleteSum";
-                                string tempWorldLevelName2 = "World_1_2_CompleteSum";
-                                string tempWorldLevelName3 = "World_1_3_CompleteSum";
-                                int IntMaps = UserData.GetInt(tempWorldLevelName);
-                                int IntMaps2 = UserData.GetInt(tempWorldLevelName2);
-                                int IntMaps3 = UserData.GetInt(tempWorldLevelName3);
+                                int IntMaps = UserData.GetInt("World_1_1_CompleteSum");
+                                int IntMaps2 = UserData.GetInt("World_1_2_CompleteSum");
+                                int IntMaps3 = UserData.GetInt("World_1_3_CompleteSum");
                                 int Tofucount = World1 - IntMaps - IntMaps2 - IntMaps3;
                                 if (Tofucount > 0 && !(GameDebug.UnlockAllLevels))
                                 {
